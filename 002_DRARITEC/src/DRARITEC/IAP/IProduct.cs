@@ -1,0 +1,19 @@
+namespace DRARITEC.IAP
+{
+	public interface IProduct
+	{
+		string Id { get; }
+		bool CanBePurchased { get; }
+		bool IsPurchased { get; }
+		string LocalizedTitle { get; }
+		string LocalizedDescription { get; }
+		string LocalizedPrice { get; }
+		string Currency { get; }
+		/// <summary>
+		/// This is the numeric price as a float; use LocalizedPrice for display text.
+		/// </summary>
+		float Price { get; }
+		string TransactionId { get; }
+		ProductType ProductType { get; }
+	}
+}

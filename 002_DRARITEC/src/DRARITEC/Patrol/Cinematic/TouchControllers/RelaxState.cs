@@ -1,0 +1,15 @@
+using UnityEngine;
+using HedgehogTeam.EasyTouch;
+using DRARITEC.Patrol.Gesture;
+
+namespace DRARITEC.Patrol.Cinematic.TouchControllers
+{
+	/// <summary>
+	/// Near is 0, so an unset RelaxState field defaults to Near.
+	/// </summary>
+	public enum RelaxState
+	{
+		Near,
+		Far
+	}
+}

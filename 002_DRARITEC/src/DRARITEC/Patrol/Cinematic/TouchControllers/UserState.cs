@@ -1,0 +1,17 @@
+using UnityEngine;
+using HedgehogTeam.EasyTouch;
+using DRARITEC.Patrol.Gesture;
+
+namespace DRARITEC.Patrol.Cinematic.TouchControllers
+{
+	/// <summary>
+	/// Internal, ordered MinNear, Near, Far, MaxFar with implicit values 0 to 3.
+	/// </summary>
+	internal enum UserState
+	{
+		MinNear,
+		Near,
+		Far,
+		MaxFar
+	}
+}

@@ -1,0 +1,21 @@
+using DRARITEC.Patrol.Trade;
+using DRARITEC.Patrol.Trade.State;
+
+namespace DRARITEC.Patrol.Data.Definition
+{
+    public interface IShopSlotDefinition
+	{
+        /// <summary>
+        /// SlotID is only an int, and ShopID says which shop the slot belongs to.
+        /// </summary>
+        int SlotID { get; }
+        /// <summary>
+        /// Индентификатор магазина
+        /// </summary>
+        ShopID ShopID { get; }
+        /// <summary>
+        /// Уровень магазина, при котором происходит разблокировка слота
+        /// </summary>
+        int MinimalShopLevel { get; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace DRARITEC.Patrol.Data.State
+{
+    /// <summary>
+    /// Pairs an item name with the container it sits in.
+    /// </summary>
+    public class SlotState
+    {
+        public string Name;
+        public string Container;
+    }
+}

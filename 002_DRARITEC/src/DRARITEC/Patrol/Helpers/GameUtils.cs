@@ -1,0 +1,18 @@
+using UnityEngine;
+
+namespace DRARITEC.Patrol.Helpers
+{
+    public class GameUtils
+    {
+        public static void DeleteChildrenSoftly(Transform trans)
+        {
+            while (trans.childCount > 0)
+            {
+                GameObject go = trans.GetChild(0).gameObject;
+                go.SetActive(false);
+                go.transform.parent = null;
+                Object.Destroy(go);
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace FluffyUnderware.Curvy.Generator
+{
+	public interface IExternalInput
+	{ 
+		bool SupportsIPE { get; }
+	}
+}

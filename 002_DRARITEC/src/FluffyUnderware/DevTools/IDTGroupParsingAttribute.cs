@@ -1,0 +1,8 @@
+namespace FluffyUnderware.DevTools
+{
+    public interface IDTGroupParsingAttribute
+	{
+		string Path
+		{ get; }
+	}
+}

@@ -1,0 +1,9 @@
+#if UNITY_EDITOR || UNITY_IOS
+#endif
+
+public class GoogleAnalyticsiOSV3 
+{
+	public GoogleAnalyticsiOSV3 ()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Rensatix.LightProbeHelper {
+    /// <summary>
+    /// Declares no fields or methods, so adding it to an object changes nothing.
+    /// </summary>
+    public class LightProbeGroupBuilder : MonoBehaviour {
+    }
+}

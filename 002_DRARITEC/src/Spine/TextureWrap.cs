@@ -1,0 +1,10 @@
+namespace Spine
+{
+	/// <summary>
+	/// MirroredRepeat is 0, so it is the default, not Repeat.
+	/// </summary>
+	public enum TextureWrap
+	{
+		MirroredRepeat, ClampToEdge, Repeat
+	}
+}

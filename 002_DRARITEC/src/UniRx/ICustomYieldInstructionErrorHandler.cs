@@ -1,0 +1,19 @@
+using System;
+
+namespace UniRx
+{
+    /// <summary>
+    /// ForceDisableRethrowOnError and ForceEnableRethrowOnError override IsReThrowOnError.
+    /// </summary>
+    interface ICustomYieldInstructionErrorHandler
+    {
+		bool HasError { get;}
+		Exception Error { get; }
+        
+		bool IsReThrowOnError { get; }
+
+		void ForceDisableRethrowOnError();
+
+		void ForceEnableRethrowOnError();
+    }
+}

@@ -1,0 +1,7 @@
+namespace UniRx
+{
+    public interface IMessagePublisher
+    {
+        void Publish<T>(T message);
+    }
+}

@@ -1,0 +1,7 @@
+namespace UniRx
+{
+    public interface IMessageReceiver
+    {
+        IObservable<T> Receive<T>();
+    }
+}

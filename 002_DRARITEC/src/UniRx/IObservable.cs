@@ -1,0 +1,12 @@
+using System;
+
+namespace UniRx
+{
+    /// <summary>Simple interface for observing streaming data of type T.</summary>
+    /// <remarks>See the <see href="http://go.microsoft.com/fwlink/p/?linkid=205219">observer design pattern</see>.</remarks>
+    /// <typeparam name="T">The type of the data being observed.</typeparam>
+    public interface IObservable<T>
+    {
+        IDisposable Subscribe(IObserver<T> observer);
+    }
+}
