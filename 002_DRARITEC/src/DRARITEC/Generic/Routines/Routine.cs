@@ -54,6 +54,11 @@ namespace DRARITEC.Generic.Routines
             return hasNext;
         }
 
+        public void Break()
+        {
+            IsFinished = true;
+        }
+
         /// <summary>
         /// Routines run only once; they cannot be rewound.
         /// </summary>

@@ -130,6 +130,16 @@ namespace DRARITEC.Generic.Routines
             return !_isFinished;
         }
 
+        public void Break()
+        {
+            foreach (var routine in _routines.ToList())
+            {
+                routine.Break();
+            }
+            _routines.Clear();
+            _isFinished = true;
+        }
+
         public void Reset()
         {
             throw new NotSupportedException();
