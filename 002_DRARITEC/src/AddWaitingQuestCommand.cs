@@ -3,14 +3,12 @@ using DRARITEC.Patrol.Commands;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
 using UnityDI;
-using DRARITEC.Patrol.Analytics;
 using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.TimeManagement;
 using DRARITEC.Patrol.Data.Definition.Quest;
 using UnityEngine;
 using DRARITEC.Patrol.Data.Managers;
 using DRARITEC.Patrol.Data.Definition;
-using DRARITEC.Patrol.Data.Models.Commands;
 
 /// <summary>
 /// Adds or replaces a cooldown quest, keeping the marker of a quest it replaces. The four-argument

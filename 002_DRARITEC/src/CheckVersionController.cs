@@ -1,6 +1,4 @@
 using System.Collections;
-using DRARITEC.Framework.Extensions;
-using DRARITEC.Patrol.Utility;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.Networking;
 using System.Text.RegularExpressions;
-using DRARITEC.Framework.Extensions;
 
 public class VersionChecker : MonoBehaviour
 {

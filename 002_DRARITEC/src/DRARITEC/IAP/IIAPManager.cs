@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using ru.JalraLio.Reactive;
 
 namespace DRARITEC.IAP
 {

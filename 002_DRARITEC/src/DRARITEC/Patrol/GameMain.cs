@@ -43,6 +43,7 @@ using DRARITEC.Patrol.Tutorial;
 using DRARITEC.Patrol.Data.Definition.Upgrade;
 using DRARITEC.Patrol.UI.Attic;
 using DRARITEC.Patrol.UI.Map;
+using DRARITEC.Patrol.UI.MiniGames;
 using DRARITEC.Patrol.UI.UserRating;
 using DRARITEC.Patrol.ClothesChanger;
 using DRARITEC.Patrol.InputCasting;

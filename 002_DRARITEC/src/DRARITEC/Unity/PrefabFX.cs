@@ -16,7 +16,7 @@ namespace DRARITEC.Unity {
     protected bool _isPlaying;
 
     private readonly List<ParticleSystem> _cachedParticleSystems = new List<ParticleSystem>();
-    private readonly List<Animation> _cachedAnimations = new List<Animation>();
+    private readonly List<UnityEngine.Animation> _cachedAnimations = new List<UnityEngine.Animation>();
     private readonly List<Animator> _cachedAnimators = new List<Animator>();
     private readonly List<IControlableFX> _cachedFXs = new List<IControlableFX>();
     private int _animatorStateId;
@@ -138,7 +138,7 @@ namespace DRARITEC.Unity {
         this._cachedParticleSystems.AddRange(this.GetComponentsInChildren<ParticleSystem>(true));
 
       if (!this._cachedAnimations.Any())
-        this._cachedAnimations.AddRange(this.GetComponentsInChildren<Animation>(true));
+        this._cachedAnimations.AddRange(this.GetComponentsInChildren<UnityEngine.Animation>(true));
 
       if (!this._cachedFXs.Any())
         this._cachedFXs.AddRange(this.GetComponentsInChildren(typeof(IControlableFX), true).Select(o => (IControlableFX)o));
@@ -161,7 +161,7 @@ namespace DRARITEC.Unity {
               // The object goes back to the pool only when it came from a registered pool; the
               // finish event is raised either way.
               if (this._poolManager != null && this._poolManager.IsObjectRegistered(this.gameObject)) {
-                this._poolManager.Push(this.gameObject, is_force_push: true, is_only_last: false);
+                this._poolManager.Push(this.gameObject, moveToHeap: true, moveToScrapyardLocation: false);
                 this._poolManager = null;
               }
 
@@ -179,7 +179,7 @@ namespace DRARITEC.Unity {
 
     public IEnumerable<UnityEngine.Component> PlayingObjects {
       get {
-        foreach (Animation ca in this._cachedAnimations.Where(ca => ca != null && ca.isPlaying))
+        foreach (UnityEngine.Animation ca in this._cachedAnimations.Where(ca => ca != null && ca.isPlaying))
           yield return ca;
         
         foreach (ParticleSystem ps in this._cachedParticleSystems.Where(ca => ca != null && ca.isPlaying))

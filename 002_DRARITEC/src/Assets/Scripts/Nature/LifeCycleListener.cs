@@ -1,4 +1,3 @@
-using DRARITEC.Locator;
 using DRARITEC.Patrol.Nature;
 using UnityDI;
 using UnityDI.SceneObjectBinding;

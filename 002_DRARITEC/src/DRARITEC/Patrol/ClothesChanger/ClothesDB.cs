@@ -28,7 +28,7 @@ namespace DRARITEC.Patrol.ClothesChanger
         }
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public class ClothesData
     {
         public string Name;

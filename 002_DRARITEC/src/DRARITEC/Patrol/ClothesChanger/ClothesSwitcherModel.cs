@@ -119,7 +119,7 @@ namespace DRARITEC.Patrol.ClothesChanger
         /// </summary>
         private void OnAnyPurschase(PurchaseResult result, string str)
         {
-            if (!GetAllPurchasedClothes().Any(x => x == _freeClothes) && result == PurchaseResult.Success)
+            if (!GetAllPurchasedClothes().Any(x => x == _freeClothes) && result == PurchaseResult.Succeeded)
             {
                 BuyClothes(_freeClothes);
             }

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using DRARITEC.Framework.Extensions;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
 

@@ -14,6 +14,7 @@ using DRARITEC.Patrol.SceneManagement;
 using DRARITEC.Patrol.System;
 using DRARITEC.Patrol.TimeManagement;
 using DRARITEC.Patrol.UI;
+using DRARITEC.Patrol.UI.MiniGames;
 using DRARITEC.Patrol.Warning;
 using UnityDI;
 using UnityEngine;

@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using DRARITEC.Patrol.UserInput.TouchHandler;
 using DRARITEC.Patrol.Data.Definition;
-using DRARITEC.Patrol.Data.Models.Commands;
-using DRARITEC.Patrol.UserInput.Promotion;
 using DRARITEC.Patrol.Data.Managers;
 using DRARITEC.Patrol.Interactivity.Character;
 

@@ -1,9 +1,7 @@
 using UnityEngine;
 using DRARITEC.Patrol.Interactivity.Character;
-using DRARITEC.Patrol.UserInput.Promotion;
 using UnityDI.SceneObjectBinding;
 using DRARITEC.Patrol.Data.Managers;
-using DRARITEC.Patrol.Data.Models.Commands;
 using DRARITEC.Patrol.Data.Definition;
 
 namespace DRARITEC.Patrol.Collectables

@@ -4,11 +4,9 @@ using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
 using UnityDI;
 using DRARITEC.Patrol.InteractiveObject;
-using DRARITEC.Patrol.Analytics;
 using DRARITEC.Patrol.Items;
 using UnityEngine;
 using DRARITEC.Patrol.Data.Definition;
-using DRARITEC.Patrol.Data.Models.Commands;
 
 namespace DRARITEC.Patrol.Commands
 {

@@ -2,7 +2,6 @@ using System;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
 using UnityDI;
-using DRARITEC.Patrol.Data.Models.Commands;
 
 namespace DRARITEC.Patrol.Commands
 {

@@ -5,15 +5,12 @@ using DRARITEC.Patrol.Data.State;
 using UnityDI;
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Definition.Quest;
-using DRARITEC.Patrol.Data.Models.Commands;
 using DRARITEC.Patrol.InteractiveObject;
 using System.Linq;
 using DRARITEC.Patrol.Items;
 using DRARITEC.Patrol.Nature;
 using UnityEngine;
-using DRARITEC.Patrol.UserInput.Promotion;
 using DRARITEC.Patrol.Data.Managers;
-using DRARITEC.Patrol.Analytics;
 
 namespace DRARITEC.Patrol.Commands
 {
@@ -62,13 +59,13 @@ namespace DRARITEC.Patrol.Commands
 
         void AddQuestByTemplate(SeasonQuest template)
         {
-            // Only open-world and plant groups whose unlock bits are all set in the current unlock
+            // Only familiar and plant groups whose unlock bits are all set in the current unlock
             // state, and that are tied to no light cycle or weather.
             var filtedGroups = CollectableGroupsDb.CollectibleGroups
-                .Where(x => x.GroupType == CollectibleGroup.CollectibleGroupType.OpenWorld || x.GroupType == CollectibleGroup.CollectibleGroupType.Plants)
+                .Where(x => x.GroupType == CollectibleGroup.CollectibleGroupType.Familiars || x.GroupType == CollectibleGroup.CollectibleGroupType.Plants)
                 .Where(x => (x.UnlockID & UnlocksModel.GetUnlockState()) == x.UnlockID)
-                .Where(x => x.LightCycle == LightCycle.NotState)
-                .Where(x => x.Weather == Weather.NotState).ToList();
+                .Where(x => x.LightCycle == LightCycle.None)
+                .Where(x => x.Weather == Weather.None).ToList();
 
             if (filtedGroups.Count == 0)
             {

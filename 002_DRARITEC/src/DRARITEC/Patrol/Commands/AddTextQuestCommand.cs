@@ -3,8 +3,6 @@ using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
 using UnityDI;
 using DRARITEC.Patrol.InteractiveObject;
-using DRARITEC.Patrol.Analytics;
-using DRARITEC.Patrol.Data.Models.Commands;
 
 namespace DRARITEC.Patrol.Commands
 {

@@ -3,9 +3,7 @@ using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
 using UnityDI;
 using System.Collections.Generic;
-using DRARITEC.Patrol.Analytics;
 using DRARITEC.Patrol.InteractiveObject;
-using DRARITEC.Patrol.Data.Models.Commands;
 
 namespace DRARITEC.Patrol.Commands
 {

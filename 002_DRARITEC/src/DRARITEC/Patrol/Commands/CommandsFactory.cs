@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Definition.Quest;
 using DRARITEC.Patrol.Data.State;
 using DRARITEC.Patrol.InteractiveObject;
@@ -208,7 +209,7 @@ namespace DRARITEC.Patrol.Commands
             return command;
         }
 
-        public ICommand WaitForDateTimeCommand(System.DateTime time)
+        public ICommand WaitForDateTimeCommand(global::System.DateTime time)
         {
             var command = new WaitForDateTimeCommand(time);
             SceneObject.Builder.BuildUp(command);

@@ -56,7 +56,7 @@ namespace DRARITEC.Patrol.Commands
                     ItemName = x.CollectItemName,
                     Quantity = x.NeedToCollect
                 }).ToArray();
-            System.Collections.Generic.List<string> itemIdsToClear = new System.Collections.Generic.List<string>();
+            global::System.Collections.Generic.List<string> itemIdsToClear = new global::System.Collections.Generic.List<string>();
             foreach (string itemId in PlayerItemsModel.Inventory.GetInventoryIdsExist())
             {
                 CollectibleGroup collectibleGroup = CollectableGroupsDb.GetByItemID(itemId);
@@ -71,7 +71,7 @@ namespace DRARITEC.Patrol.Commands
 
             // Groups candidate items by star value and reverses the group order so that, if groups
             // appear in ascending star order, higher star items are spent first.
-            System.Collections.Generic.IEnumerable<string> sortedItems =
+            global::System.Collections.Generic.IEnumerable<string> sortedItems =
                 itemIdsToClear.GroupBy(x => ItemDb.GetById(x).GetStarsIfExists()).Reverse().SelectMany(x => x);
 
             foreach (string itemId in sortedItems)

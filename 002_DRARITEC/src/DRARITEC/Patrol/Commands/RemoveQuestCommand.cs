@@ -49,7 +49,7 @@ namespace DRARITEC.Patrol.Commands
 
         public void Undo()
         {
-            QuestsModel.AddNewTextQuest(_id, _title, _description, _interactiveObjectId);
+            QuestsModel.AddNewTextQuest(_id, _title, _description, _interactiveObjectId, false);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using DRARITEC.Patrol.Data.ResourcesManagement;
 using DRARITEC.Patrol.Dialogues;
 using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.UI;

@@ -44,7 +44,7 @@ namespace DRARITEC.Patrol.Commands
 
             // On a missing quest or a wrong quest type, Execute logs and returns without
             // subscribing, so Done is never raised.
-            if (quest.QuestType != QuestType.CollectibleSet)
+            if (quest.QuestType != QuestType.Collect)
             {
                 Debug.LogError($"[WaitForCompleteQuest] Tried to wait collectible quest, but quest type is not collectible. {_id}");
                 return;

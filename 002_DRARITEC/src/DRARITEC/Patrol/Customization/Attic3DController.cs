@@ -16,11 +16,11 @@ namespace DRARITEC.Patrol.Customization
         /// <summary>
         /// Events start with empty handlers so they can be raised without a null check.
         /// </summary>
-        public event System.Action<int, DecorType> SlotClicked = (int i, DecorType type) => { };
+        public event global::System.Action<int, DecorType> SlotClicked = (int i, DecorType type) => { };
 
-        public event System.Action OnStartZoom = () => { };
+        public event global::System.Action OnStartZoom = () => { };
 
-        public event System.Action OnFinishZoomOut = () => { };
+        public event global::System.Action OnFinishZoomOut = () => { };
 
         [Dependency]
         public ItemPrefabsDB ItemPrefabsDb { get; private set; }
@@ -38,14 +38,14 @@ namespace DRARITEC.Patrol.Customization
         /// Maps decor type to slot index to item ID; cacheTextures holds texture names and
         /// cacheVaseTextures holds Texture objects.
         /// </summary>
-        private System.Collections.Generic.Dictionary<DecorType, System.Collections.Generic.Dictionary<int, string>> cache
-            = new System.Collections.Generic.Dictionary<DecorType, System.Collections.Generic.Dictionary<int, string>>();
+        private global::System.Collections.Generic.Dictionary<DecorType, global::System.Collections.Generic.Dictionary<int, string>> cache
+            = new global::System.Collections.Generic.Dictionary<DecorType, global::System.Collections.Generic.Dictionary<int, string>>();
 
-        private System.Collections.Generic.Dictionary<DecorType, System.Collections.Generic.Dictionary<int, string>> cacheTextures
-            = new System.Collections.Generic.Dictionary<DecorType, System.Collections.Generic.Dictionary<int, string>>();
+        private global::System.Collections.Generic.Dictionary<DecorType, global::System.Collections.Generic.Dictionary<int, string>> cacheTextures
+            = new global::System.Collections.Generic.Dictionary<DecorType, global::System.Collections.Generic.Dictionary<int, string>>();
 
-        private System.Collections.Generic.Dictionary<DecorType, System.Collections.Generic.Dictionary<int, Texture>> cacheVaseTextures
-            = new System.Collections.Generic.Dictionary<DecorType, System.Collections.Generic.Dictionary<int, Texture>>();
+        private global::System.Collections.Generic.Dictionary<DecorType, global::System.Collections.Generic.Dictionary<int, Texture>> cacheVaseTextures
+            = new global::System.Collections.Generic.Dictionary<DecorType, global::System.Collections.Generic.Dictionary<int, Texture>>();
 
         /// <summary>
         /// Resets the editor state to Disable, then calls AtticView.Initialize before replaying the
@@ -65,7 +65,7 @@ namespace DRARITEC.Patrol.Customization
                 if (AtticView == null)
                     return;
 
-                var prefabs = new System.Collections.Generic.Dictionary<int, GameObject>();
+                var prefabs = new global::System.Collections.Generic.Dictionary<int, GameObject>();
                 // Prefabs are looked up at replay time.
                 foreach (var id in cache[t].Keys)
                     prefabs.Add(id, ItemPrefabsDb.GetPrefab(cache[t][id]));
@@ -75,7 +75,7 @@ namespace DRARITEC.Patrol.Customization
 
             foreach (var t in cacheTextures.Keys)
             {
-                System.Collections.Generic.Dictionary<int, UIAtlas> atlases = new System.Collections.Generic.Dictionary<int, UIAtlas>();
+                global::System.Collections.Generic.Dictionary<int, UIAtlas> atlases = new global::System.Collections.Generic.Dictionary<int, UIAtlas>();
                 foreach (var id in cacheTextures[t].Keys)
                     atlases.Add(id, AtlasList.GetAtlasByTextureName(cacheTextures[t][id]));
 
@@ -97,7 +97,7 @@ namespace DRARITEC.Patrol.Customization
             AtticView.OnFinishZoomOut -= OnFinishZoomOutMethod;
         }
 
-        public void SetView(DecorType decorType, System.Collections.Generic.Dictionary<int, string> slotModels)
+        public void SetView(DecorType decorType, global::System.Collections.Generic.Dictionary<int, string> slotModels)
         {
             // The map is stored even without a view, so it is replayed when one is attached.
             cache[decorType] = slotModels;
@@ -107,22 +107,22 @@ namespace DRARITEC.Patrol.Customization
                 return;
             }
 
-            var prefabs = new System.Collections.Generic.Dictionary<int, GameObject>();
+            var prefabs = new global::System.Collections.Generic.Dictionary<int, GameObject>();
             foreach (int id in slotModels.Keys)
                 prefabs.Add(id, ItemPrefabsDb.GetPrefab(slotModels[id]));
 
             AtticView.SetView(decorType, slotModels, prefabs);
         }
 
-        public void SetTextures(DecorType decorType, System.Collections.Generic.Dictionary<int, string> slotTextures)
+        public void SetTextures(DecorType decorType, global::System.Collections.Generic.Dictionary<int, string> slotTextures)
         {
-            // Only OldPaidDecorTextures is cached or applied. Calls for any other type are
+            // Only Frame is cached or applied. Calls for any other type are
             // ignored.
-            if (decorType != DecorType.OldPaidDecorTextures)
+            if (decorType != DecorType.Frame)
                 return;
 
             cacheTextures[decorType] = slotTextures;
-            System.Collections.Generic.Dictionary<int, UIAtlas> atlases = new System.Collections.Generic.Dictionary<int, UIAtlas>();
+            global::System.Collections.Generic.Dictionary<int, UIAtlas> atlases = new global::System.Collections.Generic.Dictionary<int, UIAtlas>();
             foreach (int id in slotTextures.Keys)
                 atlases.Add(id, AtlasList.GetAtlasByTextureName(slotTextures[id]));
 
@@ -130,7 +130,7 @@ namespace DRARITEC.Patrol.Customization
                 AtticView.SetTextures(decorType, slotTextures, atlases);
         }
 
-        public void SetTextures(DecorType decorType, System.Collections.Generic.Dictionary<int, Texture> slotTextures)
+        public void SetTextures(DecorType decorType, global::System.Collections.Generic.Dictionary<int, Texture> slotTextures)
         {
             // Only Vase is cached or applied. Calls for any other type are ignored.
             if (decorType != DecorType.Vase)

@@ -2,8 +2,8 @@ namespace DRARITEC.Patrol.Customization
 {
     using DRARITEC.Patrol.TimeManagement;
     using DRARITEC.Patrol.Trade;
-    using System;
-    using System.Collections.Generic;
+    using global::System;
+    using global::System.Collections.Generic;
     using UnityDI;
     using UnityEngine;
 
@@ -15,7 +15,7 @@ namespace DRARITEC.Patrol.Customization
         [Dependency]
         public ICurrentTimeProvider CurrentTimeProvider { get; set; }
 
-        public event System.Action OnAtticDataChanged = () => { };
+        public event global::System.Action OnAtticDataChanged = () => { };
 
         private IAtticSlots _slots;
         private IStorage _storage;

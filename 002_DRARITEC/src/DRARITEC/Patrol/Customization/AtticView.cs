@@ -1,5 +1,4 @@
 using DRARITEC.Patrol.Data;
-using DRARITEC.Patrol.Game;
 using DRARITEC.Patrol.Trade;
 using UnityDI;
 using System;
@@ -218,7 +217,7 @@ namespace DRARITEC.Patrol.Customization
                 item = "Photo_Null";
 
             // Atlas photos apply only to Frames slots; other types are silently ignored.
-            if (type != DecorType.Frames) return;
+            if (type != DecorType.Frame) return;
             
             AtticSlotView slotView = _slots.Where(x => x.DecorType == type).FirstOrDefault(x => x.Id == slotIndex);
             if (slotView != null)
@@ -235,7 +234,7 @@ namespace DRARITEC.Patrol.Customization
         }
         public void SetTextures(DecorType type, Dictionary<int, string> slots, Dictionary<int, UIAtlas> atlases)
         {
-            if (type != DecorType.Frames) return;
+            if (type != DecorType.Frame) return;
             
             var items = _slots.Where(x => x.DecorType == type);
             foreach (var item in items)

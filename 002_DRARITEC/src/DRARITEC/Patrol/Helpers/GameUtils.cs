@@ -2,9 +2,9 @@ using UnityEngine;
 
 namespace DRARITEC.Patrol.Helpers
 {
-    public class GameUtils
+    public static class GameUtils
     {
-        public static void DeleteChildrenSoftly(Transform trans)
+        public static void DeleteChildrenSoftly(this Transform trans)
         {
             while (trans.childCount > 0)
             {

@@ -1,5 +1,3 @@
-using DRARITEC.Patrol.Graphics;
-using DRARITEC.Patrol.Utils;
 using System;
 using UnityEngine;
 

@@ -127,6 +127,8 @@ namespace DRARITEC.Patrol.InteractiveObject
         
         Empty_Npc_WithoutPicture = 65, //дефольтный NPC призрак
 
+        MO_Door_Kitchen = 77,
+
     }
 
     /// <summary>

@@ -6,7 +6,6 @@ using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Managers;
 using DRARITEC.Patrol.Data.State;
 using DRARITEC.Patrol.Interactivity.Character;
-using DRARITEC.Patrol.Quest;
 
 using UnityDI;
 

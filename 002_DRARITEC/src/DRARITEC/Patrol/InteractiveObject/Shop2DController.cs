@@ -3,7 +3,6 @@ namespace DRARITEC.Patrol.InteractiveObject
 	using UnityEngine;
 	
 	using DRARITEC.Patrol.UI;
-	using DRARITEC.Patrol.Data.Models.Quest.Serialized;
 	using global::System;
 	using global::System.Linq;
 	

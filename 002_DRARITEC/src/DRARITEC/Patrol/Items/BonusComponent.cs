@@ -3,7 +3,6 @@ using Assets.Scripts.UI;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Helpers;
 using DRARITEC.Patrol.UI;
-using DRARITEC.Patrol.UI.View;
 using UnityEngine;
 
 namespace DRARITEC.Patrol.Items

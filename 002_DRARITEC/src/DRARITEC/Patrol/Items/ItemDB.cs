@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using DRARITEC.Patrol.BaseTypes;
 using DRARITEC.Patrol.Helpers;
 using UnityDI;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using DRARITEC.Patrol.BaseTypes;
 using DRARITEC.Patrol.Trade;
 
 namespace DRARITEC.Patrol.Items

@@ -1,6 +1,4 @@
-using DRARITEC.Extensions;
 using DRARITEC.Patrol.Data.Definition.Magic;
-using DRARITEC.Patrol.Data.Definition.SpellEffects;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
 using DRARITEC.Patrol.Dialogues;
@@ -135,7 +133,7 @@ namespace DRARITEC.Patrol.Magic
 
         private void TryActivateRain(bool state)
         {
-            if (_currentSpellType == SpellType.RainMaking)
+            if (_currentSpellType == SpellType.NatureChange)
             {
                 IsActiveRainEffect = state;
                 if (state)
@@ -190,7 +188,7 @@ namespace DRARITEC.Patrol.Magic
             {
                 magicEffectValue = 1f;
             }
-            if (_spellState.SpellType == SpellType.RainMaking)
+            if (_spellState.SpellType == SpellType.NatureChange)
             {
                 RuntimeTimer.Invoke(DeactivateRainEffect, magicEffectValue);
                 return;

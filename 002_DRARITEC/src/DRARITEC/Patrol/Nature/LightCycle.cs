@@ -8,6 +8,7 @@ namespace DRARITEC.Patrol.Nature
     [Flags]
     public enum LightCycle
     {
+        None = 0,
         Morning = 1 << 0,
         Afternoon = 1 << 1,
         Evening = 1 << 2,

@@ -6,7 +6,6 @@ using UnityEngine;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
 using DRARITEC.Patrol.QuestScenarios.Actions;
-using Prime31.TransitionKit;
 using DRARITEC.Patrol.SceneManagement;
 
 namespace DRARITEC.Patrol.Nature

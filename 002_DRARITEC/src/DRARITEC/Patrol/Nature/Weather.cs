@@ -3,11 +3,12 @@ using System;
 namespace DRARITEC.Patrol.Nature
 {
     /// <summary>
-    /// Flags without a None member: a zero value matches neither Clear nor Rain.
+    /// Flags; None (zero) matches neither Clear nor Rain.
     /// </summary>
     [Flags]
     public enum Weather
     {
+        None = 0,
         Clear = 1 << 0,
         Rain = 1 << 1,
     }

@@ -6,7 +6,6 @@ using DRARITEC.Patrol.Nature;
 using UnityEngine;
 using DRARITEC.Generic.Extensions;
 using Newtonsoft.Json;
-using StatedComponent = DRARITEC.Patrol.States.StatedComponent;
 
 namespace DRARITEC.Patrol.QuestScenarios {
     /// <summary>

@@ -127,7 +127,7 @@ namespace DRARITEC.Patrol.QuestScenarios
 					return;
 				}
 
-				QuestScenarioDb.NewYearQuest.State = QuestState.New;
+				QuestScenarioDb.NewYearQuest.State = 0;
 				AddQuestScenario("NewYearQuest", QuestScenarioDb.NewYearQuest);
 			}
 

@@ -1,7 +1,7 @@
 namespace DRARITEC.Patrol.QuestScenarios
 {
-    using System;
-    using System.Runtime.Serialization;
+    using global::System;
+    using global::System.Runtime.Serialization;
 
     /// <summary>
     /// Each scenario's saved progress. Every field is required when read back from the data

@@ -69,7 +69,7 @@ namespace DRARITEC.Patrol.SceneManagement
             var teleport = PlayerModel.LastVisitedTeleportName;
             // An undefined last teleport falls back to the attic, which is also where a new game
             // starts.
-            if (teleport == Teleport.TELEPORT_UNDEFINED)
+            if (teleport == Teleport.EMPTY)
                 teleport = Teleport.TELEPORT_ATTIC;
 
             LoadScene(teleport, "StartPoint");
@@ -93,9 +93,9 @@ namespace DRARITEC.Patrol.SceneManagement
             _isInLoadProcess = true;
             _currentTeleportAttempt = tpName;
 
-            // The attic loads with FadeType.None and every other scene with FadeType.Second. The
+            // The attic loads with FadeType.Attic and every other scene with FadeType.Scene. The
             // load continues from the FadeComplete callback in both cases.
-            FaderMediator.ShowFade(tpName != Teleport.TELEPORT_ATTIC ? FadeType.Second : FadeType.None);
+            FaderMediator.ShowFade(tpName != Teleport.TELEPORT_ATTIC ? FadeType.Scene : FadeType.Attic);
             FaderMediator.FadeComplete += CallbackAfterFadeComplete;
         }
 

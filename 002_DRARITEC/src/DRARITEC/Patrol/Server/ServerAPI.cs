@@ -47,7 +47,7 @@ namespace DRARITEC.Patrol.Server
                     // list.
                     if (Player.Friends == null)
                     {
-                        Player.Friends = new System.Collections.Generic.List<string>();
+                        Player.Friends = new global::System.Collections.Generic.List<string>();
                     }
                     Player.Friends.Add(friendName);
                     // Only Id, name and password are persisted, so the friend list itself is not
@@ -148,7 +148,7 @@ namespace DRARITEC.Patrol.Server
 				// Result layout: Id, name, password, attic data, friend count, then that many
 				// friend names from index 5 onward.
 				var friendsCount = t.Result.GetInteger(4);
-				var friends = new System.Collections.Generic.List<string>();
+				var friends = new global::System.Collections.Generic.List<string>();
 				for (int i = 0; i < friendsCount; i++)
 				{
 					friends.Add(t.Result.GetString(i + 5));

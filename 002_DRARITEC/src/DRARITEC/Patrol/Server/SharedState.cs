@@ -88,7 +88,7 @@ namespace DRARITEC.Patrol.Server
 			var p = new Package
 			{
 				PackageType = PackageType.CurrencyDataRequest,
-				Data = new System.Collections.Generic.List<object>() { UserId }
+				Data = new global::System.Collections.Generic.List<object>() { UserId }
 			};
 			return new AsyncNetworkTask(p);
 		}
@@ -123,13 +123,13 @@ namespace DRARITEC.Patrol.Server
 			var package = new Package
 			{
 				PackageType = packageType,
-				Data = new System.Collections.Generic.List<object>() { userData }
+				Data = new global::System.Collections.Generic.List<object>() { userData }
 			};
 			var async = new AsyncNetworkTask(package);
 			async.ExecuteAsyncTask().Subscribe();
 		}
 
-		public IObservable<Package> SaveGameState()
+		public UniRx.IObservable<Package> SaveGameState()
 		{
 			// Subscribers get a chance to write their data into _gameState before it is
 			// serialized.
@@ -142,7 +142,7 @@ namespace DRARITEC.Patrol.Server
 			var package = new Package
 			{
 				PackageType = PackageType.SaveGameState,
-				Data = new System.Collections.Generic.List<object>() { gameData }
+				Data = new global::System.Collections.Generic.List<object>() { gameData }
 			};
 			var task = new AsyncNetworkTask(package);
 			return task.ExecuteAsyncTask();
@@ -157,7 +157,7 @@ namespace DRARITEC.Patrol.Server
 			var package = new Package
 			{
 				PackageType = type,
-				Data = new System.Collections.Generic.List<object>() { data }
+				Data = new global::System.Collections.Generic.List<object>() { data }
 			};
 
 			var async = new AsyncNetworkTask(package).ExecuteAsyncTask()

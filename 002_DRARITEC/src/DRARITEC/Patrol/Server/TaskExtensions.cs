@@ -1,4 +1,3 @@
-using System;
 using UniRx;
 
 namespace DRARITEC.Patrol.Server

@@ -20,7 +20,7 @@ namespace DRARITEC.Patrol.Server
 
 		public static TaskManager TaskManagerInstance;
 
-		public List<IObservable<Model.ServerModel.Package>> UnirxTasks = new List<IObservable<Model.ServerModel.Package>>();
+		public List<UniRx.IObservable<Model.ServerModel.Package>> UnirxTasks = new List<UniRx.IObservable<Model.ServerModel.Package>>();
 
 		private IDisposable _retryTask;
 
@@ -75,7 +75,7 @@ namespace DRARITEC.Patrol.Server
 				});
 		}
 
-		private IObservable<RegistrationState> CheckUserRegistrationState()
+		private UniRx.IObservable<RegistrationState> CheckUserRegistrationState()
 		{
 			return Observable.Create<RegistrationState>(observer =>
 			{
@@ -163,7 +163,7 @@ namespace DRARITEC.Patrol.Server
 			task.ExecuteAsyncTask().Subscribe();
 		}
 
-		public IObservable<Model.ServerModel.Package> StartAsync(AsyncNetworkTask task)
+		public UniRx.IObservable<Model.ServerModel.Package> StartAsync(AsyncNetworkTask task)
 		{
 
 			// Fails at once with a "no server connection" exception until the player is
@@ -180,7 +180,7 @@ namespace DRARITEC.Patrol.Server
 			return observable;
 		}
 
-		public IObservable<Model.ServerModel.Package> StartAsyncWithTimeOut(AsyncNetworkTask task, float timeout)
+		public UniRx.IObservable<Model.ServerModel.Package> StartAsyncWithTimeOut(AsyncNetworkTask task, float timeout)
 		{
 			if (!CanStartTask(task))
 			{
@@ -195,7 +195,7 @@ namespace DRARITEC.Patrol.Server
 			return observable;
 		}
 
-		public IObservable<Model.ServerModel.Package> StartAsyncWithDelay(AsyncNetworkTask task, float repeat)
+		public UniRx.IObservable<Model.ServerModel.Package> StartAsyncWithDelay(AsyncNetworkTask task, float repeat)
 		{
 			if (!CanStartTask(task))
 			{

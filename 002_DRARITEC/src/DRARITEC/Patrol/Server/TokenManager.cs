@@ -81,7 +81,7 @@ namespace DRARITEC.Patrol.Server
                                 var p1 = new Model.ServerModel.Package
                                 {
                                     PackageType = Model.ServerModel.PackageType.GetAuthToken,
-                                    Data = new System.Collections.Generic.List<object>() { SharedState.UserId }
+                                    Data = new global::System.Collections.Generic.List<object>() { SharedState.UserId }
                                 };
                                 var async1 = new AsyncNetworkTask(p1).ExecuteAsyncTask();
                                 async1.Subscribe((tokenP) =>
@@ -116,7 +116,7 @@ namespace DRARITEC.Patrol.Server
                     var p = new Model.ServerModel.Package
                     {
                         PackageType = Model.ServerModel.PackageType.SendToken,
-                        Data = new System.Collections.Generic.List<object>() { _tokenText.value }
+                        Data = new global::System.Collections.Generic.List<object>() { _tokenText.value }
                     };
                     new AsyncNetworkTask(p).ExecuteAsyncTask()
                         .DoOnError(exception =>

@@ -1,7 +1,6 @@
 namespace DRARITEC.Patrol.Shop
 {
     using Data.Models;
-    using Data.Serialization.Collectibles;
     using SceneManagement;
     using UI;
     using UnityDI;

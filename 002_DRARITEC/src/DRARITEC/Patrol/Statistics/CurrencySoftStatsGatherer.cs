@@ -4,9 +4,9 @@ namespace DRARITEC.Patrol.Statistics
     using global::System.Collections.Generic;
     using Data.Definition;
     using Data.Models;
-    using Net;
     using Purchases;
     using Trade;
+    using CurrencyType = Trade.CurrencyType;
     using UnityDI;
 
     /// <summary>

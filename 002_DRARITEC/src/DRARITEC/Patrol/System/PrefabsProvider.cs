@@ -113,12 +113,12 @@ namespace DRARITEC.Patrol.System
 		public GameObjectCacheLink SlotActivator;
 
 		/// <summary>
-		/// Forest and Attic each have their own set; any other place gets the shop variants. An
+		/// Game and Attic each have their own set; any other place gets the shop variants. An
 		/// unknown character throws.
 		/// </summary>
 		public GameObject GetGOForCharacter(CharacterType character, CharacterPlace place)
 		{
-			if (place == CharacterPlace.Forest)
+			if (place == CharacterPlace.Game)
 			{
 				switch (character)
 				{

@@ -28,7 +28,7 @@ namespace DRARITEC.Patrol.TutorialHiglights
 
         private void OnAnyFrameClicked()
         {
-            _context.SetState(new ConcretePhotoStackSelectSubState());
+            _context.SetState(new ConcretePhotoStackSelectSubState(false));
         }
 
         private void OnCustomizationCanceled()

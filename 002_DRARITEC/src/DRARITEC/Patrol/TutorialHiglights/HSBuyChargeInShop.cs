@@ -48,9 +48,9 @@ namespace DRARITEC.Patrol.TutorialHiglights
 
         private void OnSlotSelected(ShopSlotType type)
         {
-            // Other slot types are ignored and the handler stays subscribed until Energy is
-            // chosen.
-            if (type != ShopSlotType.Energy)
+            // Other slot types are ignored and the handler stays subscribed until an Infinite
+            // slot is chosen.
+            if (type != ShopSlotType.Infinite)
                 return;
 
             // The shop-entered hint is hidden before the amount hint is shown.

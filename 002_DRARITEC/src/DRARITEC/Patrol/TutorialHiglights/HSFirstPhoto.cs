@@ -1,6 +1,7 @@
 using DRARITEC.Patrol.Dialogues;
 using DRARITEC.Patrol.Tutorial;
 using DRARITEC.Patrol.UI;
+using DRARITEC.Patrol.UI.MiniGames;
 using UnityDI;
 
 namespace DRARITEC.Patrol.TutorialHiglights

@@ -1,9 +1,9 @@
 namespace DRARITEC.Patrol.UI
 {
-    using System.Linq;
+    using global::System.Linq;
     using Data.Definition;
     using UnityEngine;
-    using System;
+    using global::System;
 
     /// <summary>
     /// Panel with the lock icon and, for a chosen shop item, its buy price, delivery cost and

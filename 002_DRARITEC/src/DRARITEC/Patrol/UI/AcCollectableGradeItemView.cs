@@ -2,7 +2,7 @@ namespace DRARITEC.Patrol.UI
 {
     using NGUI.AtlasGenerator;
     using UnityEngine;
-    using System;
+    using global::System;
 
     /// <summary>
     /// One star slot in the grade row. Disabled slots show the empty texture and ignore clicks.

@@ -1,7 +1,7 @@
 namespace DRARITEC.Patrol.UI
 {
     using UnityEngine;
-    using System;
+    using global::System;
 
     /// <summary>
     /// Grid cell for one collectable pack; a click reports the definition it was initialized with.

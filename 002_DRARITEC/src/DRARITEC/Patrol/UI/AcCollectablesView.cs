@@ -1,10 +1,10 @@
 namespace DRARITEC.Patrol.UI
 {
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
     using DRARITEC.Patrol.Helpers;
     using DRARITEC.Patrol.TutorialHiglights;
     using UnityEngine;
-    using System;
+    using global::System;
 
     public class AcCollectablesView : MonoBehaviour
     {

@@ -3,7 +3,7 @@ namespace DRARITEC.Patrol.UI
     using DRARITEC.Patrol.Data.Definition;
     using DRARITEC.Patrol.Helpers;
     using UnityEngine;
-    using System;
+    using global::System;
 
     /// <summary>
     /// One pending delivery with a countdown, progress bar and skip price. Clicks select it or ask

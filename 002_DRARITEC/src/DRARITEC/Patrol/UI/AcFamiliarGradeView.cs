@@ -1,11 +1,11 @@
 namespace DRARITEC.Patrol.UI
 {
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
     using NGUI.AtlasGenerator;
     using TutorialHiglights;
     using UnityEngine;
-    using System;
+    using global::System;
 
     /// <summary>
     /// Row of four star slots, one per grade 1 to 4. A click reports the texture of that grade.

@@ -1,7 +1,7 @@
 namespace DRARITEC.Patrol.UI
 {
     using UnityEngine;
-    using System;
+    using global::System;
 
     /// <summary>
     /// One shop item cell. A click reports its definition and turns on its own marker.

@@ -1,7 +1,7 @@
 namespace DRARITEC.Patrol.UI
 {
-    using System.Collections.Generic;
-    using System;
+    using global::System.Collections.Generic;
+    using global::System;
 
     /// <summary>
     /// Stars holds the grade numbers available for the group.

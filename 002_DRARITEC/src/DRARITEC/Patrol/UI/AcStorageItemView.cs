@@ -1,7 +1,7 @@
 namespace DRARITEC.Patrol.UI
 {
     using UnityEngine;
-    using System;
+    using global::System;
 
     /// <summary>
     /// One stored item type. The quantity shown is the number of storage IDs it holds.

@@ -228,7 +228,7 @@ namespace DRARITEC.Patrol.UI
         {
             _purchaseInProgress = false;
             Loader.Hide();
-            if (result == PurchaseResult.Success)
+            if (result == PurchaseResult.Succeeded)
             {
                 // Only a product from the current list has its first-purchase label locked;
                 // PurchaseCompleteSuccess fires for any successful store id.

@@ -1,7 +1,7 @@
 namespace DRARITEC.Patrol.UI
 {
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
     using DG.Tweening;
     using UnityEngine;
 

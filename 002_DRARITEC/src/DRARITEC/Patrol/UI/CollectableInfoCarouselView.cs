@@ -94,9 +94,9 @@ namespace DRARITEC.Patrol.UI
                 }
             } 
             
-            // Bugs check the camera level and plants the sickle level; other group types never
+            // Familiars check the camera level and plants the sickle level; other group types never
             // show the tool requirement.
-            if (cg.GroupType == CollectibleGroup.CollectibleGroupType.Bugs && _toolsModel.CameraLevel < cg.Level) {
+            if (cg.GroupType == CollectibleGroup.CollectibleGroupType.Familiars && _toolsModel.CameraLevel < cg.Level) {
                 _requiredToolWidget.SetActive(true);
                 _requiredToolLabel.text = cg.Level.ToString();
             } else if (cg.GroupType == CollectibleGroup.CollectibleGroupType.Plants && _toolsModel.SickleLevel < cg.Level) {

@@ -30,7 +30,7 @@ namespace DRARITEC.Patrol.UI
             _star3.SetActive(false);
             _plantIcon.SetActive(false);
             
-            if (collectableType == CollectibleGroup.CollectibleGroupType.Bugs) {
+            if (collectableType == CollectibleGroup.CollectibleGroupType.Familiars) {
                 if (stars == 1) {
                     _star1.SetActive(true);
                 }

@@ -101,7 +101,7 @@ namespace DRARITEC.Patrol.UI
             var rewardBoxData = DailyQuestModel.RewardBoxData;
             // The zero check keeps the fill ratio from dividing by zero; otherwise the progress is
             // cleared and a timer to the next update is shown.
-            if (rewardBoxData.SoftState == RewardBoxState.Closed &&
+            if (rewardBoxData.SoftState == DailyQuestRewardSoftBoxState.InProgress &&
                 rewardBoxData.NeedCompletedQuestsToOpen != 0)
             {
                 // Example: 2 of 5 completed gives a fill of 0.4 and the label "2/5".

@@ -138,7 +138,7 @@ namespace DRARITEC.Patrol.UI
 		    if (quest == null)
 			    return;
 
-		    if (quest.QuestType != QuestType.collect)
+		    if (quest.QuestType != QuestType.Collect)
 			    return;
 
             foreach (var collectibleParam in quest.CollectibleParams)

@@ -1,8 +1,6 @@
 using NGUI.AtlasGenerator;
 using System;
 using System.Collections.Generic;
-using TMPro;
-using UI.Common.PlateView;
 using UnityEngine;
 using DRARITEC.Patrol.Helpers;
 

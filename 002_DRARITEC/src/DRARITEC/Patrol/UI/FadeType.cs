@@ -1,5 +1,4 @@
 using DRARITEC.Patrol.SceneManagement;
-using UnityStandardAssets.ImageEffects;
 
 namespace DRARITEC.Patrol.UI
 {

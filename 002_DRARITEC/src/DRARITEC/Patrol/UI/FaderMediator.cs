@@ -1,8 +1,6 @@
-using DRARITEC.Patrol.Audio;
 using DRARITEC.Patrol.Interactivity.Character;
 using DRARITEC.Patrol.System;
 using DRARITEC.Patrol.Video;
-using SpicyTools.Saving;
 using System;
 using UnityDI;
 

@@ -12,8 +12,6 @@ namespace DRARITEC.Patrol.UI
     using Items;
     using NGUI.AtlasGenerator;
     using Nature;
-    using Navigation;
-    using Player;
     using UnityDI;
     using UnityEngine;
 

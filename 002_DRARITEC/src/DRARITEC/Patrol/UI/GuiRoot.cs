@@ -7,16 +7,14 @@ namespace DRARITEC.Patrol.UI
 	using global::System.Linq;
 	using UnityDI;
 	using UnityEngine;
-	using View.Gui;
 	using Warning;
 	using UserRating;
 	using Attic;
 	using Assets.Scripts.UI.InputPanel;
 	using Assets.Scripts.UI.MentorMouse;
-	using Data.Loader;
 	using Loader;
-	using Loader.Analytic;
 	using Map;
+	using MiniGames;
 
 	/// <summary>
 	/// Builds every panel under one persistent UI camera, routes show and hide by panel ID, and

@@ -316,7 +316,7 @@ namespace DRARITEC.Patrol.UI {
 					case QuestType.TextDescription:
 						HelpArrow.EnableArrow(_activeQuest.InteractiveObjectID);
 						break;
-					case QuestType.CollectibleCollection:
+					case QuestType.Collect:
 						// Points the arrow at the hand-in object only after every collectible
 						// reaches its target count.
 						bool questIsCompleted =  _activeQuest.CollectibleParams.All(x => x.Collected >= x.NeedToCollect);

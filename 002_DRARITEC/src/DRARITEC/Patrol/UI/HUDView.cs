@@ -5,7 +5,6 @@ using DRARITEC.Patrol.Data.State;
 using DRARITEC.Patrol.Helpers;
 using DRARITEC.Patrol.System;
 using DRARITEC.Patrol.TimeManagement;
-using DRARITEC.Patrol.Utils;
 using NGUI.AtlasGenerator;
 using UnityEngine;
 
@@ -178,7 +177,7 @@ namespace DRARITEC.Patrol.UI
             }
             switch (quest.QuestType)
             {
-                case QuestType.Collectibles:
+                case QuestType.Collect:
                     _questCollectablesPanel.SetActive(true);
                     // With no goals the collectibles panel stays visible but every slot is hidden.
                     if (quest.CollectibleParams.Count == 0)

@@ -9,6 +9,7 @@ using DRARITEC.Patrol.Warning;
 using UnityDI;
 using UnityEngine;
 using Action = System.Action;
+using CurrencyType = DRARITEC.Patrol.Trade.CurrencyType;
 
 namespace DRARITEC.Patrol.UI
 {

@@ -304,7 +304,7 @@ namespace DRARITEC.Patrol.UI
                         string.Empty,
                         PlayerItemsModel.GetConcreteItemQuantity(item.ID),
                         item.Quantity,
-                        ItemsDatabase.GetIconName(item.ID),
+                        ItemsDatabase.GetIconName(item.ID, 0),
                         AtlasList);
                 }
                 else

@@ -111,7 +111,7 @@ namespace DRARITEC.Patrol.UI
                     gameObject.SetActive(enable);
                 }
             }
-            else if (id == GuiControlID.BlueMagicButtonInMagicPanel && SpellType == SpellType.Storm)
+            else if (id == GuiControlID.BlueMagicButtonInMagicPanel && SpellType == SpellType.NatureChange)
             {
                 gameObject.SetActive(enable);
             }

@@ -1,4 +1,3 @@
-using DRARITEC.Patrol.Gui;
 using UnityDI.SceneObjectBinding;
 using UnityDI;
 using UnityEngine;

@@ -11,6 +11,7 @@ namespace DRARITEC.Patrol.UI
     using Purchases;
     using TimeManagement;
     using Trade;
+    using CurrencyType = Trade.CurrencyType;
     using UI.Loader;
     using UnityDI;
     using UnityEngine;
@@ -726,7 +727,7 @@ namespace DRARITEC.Patrol.UI
                     Count = bankInfo.CurrencyCount
                 };
 
-                if (bankInfo.CurrencyType == CurrencyType.Hard)
+                if (bankInfo.CurrencyType == Purchases.CurrencyType.Hard)
                 {
                     bonus.CollectItemId = "Hard";
                     bonus.OfferBonusType = BonusType.Hard;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.UI;
 using DRARITEC.Patrol.Data.Definition;
-using DRARITEC.Patrol.InAppPurchases;
 using DRARITEC.Patrol.Items;
 using DRARITEC.Patrol.Trade;
 using NGUI.AtlasGenerator;

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace DRARITEC.Patrol.UI
 {
-	[System.Obsolete]
+	[global::System.Obsolete]
 	public class ProgressLocalMapIndicator : MonoBehaviour
 	{
 		[SerializeField]

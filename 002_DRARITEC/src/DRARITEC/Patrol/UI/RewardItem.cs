@@ -5,7 +5,7 @@ namespace DRARITEC.Patrol.UI
 	/// <summary>
 	/// Holds the widgets of one reward cell, set in the prefab.
 	/// </summary>
-	[System.Serializable]
+	[global::System.Serializable]
 	public class RewardItem : MonoBehaviour
 	{
 		public UISprite Icon;

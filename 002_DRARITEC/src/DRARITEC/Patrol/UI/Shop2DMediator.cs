@@ -260,7 +260,7 @@ namespace DRARITEC.Patrol.UI
             {
                 // No explicit rebuild here: a successful trade changes the inventory and currency,
                 // and their change events rebuild the grid.
-                if (TradeModel.TryBuy(itemID, quantity, isRefillable: false, isPremium: false))
+                if (TradeModel.TryBuy(itemID, quantity, skipDelivery: false, isDonated: false))
                 {
                     Debug.Log("Items was bought, start shop update logic!");
                 }

@@ -29,7 +29,7 @@ namespace DRARITEC.Patrol.UI
 
         private void TryShiftingDownNature(SpellType spellType)
         {
-            if (spellType == SpellType.Storm && !_changeNatureActive)
+            if (spellType == SpellType.NatureChange && !_changeNatureActive)
             {
                 _changeNatureActive = true;
                 ShiftingDown(magicTimerNature.gameObject, 1);
@@ -38,7 +38,7 @@ namespace DRARITEC.Patrol.UI
 
         private void TryShiftingUpNature(SpellType spellType)
         {
-            if (spellType == SpellType.Storm && _changeNatureActive)
+            if (spellType == SpellType.NatureChange && _changeNatureActive)
             {
                 _changeNatureActive = false;
                 ShiftingUp(magicTimerNature.gameObject, 1);

@@ -37,13 +37,13 @@ namespace DRARITEC.Patrol.UI
 
 		private List<AcStorageItemView> _instantiatedStorageItems = null;
 
-		public event System.Action<AcStorageItemDefinition> PlayerStorageItemSelected = delegate { };
+		public event global::System.Action<AcStorageItemDefinition> PlayerStorageItemSelected = delegate { };
 
-		public event System.Action<AcDeliveryItemDefinition> DeliveryItemSelected = delegate { };
+		public event global::System.Action<AcDeliveryItemDefinition> DeliveryItemSelected = delegate { };
 
-		public event System.Action<AcDeliveryItemDefinition> DeliveryItemSkipWaitingButtonClicked = delegate { };
+		public event global::System.Action<AcDeliveryItemDefinition> DeliveryItemSkipWaitingButtonClicked = delegate { };
 
-		public event System.Action<AcDeliveryItemDefinition> DeliveryItemTimerFinished = delegate { };
+		public event global::System.Action<AcDeliveryItemDefinition> DeliveryItemTimerFinished = delegate { };
 
 		/// <summary>
 		/// Must run before BuildGrid, which relies on the lists and prefabs set here.

@@ -122,7 +122,7 @@ namespace DRARITEC.Patrol.UI
             this.Loader.Hide();
             switch (result)
             {
-                case PurchaseResult.Success:
+                case PurchaseResult.Succeeded:
                     Debug.Log((object)"Purchase succeeded");
                     // Success closes the dialog. A cancel leaves it open with no alert.
                     this.Hide();

@@ -11,7 +11,7 @@ namespace DRARITEC.Patrol.UI
     [RequireComponent(typeof(UILabel))]
     public class TimerOnLabel : SceneObject
     {
-        public System.DateTime Time;
+        public global::System.DateTime Time;
 
         [Dependency]
         public ICurrentTimeProvider CurrentTimeProvider { private get; set; }
@@ -22,7 +22,7 @@ namespace DRARITEC.Patrol.UI
         {
             // Only the hours, minutes and seconds parts are shown, so whole days are dropped: 1
             // day 2 h reads as 02:.. . A past Time yields negative parts.
-            System.TimeSpan differenceTime = Time - CurrentTimeProvider.CurrentTimeUtc;
+            global::System.TimeSpan differenceTime = Time - CurrentTimeProvider.CurrentTimeUtc;
 
             _label.text = string.Format(
                 "{0:00}:{1:00}:{2:00}",

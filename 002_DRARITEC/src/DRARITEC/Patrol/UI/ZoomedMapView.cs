@@ -4,7 +4,7 @@ using UnityEngine;
 
 namespace DRARITEC.Patrol.UI
 {
-	[System.Obsolete]
+	[global::System.Obsolete]
 	public class ZoomedMapView : MonoBehaviour
 	{
 		public UnlockID UnlockId;
@@ -18,7 +18,7 @@ namespace DRARITEC.Patrol.UI
 			_questButton.SetActive(data.QuestMarkerInThisLocation);
 			// Replaces the click list each call so repeated SetData does not stack teleport
 			// handlers.
-			_teleportButton.onClick = new System.Collections.Generic.List<EventDelegate>
+			_teleportButton.onClick = new global::System.Collections.Generic.List<EventDelegate>
 			{
 				new EventDelegate(() => data.TeleportButton())
 			};

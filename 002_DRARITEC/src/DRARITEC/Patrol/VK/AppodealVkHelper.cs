@@ -1,6 +1,7 @@
 namespace DRARITEC.Patrol.VK
 {
-    using AppodealAds.Unity.Api;
+    using global::AppodealAds.Unity.Api;
+    using AppodealAds = global::AppodealAds;
 
     /// <summary>
     /// Class for use Appodeal  targeting on unity side.

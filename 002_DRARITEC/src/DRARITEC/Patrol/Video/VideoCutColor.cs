@@ -5,7 +5,7 @@ namespace DRARITEC.Patrol.Video
     /// <summary>
     /// Serializable so lists of these can be edited in the Unity inspector.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class VideoCutColor
     {
         public string VideoName;

@@ -33,7 +33,7 @@ namespace DRARITEC.Unity.AnimationUtils {
 		private readonly List<Action> _enterHandlers = new List<Action>();
 		private readonly List<Action> _leaveHandlers = new List<Action>();
 
-		public AnimatorState(string fullPath, AnimationCurve curve) {
+		public AnimatorState(string fullPath, AnimationCurve curve = null) {
 			this.FullPath = fullPath;
 			this.SpeedCurve = curve;
 			this.FullPathHash = Animator.StringToHash(fullPath);

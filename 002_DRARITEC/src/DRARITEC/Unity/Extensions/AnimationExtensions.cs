@@ -8,7 +8,7 @@ namespace DRARITEC.Unity.Extensions
         /// Sets the clip's time in seconds, applies that single pose with Sample, then disables the
         /// state so the clip is not left playing.
         /// </summary>
-        public static void Sample(this Animation animation, string clip, float time)
+        public static void Sample(this UnityEngine.Animation animation, string clip, float time)
         {
             var state = animation[clip];
             if (state == null) throw new System.NullReferenceException("Animation '" + clip + "' not found in '" + animation.gameObject.GetPath() + "'");
@@ -19,7 +19,7 @@ namespace DRARITEC.Unity.Extensions
             state.enabled = false;
         }
 
-        public static void SampleNormalized(this Animation animation, string clip, float normalizedTime)
+        public static void SampleNormalized(this UnityEngine.Animation animation, string clip, float normalizedTime)
         {
             var state = animation[clip];
             if (state == null) throw new System.NullReferenceException("Animation '" + clip + "' not found in '" + animation.gameObject.GetPath() + "'");
@@ -31,7 +31,7 @@ namespace DRARITEC.Unity.Extensions
             state.enabled = false;
         }
 
-        public static void Play(this Animation animation, string clip, float speed, float startTime)
+        public static void Play(this UnityEngine.Animation animation, string clip, float speed, float startTime)
         {
             var state = animation[clip];
             if (state == null) throw new System.NullReferenceException("Animation '" + clip + "' not found in '" + animation.gameObject.GetPath() + "'");

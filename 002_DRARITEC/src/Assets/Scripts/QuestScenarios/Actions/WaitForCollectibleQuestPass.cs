@@ -1,11 +1,9 @@
 using System.Linq;
-using Assets.Scripts.TipsManager;
 using DRARITEC.Generic.Extensions;
 using DRARITEC.Patrol.Commands;
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
-using DRARITEC.Patrol.Editor;
 using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.QuestScenarios.Actions;
 using DRARITEC.Patrol.QuestScenarios.Editor;
@@ -60,7 +58,7 @@ namespace Assets.Scripts.QuestScenarios.Actions
                 Finish();
                 return;
             }
-            if (quest.QuestType != QuestType.Collectible)
+            if (quest.QuestType != QuestType.Collect)
             {
                 Debug.LogError("[OnDerivedEnter] Tried to wait collectible quest, but quest type is not collectible. " + QuestId);
                 Finish();

@@ -88,7 +88,7 @@ namespace DRARITEC.Patrol.Cinematic.TouchControllers
 		}
 	}
 
-	[System.Serializable]
+	[global::System.Serializable]
 	public class DistanceBounds
 	{
 		public float Near;

@@ -1,9 +1,6 @@
-using DRARITEC.Extensions;
 using Assets.Scripts.UI.InputPanel;
 using UnityDI;
 using UnityEngine;
-using DRARITEC.Framework.Extensions;
-using DRARITEC.Framework.Utility;
 using DRARITEC.Unity.Extensions;
 
 namespace DRARITEC.Patrol.Cinematic.TouchControllers

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using DRARITEC.Framework.Extensions;
 using DRARITEC.Unity.Extensions;
 using UnityDI;
 using UnityEngine;
@@ -32,7 +31,7 @@ namespace DRARITEC.Patrol.Cinematic.TouchControllers
 		/// <summary>
 		/// Relaxed uses the far limit. Any other state uses the near limit.
 		/// </summary>
-		public float RelaxTarget => RelaxState == RelaxState.IsRelax ? Bounds.Distance.Far : Bounds.Distance.Near;
+		public float RelaxTarget => RelaxState == RelaxState.Far ? Bounds.Distance.Far : Bounds.Distance.Near;
 
 		private float Distance
 		{

@@ -1,6 +1,4 @@
 using UnityEngine;
-using HedgehogTeam.EasyTouch;
-using DRARITEC.Patrol.Gesture;
 
 namespace DRARITEC.Patrol.Cinematic.TouchControllers
 {

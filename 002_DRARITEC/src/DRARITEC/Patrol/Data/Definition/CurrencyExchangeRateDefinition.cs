@@ -2,7 +2,7 @@ using UnityEngine;
 using DRARITEC.Patrol.Trade;
 
 namespace DRARITEC.Patrol.Data.Definition {
-	[System.Serializable]
+	[global::System.Serializable]
 	public class CurrencyExchangeRateDefinition {
         #region Properties
 	    public CurrencyType CurrencyType { get { return _currencyType; } }

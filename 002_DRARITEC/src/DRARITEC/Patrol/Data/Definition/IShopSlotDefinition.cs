@@ -1,5 +1,4 @@
 using DRARITEC.Patrol.Trade;
-using DRARITEC.Patrol.Trade.State;
 
 namespace DRARITEC.Patrol.Data.Definition
 {

@@ -12,13 +12,13 @@ namespace DRARITEC.Patrol.Data.Definition {
         public IlluminationSettings AtticSettings;
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public class IlluminationSettingsPack {
         public Teleport LevelTeleportID;
         public IlluminationSettings[] Settings;
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public class IlluminationSettings {
         //------PARAMETERS--------
         public float TweenDuration;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 namespace DRARITEC.Patrol.Data.Definition
 {
-    [System.Serializable]
+    [global::System.Serializable]
     public class ShopUpgradeDefinition
     {
         [SerializeField] private ShopID _shopID;

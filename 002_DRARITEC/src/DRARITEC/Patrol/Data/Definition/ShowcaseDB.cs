@@ -16,7 +16,7 @@ namespace DRARITEC.Patrol.Data.Definition
         #endregion
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public class ShowcaseDefinition
     {
         #region Member variables
@@ -33,7 +33,7 @@ namespace DRARITEC.Patrol.Data.Definition
         #endregion
     }
 
-    [System.Serializable]
+    [global::System.Serializable]
     public class ShowcaseWareDefinition
     {
         #region Member variables

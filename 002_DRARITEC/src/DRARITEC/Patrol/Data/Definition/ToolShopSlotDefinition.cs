@@ -2,7 +2,7 @@ using DRARITEC.Patrol.Collectables;
 
 namespace DRARITEC.Patrol.Data.Definition
 {
-    [System.Serializable]
+    [global::System.Serializable]
     public class ToolShopSlotDefinition : BaseShopSlotDefinition
     {
         /// <summary>

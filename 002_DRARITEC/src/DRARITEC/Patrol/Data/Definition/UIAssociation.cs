@@ -3,9 +3,9 @@ namespace DRARITEC.Patrol.Data.Definition
     using Interactivity.Character;
     using InteractiveObject;
     using Nature;
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
     using UnityEngine;
 
     [Serializable]

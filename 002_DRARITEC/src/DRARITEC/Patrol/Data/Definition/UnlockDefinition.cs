@@ -3,13 +3,13 @@ using System;
 namespace DRARITEC.Patrol.Data.Definition
 {
 	/// <summary>
-	/// Each member is one bit and bits 0 to 17 are all taken, so a new member starts at 1 &lt;&lt;
-	/// 18.
+	/// Each member but Nothing is one bit and bits 0 to 18 are all taken, so a new member starts
+	/// at 1 &lt;&lt; 19.
 	/// </summary>
 	[Flags]
     public enum UnlockID
     {
-
+        Nothing = 0,
         UL_City = 1 << 0, // Локация город. Разблокируется за советы, которые идут в подарок к бандлу Локации Лес.
 
         UL_Attic = 1 << 16,
@@ -34,6 +34,8 @@ namespace DRARITEC.Patrol.Data.Definition
         UL_Forest_HauntedHouse = 1 << 11,
         UL_Forest_EntangledTree = 1 << 12,
         UL_Forest_BigDryTree = 1 << 17,
+
+        EveryLocation = 1 << 18,
     }
 
     /// <summary>

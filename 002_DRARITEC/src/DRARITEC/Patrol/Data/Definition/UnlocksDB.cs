@@ -1,7 +1,7 @@
 namespace DRARITEC.Patrol.Data.Definition
 {
-    using System;
-    using System.Linq;
+    using global::System;
+    using global::System.Linq;
     using UnityEngine;
 
     [Serializable]

@@ -1,6 +1,6 @@
 namespace DRARITEC.Patrol.Data.Definition
 {
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
     using UnityEngine;
 
     [CreateAssetMenu(menuName = "DB/UpInventorySetting")]

@@ -3,11 +3,10 @@ namespace DRARITEC.Patrol.Data.Managers
     using Data.Definition.NPC;
     using Data.Definition.Quest;
     using Data.State;
-    using System;
+    using global::System;
     using TimeManagement;
     using UnityDI;
     using UnityEngine;
-    using Utils;
 
     /// <summary>
     /// Keeps one rotating season quest alive in the save state and swaps in a new one each time the

@@ -3,7 +3,7 @@ namespace DRARITEC.Patrol.Data.Managers
     using Data.Models;
     using InputCasting;
     using Interactivity.Character;
-    using System.Linq;
+    using global::System.Linq;
     using UI;
     using UnityEngine;
 

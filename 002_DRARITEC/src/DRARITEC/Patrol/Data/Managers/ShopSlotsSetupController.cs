@@ -2,7 +2,7 @@ namespace DRARITEC.Patrol.Data.Managers
 {
     using Data.Definition;
     using Data.Models;
-    using System.Collections.Generic;
+    using global::System.Collections.Generic;
     using Trade;
     using UnityEngine;
 

@@ -3,9 +3,9 @@ namespace DRARITEC.Patrol.Data.Managers
     using Collectables;
     using Data.Models;
     using Items;
-    using System;
-    using System.Collections.Generic;
-    using System.Linq;
+    using global::System;
+    using global::System.Collections.Generic;
+    using global::System.Linq;
     using Trade;
     using UnityEngine;
 

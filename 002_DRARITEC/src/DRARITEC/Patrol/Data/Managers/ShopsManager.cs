@@ -7,7 +7,6 @@ namespace DRARITEC.Patrol.Data.Managers
     using DRARITEC.Patrol.Data.Definition;
     using DRARITEC.Patrol.Data.Definition.Upgrade;
     using DRARITEC.Patrol.Data.Models;
-    using DRARITEC.Patrol.Id;
     using DRARITEC.Patrol.Interactivity.Character;
     using DRARITEC.Patrol.InteractiveObject;
     using DRARITEC.Patrol.InputCasting;

@@ -93,7 +93,7 @@ namespace DRARITEC.Patrol.Data.Managers
 				{
 					TimeQuestStart = CurrentTimeProvider.CurrentTimeUtc,
 					SecondsToUnlock = UnlocksDB.GetLocationUnlockData(unlockID).TimeInMins * 60
-				});
+				}, false);
 		}
 
 		private void OnUnlockFinished(UnlockID unlockID)
@@ -109,7 +109,7 @@ namespace DRARITEC.Patrol.Data.Managers
 			QuestsModel.RemoveQuest(unlockID.ToString());
 			QuestsModel.AddNewTextQuest(unlockID.ToString(), UnlocksDB.GetLocationUnlockData(unlockID).QuestTitle,
 				UnlocksDB.GetLocationUnlockData(unlockID).QuestMessage,
-				InteractiveObjectsDB.GetInteractiveObjectID(unlockID));
+				InteractiveObjectsDB.GetInteractiveObjectID(unlockID), false);
 
 			var ItemId = InteractiveObjectsDB.GetInteractiveObjectID(unlockID);
 			// Tracking is switched on here and off again in OnUnlockComplete.
@@ -154,7 +154,7 @@ namespace DRARITEC.Patrol.Data.Managers
 				{
 					TimeQuestStart = CurrentTimeProvider.CurrentTimeUtc,
 					SecondsToUnlock = upgradeData.TimeInMins * 60
-				});
+				}, false);
 		}
 
 		private void OnLocationUpgradeFinished(LocationUpgradeID locationUpgradeID)
@@ -173,7 +173,7 @@ namespace DRARITEC.Patrol.Data.Managers
 			QuestsModel.RemoveQuest(locationUpgradeID.ToString());
 			QuestsModel.AddNewTextQuest(locationUpgradeID.ToString(), upgradeData.QuestTitle,
 				upgradeData.QuestMessage,
-				InteractiveObjectsDB.GetInteractiveObjectID(locationUpgradeID));
+				InteractiveObjectsDB.GetInteractiveObjectID(locationUpgradeID), false);
 
 			var ItemId = InteractiveObjectsDB.GetInteractiveObjectID(locationUpgradeID);
 			ChangeTrackingState.Invoke(ItemId, true);

@@ -26,7 +26,7 @@ namespace DRARITEC.Patrol.Data.Models
 		}
 
 		/// <summary>
-		/// Debug helper that fills the encyclopedia with every group. Animals get note, sound,
+		/// Debug helper that fills the encyclopedia with every group. Familiars get note, sound,
 		/// material and photo entries; plants get only note and photo. Other group types are
 		/// skipped.
 		/// </summary>
@@ -34,7 +34,7 @@ namespace DRARITEC.Patrol.Data.Models
 		{
 			foreach (CollectibleGroup group in CollectableGroupsDB.CollectibleGroups)
 			{
-				if (group.GroupType == CollectibleGroup.CollectibleGroupType.Animals)
+				if (group.GroupType == CollectibleGroup.CollectibleGroupType.Familiars)
 				{
 					Pedia.Add(group.Name, (int)CollectibleItem.CollectibleItemSubType.Note);
 					Pedia.Add(group.Name, (int)CollectibleItem.CollectibleItemSubType.Sound);

@@ -13,6 +13,7 @@ using DRARITEC.Patrol.Items;
 using DRARITEC.Patrol.TimeManagement;
 using DRARITEC.Patrol.Tutorial;
 using DRARITEC.AppodealAds;
+using CurrencyType = DRARITEC.Patrol.Trade.CurrencyType;
 
 namespace DRARITEC.Patrol.Data.Models
 {

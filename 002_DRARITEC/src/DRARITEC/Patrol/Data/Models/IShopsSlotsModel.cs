@@ -1,6 +1,5 @@
 using DRARITEC.Patrol.Data.State;
 using DRARITEC.Patrol.Trade;
-using DRARITEC.Patrol.Trade.State;
 
 namespace DRARITEC.Patrol.Data.Models
 {

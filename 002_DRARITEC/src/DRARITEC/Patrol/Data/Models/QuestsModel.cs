@@ -5,10 +5,10 @@ namespace DRARITEC.Patrol.Data.Models
 	using DRARITEC.Patrol.InteractiveObject;
 	using DRARITEC.Patrol.Items;
 	using DRARITEC.Patrol.TimeManagement;
-	using System;
-	using System.Collections.Generic;
-	using System.Diagnostics.CodeAnalysis;
-	using System.Linq;
+	using global::System;
+	using global::System.Collections.Generic;
+	using global::System.Diagnostics.CodeAnalysis;
+	using global::System.Linq;
 	using UnityDI;
 	using UnityEngine;
 

@@ -301,7 +301,7 @@ namespace DRARITEC.Patrol.Data.Models
             // InitialUnlocked entries start complete.
             foreach (var unlock in UnlocksDb.LocationUnlocks.Where(unlock => _unlocksStates.All(x => x.ID != unlock.ID)))
             {
-                _unlocksStates.Add(new UnlocksState { ID = unlock.ID, UnlockState = unlock.InitialUnlocked ? UnlockState.Complete : UnlockState.Locked });
+                _unlocksStates.Add(new UnlocksState { ID = unlock.ID, UnlockState = unlock.InitialUnlocked ? UnlockState.Complete : UnlockState.Available });
             }
         }
 

@@ -15,7 +15,7 @@ namespace DRARITEC.Patrol.Data.State
             {
                 // T must have a public constructor taking the name as its single string argument,
                 // otherwise this throws at runtime.
-                val = (T)System.Activator.CreateInstance(typeof(T), name);
+                val = (T)global::System.Activator.CreateInstance(typeof(T), name);
                 _list.Add(val);
             }
 

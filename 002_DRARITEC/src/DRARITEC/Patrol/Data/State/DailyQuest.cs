@@ -11,23 +11,24 @@ using UnityEngine;
 namespace DRARITEC.Patrol.Data.State
 {
 	[Serializable]
-	[System.Runtime.Serialization.DataContract]
+	[global::System.Runtime.Serialization.DataContract]
 	public class DailyQuest
 	{
 		public enum DailyQuestState
 		{
 			InProgress,
-			Done
+			Done,
+			Active
 		}
 
-		[System.Runtime.Serialization.DataMember(IsRequired = true)] public string Name;
-		[System.Runtime.Serialization.DataMember(IsRequired = true)] public string Description;
-		[System.Runtime.Serialization.DataMember(IsRequired = true)] public DailyActivity ActivityType;
-		[System.Runtime.Serialization.DataMember(IsRequired = true)] public List<CollectibleParamForDailyQuests> AddedItemsPool;
-		[System.Runtime.Serialization.DataMember(IsRequired = true)] public List<CollectibleParamForDailyQuests> Targets;
-		[System.Runtime.Serialization.DataMember(IsRequired = true)] public List<CollectibleParamForDailyQuests> Rewards;
-		[System.Runtime.Serialization.DataMember(IsRequired = true)] public DailyQuestState State;
-		[System.Runtime.Serialization.DataMember(IsRequired = true)] public int Soft;
+		[global::System.Runtime.Serialization.DataMember(IsRequired = true)] public string Name;
+		[global::System.Runtime.Serialization.DataMember(IsRequired = true)] public string Description;
+		[global::System.Runtime.Serialization.DataMember(IsRequired = true)] public DailyActivity ActivityType;
+		[global::System.Runtime.Serialization.DataMember(IsRequired = true)] public List<CollectibleParamForDailyQuests> AddedItemsPool;
+		[global::System.Runtime.Serialization.DataMember(IsRequired = true)] public List<CollectibleParamForDailyQuests> Targets;
+		[global::System.Runtime.Serialization.DataMember(IsRequired = true)] public List<CollectibleParamForDailyQuests> Rewards;
+		[global::System.Runtime.Serialization.DataMember(IsRequired = true)] public DailyQuestState State;
+		[global::System.Runtime.Serialization.DataMember(IsRequired = true)] public int Soft;
 
 		public DailyQuest()
 		{
@@ -64,7 +65,7 @@ namespace DRARITEC.Patrol.Data.State
 					AddedItemsPool.Add(item);
 				}
 			}
-			else if (item.Id.Type == InventoryType.OtherCollectable)
+			else if (item.Id.Type == InventoryType.FairyItem)
 			{
 				// Other collectables are added whenever the group filter fails, without merging by
 				// name.

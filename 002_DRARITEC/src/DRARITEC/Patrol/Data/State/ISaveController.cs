@@ -1,7 +1,5 @@
-using DRARITEC.Patrol.Logging;
 using System;
 using System.Security.Cryptography;
-using DRARITEC.Patrol.Utils;
 
 namespace DRARITEC.Patrol.Data.State
 {

@@ -1,5 +1,3 @@
-using DRARITEC.Patrol.NumberFormatter;
-
 namespace DRARITEC.Patrol.Data.State
 {
     /// <summary>

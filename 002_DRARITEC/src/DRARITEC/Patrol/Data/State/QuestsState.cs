@@ -9,16 +9,16 @@ namespace DRARITEC.Patrol.Data.State
     [UsedImplicitly]
     public class QuestsState
     {
-        public System.DateTime LastDailyQuestGenerated;
-        public System.Collections.Generic.List<DailyQuestState> DailyQuests;
-        public System.Collections.Generic.List<QuestState> Quests;
-        public System.Collections.Generic.List<QuestState> CompleteQuests;
+        public global::System.DateTime LastDailyQuestGenerated;
+        public global::System.Collections.Generic.List<DailyQuestState> DailyQuests;
+        public global::System.Collections.Generic.List<QuestState> Quests;
+        public global::System.Collections.Generic.List<QuestState> CompleteQuests;
 
         public QuestsState()
         {
-            DailyQuests = new System.Collections.Generic.List<DailyQuestState>();
-            Quests = new System.Collections.Generic.List<QuestState>();
-            CompleteQuests = new System.Collections.Generic.List<QuestState>();
+            DailyQuests = new global::System.Collections.Generic.List<DailyQuestState>();
+            Quests = new global::System.Collections.Generic.List<QuestState>();
+            CompleteQuests = new global::System.Collections.Generic.List<QuestState>();
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using DRARITEC.Patrol.Data.Definition;
-using DRARITEC.Patrol.Data.Definition.MapObjects;
 using DRARITEC.Patrol.Helpers;
 using JetBrains.Annotations;
 using Newtonsoft.Json.Linq;

@@ -1,9 +1,7 @@
 using System;
 using System.Runtime.Serialization;
-using DRARITEC.Patrol.Ait;
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Interactivity.Character;
-using DRARITEC.Patrol.Interactivity.Character.Actions;
 using DRARITEC.Patrol.Magic;
 using UnityEngine;
 

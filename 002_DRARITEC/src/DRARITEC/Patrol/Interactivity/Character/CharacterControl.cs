@@ -5,7 +5,6 @@ using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.QuestScenarios.Actions;
 using DRARITEC.Patrol.SceneManagement;
-using DRARITEC.Patrol.Tutorials;
 using DRARITEC.Patrol.UI;
 using DRARITEC.Patrol.Warning;
 using UnityDI;

@@ -1,7 +1,3 @@
-using DRARITEC.Patrol.Graphics;
-using DRARITEC.Patrol.DataAccess;
-using Zenject;
-
 namespace DRARITEC.Patrol.Interactivity.Character
 {
     /// <summary>

@@ -1,6 +1,5 @@
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
-using DRARITEC.Patrol.Editor;
 using DRARITEC.Patrol.QuestScenarios.Editor;
 using HutongGames.PlayMaker;
 using UnityDI;

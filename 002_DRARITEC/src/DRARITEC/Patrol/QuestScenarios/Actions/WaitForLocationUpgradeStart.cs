@@ -3,12 +3,10 @@ using DRARITEC.Patrol.Commands;
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
-using DRARITEC.Patrol.Editor;
 using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.QuestScenarios.Editor;
 using HutongGames.PlayMaker;
 using UnityDI;
-using IUnlock = DRARITEC.Patrol.Data.State.IUnlock;
 
 namespace DRARITEC.Patrol.QuestScenarios.Actions
 {
@@ -40,7 +38,7 @@ namespace DRARITEC.Patrol.QuestScenarios.Actions
             {
                 Finish();
             }
-            else if (level - 1 == LocationUpgradeLevel && LocationUpgradesModel.GetLocationUpgradeState(LocationUpgradeID) != UnlockState.NotStarted)
+            else if (level - 1 == LocationUpgradeLevel && LocationUpgradesModel.GetLocationUpgradeState(LocationUpgradeID) != LocationUpgradeState.Ready)
             {
                 Finish();
             }

@@ -1,4 +1,3 @@
-using DRARITEC.Patrol.Analytics;
 using DRARITEC.Patrol.SceneManagement;
 using HutongGames.PlayMaker;
 using UnityDI;

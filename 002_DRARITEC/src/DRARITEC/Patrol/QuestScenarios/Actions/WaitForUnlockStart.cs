@@ -3,12 +3,10 @@ using DRARITEC.Patrol.Commands;
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
-using DRARITEC.Patrol.Editor;
 using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.QuestScenarios.Editor;
 using HutongGames.PlayMaker;
 using UnityDI;
-using IUnlock = DRARITEC.Patrol.Data.State.IUnlock;
 
 namespace DRARITEC.Patrol.QuestScenarios.Actions
 {
@@ -35,7 +33,7 @@ namespace DRARITEC.Patrol.QuestScenarios.Actions
         public override void OnDerivedEnter()
         {
             // Any state other than NotStarted, including Complete, finishes right away.
-            var containsInUpgradeCompletedList = UnlocksModel.GetUnlockState(UnlockID) != UnlockState.NotStarted;
+            var containsInUpgradeCompletedList = UnlocksModel.GetUnlockState(UnlockID) != UnlockState.Available;
             if (containsInUpgradeCompletedList)
             {
                 Finish();

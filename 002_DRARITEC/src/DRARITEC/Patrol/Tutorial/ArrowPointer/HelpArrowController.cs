@@ -96,7 +96,7 @@ namespace DRARITEC.Patrol.Tutorial.ArrowPointer
         {
             Vector3 position = new Vector3();
             if (InteractiveObjectsManager == null) { return false; }
-            if (InteractiveObjectsManager.GetNpcPositionOrTeleportIfExists(_interactiveObjectIDSelected, out position))
+            if (InteractiveObjectsManager.GetNpcPositionOrTeleportIfExists(_interactiveObjectIDSelected, ref position))
             {
                 _calculatedTarget = position;
                 return true;

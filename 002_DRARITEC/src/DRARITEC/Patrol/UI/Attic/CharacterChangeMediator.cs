@@ -7,7 +7,6 @@ using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.Interactivity.Character;
 using DRARITEC.Patrol.Purchases;
 using DRARITEC.Patrol.System;
-using DRARITEC.Patrol.Utils;
 using DRARITEC.Patrol.Warning;
 using UnityDI;
 using DRARITEC.Patrol.ClothesChanger;

@@ -1,7 +1,6 @@
 using DRARITEC.Animation;
 using DRARITEC.Patrol.ClothesChanger;
 using DRARITEC.Patrol.Interactivity.Character;
-using DRARITEC.Patrol.Utils;
 using DRARITEC.Patrol.Warning;
 using UnityDI;
 using System;

@@ -36,7 +36,7 @@ namespace DRARITEC.Patrol.UI.Map
         /// One subscription attaches the handler to every teleport button, and removing it detaches
         /// it from all of them.
         /// </summary>
-        public event System.Action<Teleport, string> OnTeleportButtonClick
+        public event global::System.Action<Teleport, string> OnTeleportButtonClick
         {
             add
             {
@@ -60,7 +60,7 @@ namespace DRARITEC.Patrol.UI.Map
             }
         }
 
-    public event System.Action OnExitButton
+    public event global::System.Action OnExitButton
         {
             add
             {
@@ -78,7 +78,7 @@ namespace DRARITEC.Patrol.UI.Map
             }
         }
 
-        public event System.Action<UnlockID> OnTeleportButton
+        public event global::System.Action<UnlockID> OnTeleportButton
         {
             add
             {

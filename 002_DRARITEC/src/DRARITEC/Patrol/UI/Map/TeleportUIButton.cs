@@ -12,7 +12,7 @@ namespace DRARITEC.Patrol.UI.Map
 		public Teleport _teleportDestination;
 		[SerializeField] private string _spawnName = "StartPoint";
 
-		public event System.Action<Teleport, string> OnButtonClick = (teleport, spawnName) => {};
+		public event global::System.Action<Teleport, string> OnButtonClick = (teleport, spawnName) => {};
 
 		private void Awake()
 		{

@@ -10,7 +10,7 @@ namespace DRARITEC.Patrol.UI.Map
 	{
 		public UnlockID UnlockAssociation;
 
-		public event System.Action<UnlockID> OnButtonClick = (id) => {};
+		public event global::System.Action<UnlockID> OnButtonClick = (id) => {};
 
 		private void Awake()
 		{

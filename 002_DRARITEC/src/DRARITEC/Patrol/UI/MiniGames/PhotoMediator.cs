@@ -123,7 +123,7 @@ namespace DRARITEC.Patrol.UI.MiniGames
 
 		private void CollectComplete(CollectableType type, string name, int stars)
 		{
-			if (type != CollectableType.Collectible) return;
+			if (type != CollectableType.Familiar) return;
 			// groupItem is read before the null check below, so it must have been set by Show.
 			var familiarName = groupItem.LocalizationNameKey;
 			string texturename = string.Empty;

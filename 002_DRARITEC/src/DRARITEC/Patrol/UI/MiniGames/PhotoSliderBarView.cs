@@ -133,7 +133,7 @@ namespace DRARITEC.Patrol.UI.MiniGames
 			int stars)
 		{
 			// Plant results are ignored here, so the slider keeps moving for them.
-			if (type != CollectableType.Collectible) return;
+			if (type != CollectableType.Familiar) return;
 			_isCatch = true;
 			_card.ShowCard(atlasList, familiarName, familiarPicture, type, stars);
 			_sliderThumb.mainTexture = null;

@@ -30,8 +30,8 @@ namespace DRARITEC.Patrol.UserInput.TouchHandler
 
         public void ProcessTap(TapType tapType)
         {
-            // Teleport.None means no destination, so the tap does nothing.
-            if (_teleport != Teleport.None)
+            // Teleport.EMPTY means no destination, so the tap does nothing.
+            if (_teleport != Teleport.EMPTY)
                 this.SceneManager.LoadScene(_teleport, "StartPoint");
         }
 

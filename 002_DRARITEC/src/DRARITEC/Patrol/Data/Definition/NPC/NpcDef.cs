@@ -1,6 +1,5 @@
 using UnityEngine;
 using DRARITEC.Patrol.InteractiveObject;
-using DRARITEC.Patrol.Assets;
 using DRARITEC.Patrol.Data.RuntimeCache;
 
 namespace DRARITEC.Patrol.Data.Definition.NPC {
@@ -8,7 +7,7 @@ namespace DRARITEC.Patrol.Data.Definition.NPC {
     /// Character definition; portraits are resolved lazily through texture cache links rather than
     /// held as direct texture references.
     /// </summary>
-    [System.Serializable]
+    [global::System.Serializable]
     public class NpcDef {
         /// <summary>
         /// Yields null when the cached value is missing or not a Texture2D, because of the "as"

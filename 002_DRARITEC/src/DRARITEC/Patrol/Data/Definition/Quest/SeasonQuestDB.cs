@@ -5,7 +5,6 @@ using DRARITEC.Patrol.Data.Definition.NPC;
 using DRARITEC.Patrol.Data.State;
 using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.Nature;
-using DRARITEC.Patrol.States;
 using Newtonsoft.Json;
 using System.Linq;
 using System.Runtime.Serialization;

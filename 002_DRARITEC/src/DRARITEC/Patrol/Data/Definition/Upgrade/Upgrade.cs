@@ -1,7 +1,7 @@
 namespace DRARITEC.Patrol.Data.Definition.Upgrade
 {
     using Data.State;
-    using System;
+    using global::System;
     using UnityEngine;
 
     [Serializable]

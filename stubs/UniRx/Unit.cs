@@ -1,0 +1,11 @@
+// Stand-in for UniRx: Unit, the value of a stream that only signals that something happened.
+using System;
+
+namespace UniRx
+{
+	[Serializable]
+	public struct Unit
+	{
+		public static readonly Unit Default = new Unit();
+	}
+}

@@ -1,0 +1,307 @@
+// Stand-in for the Unity engine: Component, Behaviour, MonoBehaviour and ScriptableObject.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Component : Object
+	{
+		internal GameObject gameObjectValue;
+
+		public GameObject gameObject
+		{
+			get { return gameObjectValue; }
+		}
+
+		public Transform transform
+		{
+			get { return ReferenceEquals(gameObjectValue, null) ? null : gameObjectValue.transform; }
+		}
+
+		public override string name
+		{
+			get { return ReferenceEquals(gameObjectValue, null) ? base.name : gameObjectValue.name; }
+			set
+			{
+				if (ReferenceEquals(gameObjectValue, null))
+				{
+					base.name = value;
+				}
+				else
+				{
+					gameObjectValue.name = value;
+				}
+			}
+		}
+
+		public string tag
+		{
+			get { return gameObjectValue.tag; }
+			set { gameObjectValue.tag = value; }
+		}
+
+		public bool CompareTag(string tag)
+		{
+			return gameObjectValue.CompareTag(tag);
+		}
+
+		public T GetComponent<T>()
+		{
+			return gameObjectValue.GetComponent<T>();
+		}
+
+		public Component GetComponent(Type type)
+		{
+			return gameObjectValue.GetComponent(type);
+		}
+
+		public Component GetComponent(string type)
+		{
+			return gameObjectValue.GetComponent(type);
+		}
+
+		public T[] GetComponents<T>()
+		{
+			return gameObjectValue.GetComponents<T>();
+		}
+
+		public Component[] GetComponents(Type type)
+		{
+			return gameObjectValue.GetComponents(type);
+		}
+
+		public T GetComponentInChildren<T>()
+		{
+			return gameObjectValue.GetComponentInChildren<T>();
+		}
+
+		public T GetComponentInChildren<T>(bool includeInactive)
+		{
+			return gameObjectValue.GetComponentInChildren<T>(includeInactive);
+		}
+
+		public Component GetComponentInChildren(Type type)
+		{
+			return gameObjectValue.GetComponentInChildren(type);
+		}
+
+		public Component GetComponentInChildren(Type type, bool includeInactive)
+		{
+			return gameObjectValue.GetComponentInChildren(type, includeInactive);
+		}
+
+		public T[] GetComponentsInChildren<T>()
+		{
+			return gameObjectValue.GetComponentsInChildren<T>();
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			return gameObjectValue.GetComponentsInChildren<T>(includeInactive);
+		}
+
+		public Component[] GetComponentsInChildren(Type type)
+		{
+			return gameObjectValue.GetComponentsInChildren(type);
+		}
+
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		{
+			return gameObjectValue.GetComponentsInChildren(type, includeInactive);
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			return gameObjectValue.GetComponentInParent<T>();
+		}
+
+		public Component GetComponentInParent(Type type)
+		{
+			return gameObjectValue.GetComponentInParent(type);
+		}
+
+		public T[] GetComponentsInParent<T>()
+		{
+			return gameObjectValue.GetComponentsInParent<T>();
+		}
+
+		public T[] GetComponentsInParent<T>(bool includeInactive)
+		{
+			return gameObjectValue.GetComponentsInParent<T>(includeInactive);
+		}
+
+		public void SendMessage(string methodName)
+		{
+			gameObjectValue.SendMessage(methodName);
+		}
+
+		public void SendMessage(string methodName, object value)
+		{
+			gameObjectValue.SendMessage(methodName, value);
+		}
+
+		public void SendMessage(string methodName, SendMessageOptions options)
+		{
+			gameObjectValue.SendMessage(methodName, options);
+		}
+
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			gameObjectValue.SendMessage(methodName, value, options);
+		}
+
+		public void BroadcastMessage(string methodName)
+		{
+			gameObjectValue.BroadcastMessage(methodName);
+		}
+
+		public void BroadcastMessage(string methodName, object parameter)
+		{
+			gameObjectValue.BroadcastMessage(methodName, parameter);
+		}
+
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		{
+			gameObjectValue.BroadcastMessage(methodName, parameter, options);
+		}
+	}
+
+	public class Behaviour : Component
+	{
+		internal bool enabledValue = true;
+
+		public bool enabled
+		{
+			get { return enabledValue; }
+			set
+			{
+				if (enabledValue == value)
+				{
+					return;
+				}
+				enabledValue = value;
+				EngineHost.EnabledChanged(this);
+			}
+		}
+
+		public bool isActiveAndEnabled
+		{
+			get { return enabledValue && !destroyed && !ReferenceEquals(gameObjectValue, null) && gameObjectValue.activeInHierarchy; }
+		}
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		// Life-cycle state kept by the engine loop.
+		internal bool awoken;
+		internal bool onEnableCalled;
+		internal bool started;
+
+		public bool useGUILayout { get; set; }
+
+		public static void print(object message)
+		{
+			Debug.Log(message);
+		}
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			return Coroutines.Start(this, routine, null);
+		}
+
+		public Coroutine StartCoroutine(string methodName)
+		{
+			return StartCoroutine(methodName, null);
+		}
+
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			IEnumerator routine = Messages.CallForEnumerator(this, methodName, value);
+			if (routine == null)
+			{
+				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+				return null;
+			}
+			return Coroutines.Start(this, routine, methodName);
+		}
+
+		public void StopCoroutine(IEnumerator routine)
+		{
+			Coroutines.Stop(this, routine);
+		}
+
+		public void StopCoroutine(Coroutine routine)
+		{
+			Coroutines.Stop(this, routine);
+		}
+
+		public void StopCoroutine(string methodName)
+		{
+			Coroutines.Stop(this, methodName);
+		}
+
+		public void StopAllCoroutines()
+		{
+			Coroutines.StopAll(this);
+		}
+
+		public void Invoke(string methodName, float time)
+		{
+			Invoker.Add(this, methodName, time, -1f);
+		}
+
+		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		{
+			Invoker.Add(this, methodName, time, repeatRate);
+		}
+
+		public void CancelInvoke()
+		{
+			Invoker.Cancel(this, null);
+		}
+
+		public void CancelInvoke(string methodName)
+		{
+			Invoker.Cancel(this, methodName);
+		}
+
+		public bool IsInvoking()
+		{
+			return Invoker.IsInvoking(this, null);
+		}
+
+		public bool IsInvoking(string methodName)
+		{
+			return Invoker.IsInvoking(this, methodName);
+		}
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject
+		{
+			return (T)CreateInstance(typeof(T));
+		}
+
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			ScriptableObject so = CreateUnawakened(type);
+			EngineHost.AwakeScriptableObject(so);
+			return so;
+		}
+
+		public static ScriptableObject CreateInstance(string className)
+		{
+			Type type = TypeFinder.Find(className);
+			return type == null ? null : CreateInstance(type);
+		}
+
+		internal static ScriptableObject CreateUnawakened(Type type)
+		{
+			ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+			so.name = "";
+			return so;
+		}
+	}
+}
