@@ -1,4 +1,5 @@
 using HutongGames.PlayMaker;
+using UnityEngine;
 
 /// <summary>
 /// Turns an NGUI button on or off by toggling its collider and setting the matching visual state.

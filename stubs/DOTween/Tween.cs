@@ -117,7 +117,7 @@ namespace DG.Tweening
 		}
 
 		/// <summary>
-		/// Loop number and the eased fraction inside that loop, for a position.
+		/// The eased fraction (0 start, 1 end) at a position, going back on odd Yoyo loops.
 		/// </summary>
 		internal float EasedFraction(float position)
 		{

@@ -19,7 +19,7 @@ public static class NGUITools
 	/// A copy of the prefab under the parent, at its origin with no rotation and unit scale, on the
 	/// parent's layer.
 	/// </summary>
-	public static GameObject AddChild(GameObject parent, GameObject prefab)
+	public static GameObject AddChild(this GameObject parent, GameObject prefab)
 	{
 		if (prefab == null)
 		{

@@ -99,11 +99,6 @@ namespace HutongGames.PlayMaker
 			get { return _activeState != null ? _activeState.Name : string.Empty; }
 		}
 
-		public bool Started
-		{
-			get { return _started; }
-		}
-
 		/// <summary>
 		/// True once a state with no transitions has finished all its actions: nothing can move
 		/// the machine any more.

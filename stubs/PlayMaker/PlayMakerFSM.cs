@@ -34,11 +34,6 @@ public class PlayMakerFSM : MonoBehaviour
 		get { return Fsm.Variables; }
 	}
 
-	public FsmTemplate FsmTemplate
-	{
-		get { return fsmTemplate; }
-	}
-
 	/// <summary>
 	/// Replaces the FSM with a new one made from the template's definition; it starts when the
 	/// component next starts or updates.

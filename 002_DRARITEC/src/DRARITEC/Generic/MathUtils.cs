@@ -79,7 +79,7 @@ namespace DRARITEC.Generic
         /// Maps v linearly from x1..x2 onto y1..y2 without clamping: v 5 in 0..10 onto 100..200
         /// gives 150. x1 equal to x2 divides by zero.
         /// </summary>
-        public static float Rerange(float v, float x1, float x2, float y1, float y2)
+        public static float Rerange(this float v, float x1, float x2, float y1, float y2)
         {
             return (y2 - y1) * (v - x1) / (x2 - x1) + y1;
         }

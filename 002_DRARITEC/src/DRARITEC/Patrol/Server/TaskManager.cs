@@ -80,7 +80,7 @@ namespace DRARITEC.Patrol.Server
 			return Observable.Create<RegistrationState>(observer =>
 			{
 				// With no stored id the server is not contacted and the result is NotRegistrate.
-				if (SharedState.UserId.IsNullOrEmpty())
+				if (string.IsNullOrEmpty(SharedState.UserId))
 				{
 					observer.OnNext(RegistrationState.NotRegistrate);
 					observer.OnCompleted();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
-using FluffyUnderware.DevTools.Extensions;
 using JetBrains.Annotations;
 using UnityEngine;
 
