@@ -1,5 +1,4 @@
-// Stand-in for the Appodeal ads plug-in (AppodealAds.Unity.Api.Appodeal): a rewarded video that is
-// always ready; showing it reports shown and closed, then the next one is ready.
+// Stand-in for the Appodeal ads plug-in (AppodealAds.Unity.Api.Appodeal): a shown video reports shown and closed.
 using AppodealAds.Unity.Common;
 
 namespace AppodealAds.Unity.Api

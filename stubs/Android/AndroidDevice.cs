@@ -1,5 +1,4 @@
-// Stand-in for the Android device behind the engine's Java bridge: routes each Java call, by class
-// name, to the small device services below; a class it does not know answers the default value.
+// Stand-in for the Android device behind the engine's Java bridge: routes Java calls by class name to the stand-ins here.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,4 @@
-// Stand-in for the local notification plug-in's Java side
-// (com.valrevik.localnotifications.LocalNotificationService): keeps the notifications the game
-// schedules until it cancels them.
+// Stand-in for the local notification plug-in's Java side (LocalNotificationService): keeps scheduled notifications.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
-// Stand-in for the VK SDK's Java side (com.vk.sdk.draritec.VKSdkMain): a local VK account with its
-// friends and groups; it answers the game's calls by calling the game's listener proxies back.
+// Stand-in for the VK SDK's Java side (com.vk.sdk.draritec.VKSdkMain): a local VK account with friends and groups.
 using System.Collections.Generic;
 using System.Linq;
 using Newtonsoft.Json.Linq;

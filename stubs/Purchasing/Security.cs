@@ -1,5 +1,4 @@
-// Stand-in for Unity IAP receipt validation (UnityEngine.Purchasing.Security): it holds no key and
-// knows no receipt, so every validation throws IAPSecurityException.
+// Stand-in for Unity IAP receipt validation (UnityEngine.Purchasing.Security): no key, no known receipt, so validation always throws.
 using System;
 
 namespace UnityEngine.Purchasing.Security

@@ -1,5 +1,4 @@
-// Stand-in for the key holders Unity IAP generates into the game (GooglePlayTangle, AppleTangle):
-// they are not rebuilt and hold no key.
+// Stand-in for the key holders Unity IAP generates into the game (GooglePlayTangle, AppleTangle): they hold no key.
 namespace UnityEngine.Purchasing.Security
 {
 	public class GooglePlayTangle

@@ -1,5 +1,4 @@
-// Stand-in for the Easy Movie Texture video player (MediaPlayerCtrl): a loaded video reports ready,
-// "plays" for a second of game time and reports its end; nothing is decoded or drawn.
+// Stand-in for the Easy Movie Texture video player (MediaPlayerCtrl): a loaded video plays a second of game time, then ends.
 using UnityEngine;
 
 public class MediaPlayerCtrl : MonoBehaviour

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine: Application, plain values set by EngineHost.
-using System;
 using System.IO;
 
 namespace UnityEngine
@@ -26,19 +25,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static string dataPath
-		{
-			get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); }
-		}
-
 		public static RuntimePlatform platform
 		{
 			get { return EngineHost.Platform; }
-		}
-
-		public static bool isEditor
-		{
-			get { return false; }
 		}
 
 		public static bool isPlaying
@@ -46,19 +35,9 @@ namespace UnityEngine
 			get { return true; }
 		}
 
-		public static bool isMobilePlatform
-		{
-			get { return EngineHost.Platform == RuntimePlatform.Android || EngineHost.Platform == RuntimePlatform.IPhonePlayer; }
-		}
-
 		public static string version
 		{
 			get { return EngineHost.ApplicationVersion; }
-		}
-
-		public static string identifier
-		{
-			get { return EngineHost.BundleIdentifier; }
 		}
 
 		public static string bundleIdentifier
@@ -77,8 +56,6 @@ namespace UnityEngine
 		}
 
 		public static int targetFrameRate { get; set; } = -1;
-
-		public static bool runInBackground { get; set; }
 
 		public static void OpenURL(string url)
 		{

@@ -81,16 +81,6 @@ namespace UnityEngine
 			return gameObjectValue.GetComponentInChildren<T>(includeInactive);
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			return gameObjectValue.GetComponentInChildren(type);
-		}
-
-		public Component GetComponentInChildren(Type type, bool includeInactive)
-		{
-			return gameObjectValue.GetComponentInChildren(type, includeInactive);
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return gameObjectValue.GetComponentsInChildren<T>();
@@ -101,11 +91,6 @@ namespace UnityEngine
 			return gameObjectValue.GetComponentsInChildren<T>(includeInactive);
 		}
 
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return gameObjectValue.GetComponentsInChildren(type);
-		}
-
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
 			return gameObjectValue.GetComponentsInChildren(type, includeInactive);
@@ -114,56 +99,6 @@ namespace UnityEngine
 		public T GetComponentInParent<T>()
 		{
 			return gameObjectValue.GetComponentInParent<T>();
-		}
-
-		public Component GetComponentInParent(Type type)
-		{
-			return gameObjectValue.GetComponentInParent(type);
-		}
-
-		public T[] GetComponentsInParent<T>()
-		{
-			return gameObjectValue.GetComponentsInParent<T>();
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			return gameObjectValue.GetComponentsInParent<T>(includeInactive);
-		}
-
-		public void SendMessage(string methodName)
-		{
-			gameObjectValue.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			gameObjectValue.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			gameObjectValue.SendMessage(methodName, options);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			gameObjectValue.SendMessage(methodName, value, options);
-		}
-
-		public void BroadcastMessage(string methodName)
-		{
-			gameObjectValue.BroadcastMessage(methodName);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			gameObjectValue.BroadcastMessage(methodName, parameter);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			gameObjectValue.BroadcastMessage(methodName, parameter, options);
 		}
 	}
 
@@ -198,8 +133,6 @@ namespace UnityEngine
 		internal bool onEnableCalled;
 		internal bool started;
 
-		public bool useGUILayout { get; set; }
-
 		public static void print(object message)
 		{
 			Debug.Log(message);
@@ -207,23 +140,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
-			return Coroutines.Start(this, routine, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName)
-		{
-			return StartCoroutine(methodName, null);
-		}
-
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			IEnumerator routine = Messages.CallForEnumerator(this, methodName, value);
-			if (routine == null)
-			{
-				Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
-				return null;
-			}
-			return Coroutines.Start(this, routine, methodName);
+			return Coroutines.Start(this, routine);
 		}
 
 		public void StopCoroutine(IEnumerator routine)
@@ -234,11 +151,6 @@ namespace UnityEngine
 		public void StopCoroutine(Coroutine routine)
 		{
 			Coroutines.Stop(this, routine);
-		}
-
-		public void StopCoroutine(string methodName)
-		{
-			Coroutines.Stop(this, methodName);
 		}
 
 		public void StopAllCoroutines()
@@ -255,26 +167,6 @@ namespace UnityEngine
 		{
 			Invoker.Add(this, methodName, time, repeatRate);
 		}
-
-		public void CancelInvoke()
-		{
-			Invoker.Cancel(this, null);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			Invoker.Cancel(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return Invoker.IsInvoking(this, null);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return Invoker.IsInvoking(this, methodName);
-		}
 	}
 
 	public class ScriptableObject : Object
@@ -289,12 +181,6 @@ namespace UnityEngine
 			ScriptableObject so = CreateUnawakened(type);
 			EngineHost.AwakeScriptableObject(so);
 			return so;
-		}
-
-		public static ScriptableObject CreateInstance(string className)
-		{
-			Type type = TypeFinder.Find(className);
-			return type == null ? null : CreateInstance(type);
 		}
 
 		internal static ScriptableObject CreateUnawakened(Type type)

@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal object waitingFor;
 		internal int yieldFrame;
@@ -64,35 +63,6 @@ namespace UnityEngine
 		}
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float until = -1f;
-
-		public WaitForSecondsRealtime(float time)
-		{
-			waitTime = time;
-		}
-
-		public float waitTime { get; set; }
-
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (until < 0f)
-				{
-					until = Time.realtimeSinceStartup + waitTime;
-				}
-				if (Time.realtimeSinceStartup < until)
-				{
-					return true;
-				}
-				until = -1f;
-				return false;
-			}
-		}
-	}
-
 	public sealed class WaitUntil : CustomYieldInstruction
 	{
 		readonly Func<bool> predicate;
@@ -108,73 +78,19 @@ namespace UnityEngine
 		}
 	}
 
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		readonly Func<bool> predicate;
-
-		public WaitWhile(Func<bool> predicate)
-		{
-			this.predicate = predicate;
-		}
-
-		public override bool keepWaiting
-		{
-			get { return predicate(); }
-		}
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		bool done;
-		float progressValue;
 
 		public bool isDone
 		{
 			get { return done; }
 		}
 
-		public float progress
-		{
-			get { return done ? 1f : progressValue; }
-			internal set { progressValue = value; }
-		}
-
-		public int priority { get; set; }
-
-		public bool allowSceneActivation { get; set; } = true;
-
-		public event Action<AsyncOperation> completed
-		{
-			add
-			{
-				if (done)
-				{
-					value(this);
-				}
-				else
-				{
-					completedHandlers += value;
-				}
-			}
-			remove { completedHandlers -= value; }
-		}
-
-		Action<AsyncOperation> completedHandlers;
-
-		// Marks the operation finished and raises `completed` (for the engine stand-in's loaders).
+		// Marks the operation finished (for the engine stand-in's loaders).
 		internal void SetDone()
 		{
-			if (done)
-			{
-				return;
-			}
 			done = true;
-			Action<AsyncOperation> handlers = completedHandlers;
-			completedHandlers = null;
-			if (handlers != null)
-			{
-				handlers(this);
-			}
 		}
 	}
 
@@ -188,7 +104,7 @@ namespace UnityEngine
 			running.Clear();
 		}
 
-		public static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		public static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null)
 			{
@@ -202,7 +118,6 @@ namespace UnityEngine
 			Coroutine co = new Coroutine();
 			co.owner = owner;
 			co.routine = routine;
-			co.methodName = methodName;
 			co.stack.Push(routine);
 			running.Add(co);
 			Step(co);
@@ -363,17 +278,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static void Stop(MonoBehaviour owner, string methodName)
-		{
-			foreach (Coroutine co in running.ToArray())
-			{
-				if (ReferenceEquals(co.owner, owner) && co.methodName == methodName)
-				{
-					Finish(co);
-				}
-			}
-		}
-
 		public static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in running.ToArray())
@@ -416,11 +320,6 @@ namespace UnityEngine
 		public static void Cancel(MonoBehaviour target, string method)
 		{
 			entries.RemoveAll(e => ReferenceEquals(e.target, target) && (method == null || e.method == method));
-		}
-
-		public static bool IsInvoking(MonoBehaviour target, string method)
-		{
-			return entries.Exists(e => ReferenceEquals(e.target, target) && (method == null || e.method == method));
 		}
 
 		public static void Run()

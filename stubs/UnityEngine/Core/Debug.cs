@@ -48,11 +48,6 @@ namespace UnityEngine
 			Write("Warning: ", message);
 		}
 
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			Write("Warning: ", string.Format(format, args));
-		}
-
 		public static void LogError(object message)
 		{
 			Write("Error: ", message);
@@ -63,66 +58,16 @@ namespace UnityEngine
 			Write("Error: ", message);
 		}
 
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			Write("Error: ", string.Format(format, args));
-		}
-
 		public static void LogException(Exception exception)
 		{
 			Write("Exception: ", exception);
-		}
-
-		public static void LogException(Exception exception, Object context)
-		{
-			Write("Exception: ", exception);
-		}
-
-		public static void Assert(bool condition)
-		{
-			if (!condition)
-			{
-				Write("Assertion failed", "");
-			}
-		}
-
-		public static void Assert(bool condition, object message)
-		{
-			if (!condition)
-			{
-				Write("Assertion failed: ", message);
-			}
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end)
-		{
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color)
-		{
-		}
-
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
-		{
 		}
 
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest)
 		{
 		}
 
-		public static void DrawRay(Vector3 start, Vector3 dir)
-		{
-		}
-
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration)
-		{
-		}
-
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest)
 		{
 		}
 	}

@@ -7,13 +7,13 @@ using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
-	public static class EngineHost
+	public static partial class EngineHost
 	{
 		static readonly HashSet<Object> allObjects = new HashSet<Object>(ReferenceEqualityComparer.Instance);
 		static readonly List<GameObject> sceneObjects = new List<GameObject>();
 		static readonly List<Transform> roots = new List<Transform>();
 		static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
-		static readonly List<KeyValuePair<Object, float>> pendingDestroys = new List<KeyValuePair<Object, float>>();
+		static readonly List<Object> pendingDestroys = new List<Object>();
 		static string resourcesRoot;
 		static string persistentDataPath = "./.userdata";
 		internal static int fixedStepCount;
@@ -198,15 +198,8 @@ namespace UnityEngine
 
 		static void ProcessDestroys()
 		{
-			List<Object> due = new List<Object>();
-			for (int i = pendingDestroys.Count - 1; i >= 0; i--)
-			{
-				if (pendingDestroys[i].Value <= Time.time)
-				{
-					due.Insert(0, pendingDestroys[i].Key);
-					pendingDestroys.RemoveAt(i);
-				}
-			}
+			Object[] due = pendingDestroys.ToArray();
+			pendingDestroys.Clear();
 			foreach (Object o in due)
 			{
 				DestroyNow(o);
@@ -344,11 +337,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static int RootIndex(Transform t)
-		{
-			return roots.IndexOf(t);
-		}
-
 		// Creates a component with its gameObject already set, so constructors and field initializers can use it.
 		internal static object CreateComponentInstance(Type type, GameObject go)
 		{
@@ -401,7 +389,7 @@ namespace UnityEngine
 
 		static void Wake(MonoBehaviour mb)
 		{
-			if (mb.destroyed)
+			if (mb.destroyed || DeferWake(mb))
 			{
 				return;
 			}
@@ -504,9 +492,9 @@ namespace UnityEngine
 
 		// Destroy
 
-		internal static void ScheduleDestroy(Object o, float delay)
+		internal static void ScheduleDestroy(Object o)
 		{
-			pendingDestroys.Add(new KeyValuePair<Object, float>(o, Time.time + Math.Max(0f, delay)));
+			pendingDestroys.Add(o);
 		}
 
 		internal static void DestroyNow(Object o)

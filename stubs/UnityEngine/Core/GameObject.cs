@@ -20,14 +20,6 @@ namespace UnityEngine
 		{
 		}
 
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type type in components)
-			{
-				AddComponent(type);
-			}
-		}
-
 		internal GameObject(string name, bool inScene)
 		{
 			this.name = name;
@@ -55,8 +47,6 @@ namespace UnityEngine
 		public string tag { get; set; }
 
 		public int layer { get; set; }
-
-		public bool isStatic { get; set; }
 
 		public bool CompareTag(string tag)
 		{
@@ -305,40 +295,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		public T[] GetComponentsInParent<T>()
-		{
-			return GetComponentsInParent<T>(false);
-		}
-
-		public T[] GetComponentsInParent<T>(bool includeInactive)
-		{
-			List<T> list = new List<T>();
-			for (Transform t = transformValue; !ReferenceEquals(t, null); t = t.parentValue)
-			{
-				if (includeInactive || t.gameObjectValue.CountsAsActive(false))
-				{
-					list.AddRange(t.gameObjectValue.GetComponents<T>());
-				}
-			}
-			return list.ToArray();
-		}
-
 		// Messages
-
-		public void SendMessage(string methodName)
-		{
-			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			SendMessage(methodName, null, options);
-		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -356,50 +313,11 @@ namespace UnityEngine
 			}
 		}
 
-		public void BroadcastMessage(string methodName)
-		{
-			BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		}
-
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			List<Component> list = new List<Component>();
-			CollectInChildren(typeof(MonoBehaviour), false, list);
-			bool received = false;
-			foreach (Component c in list)
-			{
-				if (!c.destroyed)
-				{
-					received |= Messages.Send(c, methodName, parameter);
-				}
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-			}
-		}
-
 		// Finding
 
 		public static GameObject Find(string name)
 		{
 			return EngineHost.FindByPath(name);
-		}
-
-		public static GameObject FindWithTag(string tag)
-		{
-			GameObject[] found = FindGameObjectsWithTag(tag);
-			return found.Length > 0 ? found[0] : null;
-		}
-
-		public static GameObject FindGameObjectWithTag(string tag)
-		{
-			return FindWithTag(tag);
 		}
 
 		public static GameObject[] FindGameObjectsWithTag(string tag)

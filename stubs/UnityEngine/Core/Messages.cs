@@ -113,27 +113,6 @@ namespace UnityEngine
 			return false;
 		}
 
-		public static IEnumerator CallForEnumerator(Object target, string name, object value)
-		{
-			foreach (MethodInfo m in Lookup(target.GetType(), name))
-			{
-				if (!typeof(IEnumerator).IsAssignableFrom(m.ReturnType))
-				{
-					continue;
-				}
-				int count = m.GetParameters().Length;
-				if (count == 0)
-				{
-					return (IEnumerator)Invoke(m, target, null);
-				}
-				if (count == 1)
-				{
-					return (IEnumerator)Invoke(m, target, new object[] { value });
-				}
-			}
-			return null;
-		}
-
 		static object Invoke(MethodInfo m, object target, object[] args)
 		{
 			try

@@ -119,11 +119,6 @@ namespace UnityEngine
 			return Cloner.Clone(original, null, true, position, rotation);
 		}
 
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-		{
-			return Cloner.Clone(original, parent, true, position, rotation);
-		}
-
 		public static T Instantiate<T>(T original) where T : Object
 		{
 			return (T)Cloner.Clone(original, null, false, null, null);
@@ -144,33 +139,19 @@ namespace UnityEngine
 			return (T)Cloner.Clone(original, null, true, position, rotation);
 		}
 
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)Cloner.Clone(original, parent, true, position, rotation);
-		}
-
 		// Destroy
 
+		// The object goes at the end of the frame.
 		public static void Destroy(Object obj)
-		{
-			Destroy(obj, 0f);
-		}
-
-		public static void Destroy(Object obj, float t)
 		{
 			if (!IsAlive(obj))
 			{
 				return;
 			}
-			EngineHost.ScheduleDestroy(obj, t);
+			EngineHost.ScheduleDestroy(obj);
 		}
 
 		public static void DestroyImmediate(Object obj)
-		{
-			EngineHost.DestroyNow(obj);
-		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
 		{
 			EngineHost.DestroyNow(obj);
 		}

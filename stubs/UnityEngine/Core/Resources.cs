@@ -58,11 +58,6 @@ namespace UnityEngine
 
 	public static class Resources
 	{
-		public static Object Load(string path)
-		{
-			return AssetLoader.Load(path, typeof(Object));
-		}
-
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			return AssetLoader.Load(path, systemTypeInstance);
@@ -71,28 +66,6 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object
 		{
 			return AssetLoader.Load(path, typeof(T)) as T;
-		}
-
-		public static ResourceRequest LoadAsync(string path)
-		{
-			return LoadAsync(path, typeof(Object));
-		}
-
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object
-		{
-			return LoadAsync(path, typeof(T));
-		}
-
-		public static ResourceRequest LoadAsync(string path, Type type)
-		{
-			ResourceRequest request = new ResourceRequest(AssetLoader.Load(path, type));
-			request.SetDone();
-			return request;
-		}
-
-		public static Object[] LoadAll(string path)
-		{
-			return LoadAll(path, typeof(Object));
 		}
 
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
@@ -137,21 +110,6 @@ namespace UnityEngine
 			AsyncOperation op = new AsyncOperation();
 			op.SetDone();
 			return op;
-		}
-	}
-
-	public class ResourceRequest : AsyncOperation
-	{
-		readonly Object loaded;
-
-		internal ResourceRequest(Object asset)
-		{
-			loaded = asset;
-		}
-
-		public Object asset
-		{
-			get { return loaded; }
 		}
 	}
 }

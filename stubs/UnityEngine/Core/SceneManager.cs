@@ -30,41 +30,6 @@ namespace UnityEngine.SceneManagement
 		{
 			get { return index; }
 		}
-
-		public string path
-		{
-			get { return "Assets/Scenes/" + sceneName + ".unity"; }
-		}
-
-		public bool isLoaded
-		{
-			get { return sceneName != null && SceneManager.IsLoaded(sceneName); }
-		}
-
-		public bool IsValid()
-		{
-			return sceneName != null;
-		}
-
-		public static bool operator ==(Scene a, Scene b)
-		{
-			return a.sceneName == b.sceneName;
-		}
-
-		public static bool operator !=(Scene a, Scene b)
-		{
-			return a.sceneName != b.sceneName;
-		}
-
-		public override bool Equals(object other)
-		{
-			return other is Scene && (Scene)other == this;
-		}
-
-		public override int GetHashCode()
-		{
-			return sceneName == null ? 0 : sceneName.GetHashCode();
-		}
 	}
 
 	public static class SceneManager
@@ -76,37 +41,18 @@ namespace UnityEngine.SceneManagement
 			public AsyncOperation operation;
 		}
 
-		static readonly List<Scene> loaded = new List<Scene>();
 		static readonly List<PendingLoad> pending = new List<PendingLoad>();
 		static readonly Dictionary<string, int> buildIndices = new Dictionary<string, int>();
 		static Scene active;
 
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 
-		public static event Action<Scene> sceneUnloaded;
-
-		public static event Action<Scene, Scene> activeSceneChanged;
-
-		public static int sceneCount
-		{
-			get { return loaded.Count; }
-		}
-
 		public static Scene GetActiveScene()
 		{
 			return active;
 		}
 
-		public static Scene GetSceneAt(int index)
-		{
-			return loaded[index];
-		}
-
-		internal static bool IsLoaded(string name)
-		{
-			return loaded.Exists(s => s.name == name);
-		}
-
+		// Scenes get build indices in the order they are first named.
 		static Scene Make(string name)
 		{
 			int index;
@@ -118,12 +64,7 @@ namespace UnityEngine.SceneManagement
 			return new Scene(name, index);
 		}
 
-		// The engine loads a scene at the start of the next frame, as Unity does.
-		public static void LoadScene(string sceneName)
-		{
-			LoadScene(sceneName, LoadSceneMode.Single);
-		}
-
+		// As in Unity, the load happens at the start of the next frame.
 		public static void LoadScene(string sceneName, LoadSceneMode mode)
 		{
 			PendingLoad p = new PendingLoad();
@@ -134,16 +75,10 @@ namespace UnityEngine.SceneManagement
 
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
-			return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-		}
-
-		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-		{
 			PendingLoad p = new PendingLoad();
 			p.name = sceneName;
-			p.mode = mode;
+			p.mode = LoadSceneMode.Single;
 			p.operation = new AsyncOperation();
-			p.operation.progress = 0.9f;
 			pending.Add(p);
 			return p.operation;
 		}
@@ -153,10 +88,6 @@ namespace UnityEngine.SceneManagement
 			while (pending.Count > 0)
 			{
 				PendingLoad p = pending[0];
-				if (p.operation != null && !p.operation.allowSceneActivation)
-				{
-					return;
-				}
 				pending.RemoveAt(0);
 				Load(p.name, p.mode);
 				if (p.operation != null)
@@ -172,27 +103,7 @@ namespace UnityEngine.SceneManagement
 			if (mode == LoadSceneMode.Single)
 			{
 				EngineHost.DestroySceneRoots();
-				Scene[] old = loaded.ToArray();
-				loaded.Clear();
-				foreach (Scene s in old)
-				{
-					if (sceneUnloaded != null)
-					{
-						sceneUnloaded(s);
-					}
-				}
-				loaded.Add(scene);
-				Scene previous = active;
 				active = scene;
-				Time.LevelLoaded();
-				if (activeSceneChanged != null)
-				{
-					activeSceneChanged(previous, scene);
-				}
-			}
-			else
-			{
-				loaded.Add(scene);
 			}
 			if (sceneLoaded != null)
 			{
@@ -201,24 +112,18 @@ namespace UnityEngine.SceneManagement
 			EngineHost.SendToAll("OnLevelWasLoaded", scene.buildIndex);
 		}
 
-		// Makes `name` the active, loaded scene (the host's first scene) without destroying anything.
+		// Makes `name` the active scene (the host's first scene) without destroying anything.
 		internal static void SetStartScene(string name)
 		{
-			Scene scene = Make(name);
-			loaded.Clear();
-			loaded.Add(scene);
-			active = scene;
+			active = Make(name);
 		}
 
 		internal static void Clear()
 		{
-			loaded.Clear();
 			pending.Clear();
 			buildIndices.Clear();
 			active = default(Scene);
 			sceneLoaded = null;
-			sceneUnloaded = null;
-			activeSceneChanged = null;
 		}
 	}
 }

@@ -3,27 +3,17 @@ namespace UnityEngine
 {
 	public static class Time
 	{
+		// The engine caps one frame's step, as Unity's maximumDeltaTime does.
+		const float MaximumDeltaTime = 0.3333333f;
 		static float deltaTimeValue;
-		static float unscaledDeltaTimeValue;
 		static float timeValue;
 		static float unscaledTimeValue;
 		static float fixedTimeValue;
-		static float levelLoadTime;
 		static bool inFixedStep;
 
 		public static float deltaTime
 		{
 			get { return inFixedStep ? fixedDeltaTime : deltaTimeValue; }
-		}
-
-		public static float unscaledDeltaTime
-		{
-			get { return unscaledDeltaTimeValue; }
-		}
-
-		public static float smoothDeltaTime
-		{
-			get { return deltaTimeValue; }
 		}
 
 		public static float time
@@ -36,29 +26,14 @@ namespace UnityEngine
 			get { return unscaledTimeValue; }
 		}
 
-		// Game-clock seconds since start, not scaled (the engine here runs on the host's frame clock).
-		public static float realtimeSinceStartup
-		{
-			get { return unscaledTimeValue; }
-		}
+		public static float fixedDeltaTime { get; set; } = 0.02f;
 
-		public static float timeSinceLevelLoad
-		{
-			get { return timeValue - levelLoadTime; }
-		}
+		public static int frameCount { get; private set; }
 
-		public static float fixedTime
+		internal static float fixedTime
 		{
 			get { return fixedTimeValue; }
 		}
-
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
-
-		public static float timeScale { get; set; } = 1f;
-
-		public static int frameCount { get; private set; }
 
 		internal static void BeginFrame(float dt)
 		{
@@ -67,9 +42,8 @@ namespace UnityEngine
 				dt = 0f;
 			}
 			frameCount++;
-			unscaledDeltaTimeValue = dt;
 			unscaledTimeValue += dt;
-			deltaTimeValue = (dt > maximumDeltaTime ? maximumDeltaTime : dt) * timeScale;
+			deltaTimeValue = dt > MaximumDeltaTime ? MaximumDeltaTime : dt;
 			timeValue += deltaTimeValue;
 		}
 
@@ -89,22 +63,14 @@ namespace UnityEngine
 			fixedTimeValue = timeValue;
 		}
 
-		internal static void LevelLoaded()
-		{
-			levelLoadTime = timeValue;
-		}
-
 		internal static void Clear()
 		{
 			deltaTimeValue = 0f;
-			unscaledDeltaTimeValue = 0f;
 			timeValue = 0f;
 			unscaledTimeValue = 0f;
 			fixedTimeValue = 0f;
-			levelLoadTime = 0f;
 			inFixedStep = false;
 			fixedDeltaTime = 0.02f;
-			timeScale = 1f;
 			frameCount = 0;
 		}
 	}

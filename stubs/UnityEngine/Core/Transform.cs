@@ -113,50 +113,10 @@ namespace UnityEngine
 			return children[index];
 		}
 
-		public int GetSiblingIndex()
+		// The older name of Find.
+		public Transform FindChild(string name)
 		{
-			return ReferenceEquals(parentValue, null) ? EngineHost.RootIndex(this) : parentValue.children.IndexOf(this);
-		}
-
-		public void SetSiblingIndex(int index)
-		{
-			if (ReferenceEquals(parentValue, null))
-			{
-				return;
-			}
-			List<Transform> list = parentValue.children;
-			list.Remove(this);
-			list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
-		}
-
-		public void SetAsLastSibling()
-		{
-			SetSiblingIndex(int.MaxValue);
-		}
-
-		public void SetAsFirstSibling()
-		{
-			SetSiblingIndex(0);
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray())
-			{
-				child.SetParent(null, true);
-			}
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; !ReferenceEquals(t, null); t = t.parentValue)
-			{
-				if (ReferenceEquals(t, parent))
-				{
-					return true;
-				}
-			}
-			return false;
+			return Find(name);
 		}
 
 		public Transform Find(string name)
@@ -188,11 +148,6 @@ namespace UnityEngine
 				current = next;
 			}
 			return current;
-		}
-
-		public Transform FindChild(string name)
-		{
-			return Find(name);
 		}
 
 		public IEnumerator GetEnumerator()
@@ -275,11 +230,6 @@ namespace UnityEngine
 			return ReferenceEquals(parentValue, null) ? inParent : parentValue.TransformPoint(inParent);
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z)
-		{
-			return TransformPoint(new Vector3(x, y, z));
-		}
-
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 inParent = ReferenceEquals(parentValue, null) ? p : parentValue.InverseTransformPoint(p);
@@ -287,129 +237,20 @@ namespace UnityEngine
 			return new Vector3(Div(unrotated.x, localScaleValue.x), Div(unrotated.y, localScaleValue.y), Div(unrotated.z, localScaleValue.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		public Vector3 InverseTransformDirection(Vector3 direction)
-		{
-			return Quaternion.Inverse(rotation) * direction;
-		}
-
-		public Vector3 TransformVector(Vector3 vector)
-		{
-			return TransformPoint(vector) - TransformPoint(Vector3.zero);
-		}
-
-		public Vector3 InverseTransformVector(Vector3 vector)
-		{
-			return InverseTransformPoint(vector) - InverseTransformPoint(Vector3.zero);
-		}
-
 		// Motion
 
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position, Vector3.up);
-		}
-
-		public void LookAt(Transform target, Vector3 worldUp)
-		{
-			LookAt(target.position, worldUp);
-		}
-
 		public void LookAt(Vector3 worldPosition)
-		{
-			LookAt(worldPosition, Vector3.up);
-		}
-
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{
 			Vector3 dir = worldPosition - position;
 			if (dir.sqrMagnitude > 0f)
 			{
-				rotation = Quaternion.LookRotation(dir, worldUp);
+				rotation = Quaternion.LookRotation(dir, Vector3.up);
 			}
 		}
 
 		public void Rotate(Vector3 eulers)
 		{
-			Rotate(eulers, Space.Self);
-		}
-
-		public void Rotate(Vector3 eulers, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulers);
-			if (relativeTo == Space.Self)
-			{
-				localRotationValue = localRotationValue * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-		}
-
-		public void Rotate(Vector3 axis, float angle)
-		{
-			Rotate(axis, angle, Space.Self);
-		}
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			if (relativeTo == Space.Self)
-			{
-				localRotationValue = localRotationValue * q;
-			}
-			else
-			{
-				rotation = q * rotation;
-			}
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			Translate(translation, Space.Self);
-		}
-
-		public void Translate(Vector3 translation, Space relativeTo)
-		{
-			position = position + (relativeTo == Space.Self ? TransformDirection(translation) : translation);
-		}
-
-		public void Translate(float x, float y, float z)
-		{
-			Translate(new Vector3(x, y, z), Space.Self);
-		}
-
-		public void Translate(float x, float y, float z, Space relativeTo)
-		{
-			Translate(new Vector3(x, y, z), relativeTo);
-		}
-
-		public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-		{
-			this.position = position;
-			this.rotation = rotation;
+			localRotationValue = localRotationValue * Quaternion.Euler(eulers);
 		}
 	}
 }

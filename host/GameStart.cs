@@ -1,0 +1,149 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using DRARITEC.Patrol;
+using UnityDI.SceneObjectBinding;
+using UnityEngine;
+
+namespace Patrol.Host
+{
+	/// <summary>
+	/// The engine's part of the start: creates the start scene's objects from the prefabs in
+	/// Resources/Start, wakes them in the scene's execution order (plain behaviours, then GameMain,
+	/// then the scene objects that GameMain's container builds up), runs the frames and takes the
+	/// player's commands. The host program and the tests both start the game here.
+	/// </summary>
+	public static class GameStart
+	{
+		public const float FrameTime = 1f / 60f;
+
+		public static void Boot(string dataPath)
+		{
+			EngineHost.Reset();
+			EngineHost.PersistentDataPath = dataPath;
+			AndroidDevice.Reset();
+			AndroidDevice.Install();
+
+			EngineHost.BeginSceneLoad();
+			foreach (GameObject prefab in Resources.LoadAll<GameObject>("Start").OrderBy(p => p.name, StringComparer.Ordinal))
+			{
+				GameObject copy = UnityEngine.Object.Instantiate(prefab);
+				copy.name = prefab.name;
+			}
+			EngineHost.EndSceneLoad(WakeOrder);
+		}
+
+		static int WakeOrder(MonoBehaviour behaviour)
+		{
+			if (behaviour is GameMain)
+			{
+				return 1;
+			}
+			return behaviour is SceneObject ? 2 : 0;
+		}
+
+		public static void RunFrames(int count)
+		{
+			for (int i = 0; i < count && !EngineHost.QuitRequested; i++)
+			{
+				EngineHost.RunFrame(FrameTime);
+			}
+		}
+
+		public static void Wait(float seconds)
+		{
+			RunFrames(Mathf.CeilToInt(seconds / FrameTime));
+		}
+
+		public static void Quit()
+		{
+			Application.Quit();
+		}
+
+		/// <summary>
+		/// Runs one command line; false once the game has quit.
+		/// </summary>
+		public static bool Execute(string line, TextWriter output)
+		{
+			string[] parts = line.Trim().Split(new[] { ' ' }, 2);
+			string argument = parts.Length > 1 ? parts[1].Trim() : string.Empty;
+			switch (parts[0])
+			{
+				case "":
+					break;
+				case "click":
+					GameObject target = GameObject.Find(argument);
+					if (target == null || !UICamera.Tap(target))
+					{
+						output.WriteLine("no active object to click at " + argument);
+					}
+					RunFrames(1);
+					break;
+				case "frames":
+					RunFrames(int.Parse(argument, CultureInfo.InvariantCulture));
+					break;
+				case "wait":
+					Wait(float.Parse(argument, CultureInfo.InvariantCulture));
+					break;
+				case "screen":
+					output.Write(Screen());
+					break;
+				case "quit":
+					Quit();
+					break;
+				default:
+					output.WriteLine("commands: click <path>, frames <n>, wait <seconds>, screen, quit");
+					break;
+			}
+			return !EngineHost.QuitRequested;
+		}
+
+		/// <summary>
+		/// The active UI tree: each active object under a UI camera, with its label text, sprite
+		/// name and button state.
+		/// </summary>
+		public static string Screen()
+		{
+			var text = new StringBuilder();
+			foreach (GameObject root in EngineHost.AllRootObjects)
+			{
+				if (root.activeInHierarchy && root.GetComponentInChildren<UICamera>() != null)
+				{
+					Describe(root.transform, root.name, text);
+				}
+			}
+			return text.ToString();
+		}
+
+		static void Describe(Transform node, string path, StringBuilder text)
+		{
+			text.Append(path);
+			UILabel label = node.GetComponent<UILabel>();
+			if (label != null && label.enabled)
+			{
+				text.Append(" label=\"").Append(label.text).Append('"');
+			}
+			UISprite sprite = node.GetComponent<UISprite>();
+			if (sprite != null && sprite.enabled && !string.IsNullOrEmpty(sprite.spriteName))
+			{
+				text.Append(" sprite=").Append(sprite.spriteName);
+			}
+			UIButton button = node.GetComponent<UIButton>();
+			if (button != null)
+			{
+				text.Append(button.isEnabled ? " [button]" : " [button, disabled]");
+			}
+			text.AppendLine();
+			for (int i = 0; i < node.childCount; i++)
+			{
+				Transform child = node.GetChild(i);
+				if (child.gameObject.activeSelf)
+				{
+					Describe(child, path + "/" + child.name, text);
+				}
+			}
+		}
+	}
+}
