@@ -1,8 +1,10 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using DRARITEC.Patrol;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
@@ -19,9 +21,15 @@ namespace Patrol.Host
 	{
 		public const float FrameTime = 1f / 60f;
 
+		// The game's timers read the device clock, so game time does not run ahead of it.
+		static readonly Stopwatch clock = new Stopwatch();
+		static double gameSeconds;
+
 		public static void Boot(string dataPath)
 		{
 			EngineHost.Reset();
+			clock.Restart();
+			gameSeconds = 0;
 			EngineHost.PersistentDataPath = dataPath;
 			AndroidDevice.Reset();
 			AndroidDevice.Install();
@@ -49,6 +57,12 @@ namespace Patrol.Host
 			for (int i = 0; i < count && !EngineHost.QuitRequested; i++)
 			{
 				EngineHost.RunFrame(FrameTime);
+				gameSeconds += FrameTime;
+				int ahead = (int)((gameSeconds - clock.Elapsed.TotalSeconds) * 1000);
+				if (ahead > 0)
+				{
+					Thread.Sleep(ahead);
+				}
 			}
 		}
 
