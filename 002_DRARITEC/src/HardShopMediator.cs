@@ -40,7 +40,7 @@ public class HardShopMediator : IGuiPanel
 
     #region - IGuiPanel -
 
-    public GuiPanelID GuiPanelId { get; private set; }
+    public GuiPanelID GuiPanelId { get { return GuiPanelID.HardShop; } }
 
     public void Show()
     {

@@ -1,13 +1,9 @@
-using System;
-using System.IO;
-using System.Linq;
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.QuestScenarios;
 using DRARITEC.Patrol.Trade;
 using DRARITEC.Patrol.UI;
 using Patrol.Host;
-using UnityDI.SceneObjectBinding;
 using UnityEngine;
 using Xunit;
 
@@ -19,42 +15,29 @@ namespace Patrol.Tests
 		[Fact]
 		public void FreshProfileRunsToTheGameAndItsSaveLoadsOnTheNextStart()
 		{
-			string dataPath = Path.Combine(Path.GetTempPath(), "patrol-start-" + Guid.NewGuid().ToString("N"));
-			try
+			using (var game = new Game(3))
 			{
-				GameStart.Boot(dataPath);
-				GameStart.Wait(3);
-
-				var saves = SceneObject.Builder.Resolve<IQuestScenarioSaveModel>().GetAllSaves();
+				var saves = game.Resolve<IQuestScenarioSaveModel>().GetAllSaves();
 				Assert.Contains(saves, save => save.ScenarioName == "Unlock1_Tutorial");
 				Assert.Equal("LOC_BusStop", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 				Assert.Empty(EngineHost.Exceptions);
 
 				// The HUD shows its currency panel while the inventory is open, as its button does.
-				SceneObject.Builder.Resolve<IGuiRoot>().Show(GuiPanelID.Inventory);
+				game.Resolve<IGuiRoot>().Show(GuiPanelID.Inventory);
 				GameStart.RunFrames(1);
-				var settings = SceneObject.Builder.Resolve<ProjectSettingsDB>();
+				var settings = game.Resolve<ProjectSettingsDB>();
 				string screen = GameStart.Screen();
 				Assert.Contains("SoftCurrency/Label label=\"" + settings.StartSoftCurrencyAmount + "\"", screen);
 				Assert.Contains("HardCurrency/Label label=\"" + settings.StartHardCurrencyAmount + "\"", screen);
 
-				SceneObject.Builder.Resolve<CurrencyModel>().GainCurrency(5, CurrencyType.Soft);
+				game.Resolve<CurrencyModel>().GainCurrency(5, CurrencyType.Soft);
 				GameStart.Quit();
 
-				GameStart.Boot(dataPath);
+				GameStart.Boot(game.DataPath);
 				GameStart.Wait(1);
-				var currency = SceneObject.Builder.Resolve<CurrencyModel>();
+				var currency = game.Resolve<CurrencyModel>();
 				Assert.Equal(settings.StartSoftCurrencyAmount + 5, currency.GetCurrentCurrency(CurrencyType.Soft));
 				Assert.Equal(settings.StartHardCurrencyAmount, currency.GetCurrentCurrency(CurrencyType.Hard));
-				GameStart.Quit();
-			}
-			finally
-			{
-				EngineHost.Reset();
-				if (Directory.Exists(dataPath))
-				{
-					Directory.Delete(dataPath, true);
-				}
 			}
 		}
 	}

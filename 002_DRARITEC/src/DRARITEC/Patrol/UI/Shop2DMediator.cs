@@ -38,6 +38,7 @@ namespace DRARITEC.Patrol.UI
         [Dependency] public AllertHelper AllertHelper { private get; set; }
         [Dependency] public QuestsModel QuestsModel { private get; set; }
         [Dependency] public CollectableGroupsDB CollectableGroupsDB { private get; set; }
+        [Dependency] public IGuiRoot GuiRoot { private get; set; }
 
         #endregion
 
@@ -54,9 +55,9 @@ namespace DRARITEC.Patrol.UI
         {
             _isSellModeOnly = false;
             _isInBuyMode = true;
+            // The showcase to open is passed through the root's shared string (Shop2DController).
+            _showcaseID = GuiRoot.StringTemp;
             _shop2DView.gameObject.SetActive(true);
-            // Keeps the current showcase ID; after ShowSellOnly has run it stays empty, so
-            // discount values are skipped and the buy grid reads wares for an empty ID.
             OnDataUpdated();
         }
 

@@ -44,12 +44,12 @@ namespace DRARITEC.Patrol.UI.Map
         [Dependency] public VideoCamera VideoCamera { get; set; }
 
         /// <summary>
-        /// Only stores the root; the view is built later by Initialize(), which does nothing while
-        /// this root is null.
+        /// Stores the root and builds the view; Initialize() does nothing while this root is null.
         /// </summary>
         public void Initialize(Transform uiRoot)
         {
             _uiRoot = uiRoot;
+            Initialize();
         }
 
         public void SetView(Teleport collectableLocation, string collectableSprite)

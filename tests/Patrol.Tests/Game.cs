@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using Patrol.Host;
+using UnityDI.SceneObjectBinding;
+using UnityEngine;
+using Xunit;
+
+namespace Patrol.Tests
+{
+	/// <summary>
+	/// The game started through the host's own start on a fresh profile in a folder of its own;
+	/// tests that use it run one at a time (the engine is one per process).
+	/// </summary>
+	public sealed class Game : IDisposable
+	{
+		public string DataPath { get; } = Path.Combine(Path.GetTempPath(), "patrol-test-" + Guid.NewGuid().ToString("N"));
+
+		public Game(float seconds = 2.5f)
+		{
+			GameStart.Boot(DataPath);
+			GameStart.Wait(seconds);
+		}
+
+		public T Resolve<T>()
+		{
+			return SceneObject.Builder.Resolve<T>();
+		}
+
+		public void Dispose()
+		{
+			EngineHost.Reset();
+			if (Directory.Exists(DataPath))
+			{
+				Directory.Delete(DataPath, true);
+			}
+		}
+	}
+
+	[CollectionDefinition("Game", DisableParallelization = true)]
+	public class GameCollection
+	{
+	}
+}
