@@ -3,9 +3,11 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using DRARITEC.Patrol;
+using DRARITEC.Patrol.Server;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
 
@@ -31,7 +33,7 @@ namespace Patrol.Host
 			clock.Restart();
 			gameSeconds = 0;
 			EngineHost.PersistentDataPath = dataPath;
-			AndroidDevice.Reset();
+			// The device keeps its state (VK session, scheduled notifications) across a restart.
 			AndroidDevice.Install();
 
 			EngineHost.BeginSceneLoad();
@@ -40,6 +42,12 @@ namespace Patrol.Host
 				GameObject copy = UnityEngine.Object.Instantiate(prefab);
 				copy.name = prefab.name;
 			}
+			// The game server stand-in listens at the port the scene's TaskManager is set to (its _ip
+			// is 127.0.0.1), or at the free port it took if another process holds that one; Start
+			// stops the one a previous Boot started.
+			TaskManager taskManager = UnityEngine.Object.FindObjectOfType<TaskManager>();
+			FieldInfo serverPort = typeof(TaskManager).GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance);
+			serverPort.SetValue(taskManager, GameServerStandIn.Start((int)serverPort.GetValue(taskManager)));
 			EngineHost.EndSceneLoad(WakeOrder);
 		}
 

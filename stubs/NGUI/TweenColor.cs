@@ -82,17 +82,4 @@ public class TweenColor : UITweener
 	{
 		value = Color.Lerp(from, to, factor);
 	}
-
-	public static TweenColor Begin(GameObject go, float duration, Color color)
-	{
-		var comp = UITweener.Begin<TweenColor>(go, duration);
-		comp.from = comp.value;
-		comp.to = color;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
-	}
 }

@@ -31,17 +31,4 @@ public class TweenPosition : UITweener
 	{
 		value = from * (1f - factor) + to * factor;
 	}
-
-	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
-	{
-		var comp = UITweener.Begin<TweenPosition>(go, duration);
-		comp.from = comp.value;
-		comp.to = pos;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
-	}
 }

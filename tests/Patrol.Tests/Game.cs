@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Patrol.Host;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
@@ -17,8 +18,16 @@ namespace Patrol.Tests
 
 		public Game(float seconds = 2.5f)
 		{
+			// The tests run from their build folder, which may lie outside the source tree.
+			EngineHost.ResourcesRoot = SourceResources();
+			AndroidDevice.Reset();
 			GameStart.Boot(DataPath);
 			GameStart.Wait(seconds);
+		}
+
+		static string SourceResources([CallerFilePath] string file = "")
+		{
+			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", "..", "002_DRARITEC", "Resources"));
 		}
 
 		public T Resolve<T>()

@@ -60,12 +60,12 @@ namespace DRARITEC.Patrol.Commands
         void AddQuestByTemplate(SeasonQuest template)
         {
             // Only familiar and plant groups whose unlock bits are all set in the current unlock
-            // state, and that are tied to no light cycle or weather.
+            // state, and that are tied to no light cycle or weather (every flag, -1).
             var filtedGroups = CollectableGroupsDb.CollectibleGroups
                 .Where(x => x.GroupType == CollectibleGroup.CollectibleGroupType.Familiars || x.GroupType == CollectibleGroup.CollectibleGroupType.Plants)
                 .Where(x => (x.UnlockID & UnlocksModel.GetUnlockState()) == x.UnlockID)
-                .Where(x => x.LightCycle == LightCycle.None)
-                .Where(x => x.Weather == Weather.None).ToList();
+                .Where(x => x.LightCycle == (LightCycle)(-1))
+                .Where(x => x.Weather == (Weather)(-1)).ToList();
 
             if (filtedGroups.Count == 0)
             {

@@ -20,8 +20,8 @@ namespace DRARITEC.Patrol.UI
         }
 
         /// <summary>
-        /// Puts the saved vases and their plants into the attic; a plant is shown by its group's
-        /// texture.
+        /// Puts the saved vases and their plants into the attic; a plant is shown as a slot edit
+        /// shows it: its group's texture, or the group's mini-game photo above one star.
         /// </summary>
         private void SetVasesView()
         {

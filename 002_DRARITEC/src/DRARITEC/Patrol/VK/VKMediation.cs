@@ -436,7 +436,7 @@ namespace DRARITEC.Patrol.VK
                 return null;
             }
             
-            var array = result.Values();
+            var array = result.Children();
             // Only the first user is read. An empty response array makes First throw.
             var t = array.First();
             var info = new PlayerInfo

@@ -1,6 +1,5 @@
 using Assets.Scripts.QuestScenarios.Reminders;
 using DRARITEC.Patrol.Collectables;
-using DRARITEC.Patrol.Dialogues;
 using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.QuestScenarios;
 using DRARITEC.Patrol.QuestScenarios.Actions;
@@ -11,8 +10,7 @@ namespace Assets.Scripts.QuestScenarios.Actions
 {
     /// <summary>
     /// PlayMaker action. Starts a reminder of the chosen kind and finishes once the player has done
-    /// what it asks; if the player is slower than ReminderTimer, the reminder text is shown as a
-    /// tooltip until then.
+    /// what it asks.
     /// </summary>
     public sealed class ActivateReminder : ScenarioBaseAction
     {
@@ -26,11 +24,6 @@ namespace Assets.Scripts.QuestScenarios.Actions
         /// Seconds before the reminder is shown.
         /// </summary>
         public float ReminderTimer;
-
-        /// <summary>
-        /// Localization key (or text) of the tooltip; none is shown when empty.
-        /// </summary>
-        public string ReminderText;
 
         /// <summary>
         /// ClickNpc: the object to click.
@@ -61,13 +54,8 @@ namespace Assets.Scripts.QuestScenarios.Actions
 
         private BaseReminder _reminder;
 
-        private bool _tooltipShown;
-
         [Dependency]
         public ReminderFactory ReminderFactory { private get; set; }
-
-        [Dependency]
-        public DialogueMediator DialogueMediator { private get; set; }
 
         /// <summary>
         /// The reminder subscribes to what it watches in Initialize, so the handlers are attached
@@ -75,27 +63,14 @@ namespace Assets.Scripts.QuestScenarios.Actions
         /// </summary>
         public override void OnDerivedEnter()
         {
-            _tooltipShown = false;
             _reminder = ReminderFactory.CreateReminder(ReminderType, this);
             _reminder.ConditionFullfiled += OnConditionFullfiled;
-            _reminder.ShowReminder += OnShowReminder;
             _reminder.Initialize(this);
         }
 
         public override void OnDerivedExit()
         {
             Detach();
-        }
-
-        private void OnShowReminder()
-        {
-            if (string.IsNullOrEmpty(ReminderText))
-            {
-                return;
-            }
-
-            _tooltipShown = true;
-            DialogueMediator.ShowTooltip(ReminderText);
         }
 
         private void OnConditionFullfiled()
@@ -112,14 +87,7 @@ namespace Assets.Scripts.QuestScenarios.Actions
             if (_reminder != null)
             {
                 _reminder.ConditionFullfiled -= OnConditionFullfiled;
-                _reminder.ShowReminder -= OnShowReminder;
                 _reminder = null;
-            }
-
-            if (_tooltipShown)
-            {
-                _tooltipShown = false;
-                DialogueMediator.HideTooltip();
             }
         }
     }
