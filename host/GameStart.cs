@@ -44,10 +44,10 @@ namespace Patrol.Host
 			}
 			// The game server stand-in listens at the port the scene's TaskManager is set to (its _ip
 			// is 127.0.0.1), or at the free port it took if another process holds that one; Start
-			// stops the one a previous Boot started.
+			// stops the one a previous Boot started. Its records are kept beside the player's data.
 			TaskManager taskManager = UnityEngine.Object.FindObjectOfType<TaskManager>();
 			FieldInfo serverPort = typeof(TaskManager).GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance);
-			serverPort.SetValue(taskManager, GameServerStandIn.Start((int)serverPort.GetValue(taskManager)));
+			serverPort.SetValue(taskManager, GameServerStandIn.Start((int)serverPort.GetValue(taskManager), Path.Combine(dataPath, "GameServer.json")));
 			EngineHost.EndSceneLoad(WakeOrder);
 		}
 

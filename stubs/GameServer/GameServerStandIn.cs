@@ -19,7 +19,7 @@ using UnityEngine;
 /// type Succed with the answer in Data, or of type Response with the reason when the request is
 /// refused. The client then sends a Succed acknowledgement (after a Succed only) and Close.
 /// The users and what they uploaded outlive Stop, as a server's records outlive the client's
-/// restarts; they last as long as the process.
+/// restarts; they last as long as the process, or are kept in the file Start is given.
 /// </summary>
 public static class GameServerStandIn
 {
@@ -43,6 +43,13 @@ public static class GameServerStandIn
 	static readonly System.Random random = new System.Random();
 	static readonly List<TcpClient> connections = new List<TcpClient>();
 	static TcpListener listener;
+	static string recordsFile;
+
+	sealed class Records
+	{
+		public Dictionary<string, UserRecord> Users = new Dictionary<string, UserRecord>();
+		public Dictionary<string, string> Tokens = new Dictionary<string, string>();
+	}
 
 	public static int UserCount
 	{
@@ -69,11 +76,29 @@ public static class GameServerStandIn
 	/// <summary>
 	/// Listens on 127.0.0.1 at that port (a running listener is stopped first) and returns the port
 	/// it listens at: when another process holds that port, a free one, which the caller points the
-	/// game at.
+	/// game at. With a records file, the server's records are the ones kept there.
 	/// </summary>
-	public static int Start(int port)
+	public static int Start(int port, string records = null)
 	{
 		Stop();
+		lock (gate)
+		{
+			recordsFile = records;
+			if (records != null)
+			{
+				Records kept = File.Exists(records) ? JsonConvert.DeserializeObject<Records>(File.ReadAllText(records)) : new Records();
+				users.Clear();
+				tokens.Clear();
+				foreach (var user in kept.Users)
+				{
+					users.Add(user.Key, user.Value);
+				}
+				foreach (var token in kept.Tokens)
+				{
+					tokens.Add(token.Key, token.Value);
+				}
+			}
+		}
 		var started = new TcpListener(IPAddress.Loopback, port);
 		try
 		{
@@ -180,7 +205,13 @@ public static class GameServerStandIn
 		{
 			try
 			{
-				return AnswerLocked(request);
+				Package answer = AnswerLocked(request);
+				if (recordsFile != null && answer.PackageType == PackageType.Succed)
+				{
+					Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(recordsFile)));
+					File.WriteAllText(recordsFile, JsonConvert.SerializeObject(new Records { Users = users, Tokens = tokens }));
+				}
+				return answer;
 			}
 			catch (JsonException)
 			{

@@ -39,7 +39,8 @@ namespace Patrol.Tests
 
 				GameStart.Quit();
 				GameStart.Boot(game.DataPath);
-				Assert.True(WaitFor(() => user.LastSessionTime > firstSession, 15));
+				// The server's records are read back from its file at the next start.
+				Assert.True(WaitFor(() => GameServerStandIn.FindUser(id).LastSessionTime > firstSession, 15));
 				Assert.Equal(id, SharedState.UserId);
 				Assert.Equal(usersBefore + 1, GameServerStandIn.UserCount);
 
@@ -47,8 +48,8 @@ namespace Patrol.Tests
 				var currency = game.Resolve<CurrencyModel>();
 				currency.GainCurrency(5, CurrencyType.Soft);
 				int soft = currency.GetCurrentCurrency(CurrencyType.Soft);
-				Assert.True(WaitFor(() => user.Currency != null && user.Currency.Soft == soft, 3));
-				Assert.Equal(currency.GetCurrentCurrency(CurrencyType.Hard), user.Currency.Hard);
+				Assert.True(WaitFor(() => GameServerStandIn.FindUser(id).Currency != null && GameServerStandIn.FindUser(id).Currency.Soft == soft, 3));
+				Assert.Equal(currency.GetCurrentCurrency(CurrencyType.Hard), GameServerStandIn.FindUser(id).Currency.Hard);
 			}
 		}
 
