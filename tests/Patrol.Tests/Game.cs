@@ -30,6 +30,14 @@ namespace Patrol.Tests
 			return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", "..", "002_DRARITEC", "Resources"));
 		}
 
+		/// <summary>
+		/// A file of the tests' own data (tests/Patrol.Tests/Data).
+		/// </summary>
+		public static string DataFile(string name, [CallerFilePath] string file = "")
+		{
+			return Path.Combine(Path.GetDirectoryName(file), "Data", name);
+		}
+
 		public T Resolve<T>()
 		{
 			return SceneObject.Builder.Resolve<T>();

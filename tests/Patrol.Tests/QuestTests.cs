@@ -333,7 +333,14 @@ namespace Patrol.Tests
 		{
 			using (var game = new Game())
 			{
+				// No scenario of the game uses ActivateReminder yet: the test brings one of its own.
 				const string scenario = "Reminder_BuyCameraCharge";
+				var template = ScriptableObject.CreateInstance<FsmTemplate>();
+				Newtonsoft.Json.JsonConvert.PopulateObject(File.ReadAllText(Game.DataFile(scenario + ".json")), template.fsm);
+				var files = (QuestScenarioFiles)game.Resolve<IQuestScenarioFiles>();
+				var templates = (System.Collections.Generic.List<FsmTemplate>)typeof(QuestScenarioFiles)
+					.GetField("_fsmTemplates", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(files);
+				templates.Add(template);
 				var trade = game.Resolve<TradeModel>();
 				game.Resolve<QuestScenarioRunner>().ScenarioSendsStartAnotherEvent(scenario);
 				GameStart.RunFrames(2);
