@@ -4,12 +4,14 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
-	MonoBehaviour mTarget;
-	string mMethodName;
+	// A delegate set in a prefab names its target and method.
+	[SerializeField] MonoBehaviour mTarget;
+	[SerializeField] string mMethodName;
 	Callback mCallback;
 
 	/// <summary>

@@ -367,6 +367,12 @@ namespace Patrol.Tests
 				game.Resolve<GuiControlsManager>().SetGuiControlState(GuiControlID.GirlsAtticSelection, true);
 				GoToAttic(game);
 
+				// Cancel closes the window and leaves the heroine as she was.
+				Click(Girls + "Girls/Varya");
+				Click(Girls + "ChooseWindow/CancelButton");
+				Assert.DoesNotContain(Girls + "ChooseWindow", GameStart.Screen());
+				Assert.Equal(0, changes);
+
 				Click(Girls + "Girls/Masha");
 				Assert.Contains(Girls + "ChooseWindow/OkButton [button]", GameStart.Screen());
 				Click(Girls + "ChooseWindow/OkButton");
