@@ -23,15 +23,13 @@ namespace Patrol.Host
 	{
 		public const float FrameTime = 1f / 60f;
 
-		// The game's timers read the device clock, so game time does not run ahead of it.
+		// The game's timers read the device clock, so a run of frames takes as long on it as in
+		// game time.
 		static readonly Stopwatch clock = new Stopwatch();
-		static double gameSeconds;
 
 		public static void Boot(string dataPath)
 		{
 			EngineHost.Reset();
-			clock.Restart();
-			gameSeconds = 0;
 			EngineHost.PersistentDataPath = dataPath;
 			// The device keeps its state (VK session, scheduled notifications) across a restart.
 			AndroidDevice.Install();
@@ -62,11 +60,11 @@ namespace Patrol.Host
 
 		public static void RunFrames(int count)
 		{
+			clock.Restart();
 			for (int i = 0; i < count && !EngineHost.QuitRequested; i++)
 			{
 				EngineHost.RunFrame(FrameTime);
-				gameSeconds += FrameTime;
-				int ahead = (int)((gameSeconds - clock.Elapsed.TotalSeconds) * 1000);
+				int ahead = (int)(((i + 1) * FrameTime - clock.Elapsed.TotalSeconds) * 1000);
 				if (ahead > 0)
 				{
 					Thread.Sleep(ahead);

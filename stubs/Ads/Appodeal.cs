@@ -5,7 +5,6 @@ namespace AppodealAds.Unity.Api
 {
 	public static class Appodeal
 	{
-		public const int NONE = 0;
 		public const int REWARDED_VIDEO = 128;
 
 		private static int _initializedTypes;
@@ -69,18 +68,6 @@ namespace AppodealAds.Unity.Api
 		public static UserSettings getUserSettings()
 		{
 			return _userSettings;
-		}
-
-		/// <summary>
-		/// Back to the state before initialize, for tests.
-		/// </summary>
-		public static void Reset()
-		{
-			_initializedTypes = NONE;
-			_videoLoaded = false;
-			_videoListener = null;
-			_userSettings = new UserSettings();
-			ShownVideosCount = 0;
 		}
 
 		private static void LoadVideo()

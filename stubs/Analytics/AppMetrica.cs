@@ -20,14 +20,6 @@ public class AppMetrica
 		}
 	}
 
-	/// <summary>
-	/// Every event reported since start, oldest first.
-	/// </summary>
-	public IList<KeyValuePair<string, Hashtable>> ReportedEvents
-	{
-		get { return _events; }
-	}
-
 	public void ReportEvent(string message, Hashtable parameters)
 	{
 		_events.Add(new KeyValuePair<string, Hashtable>(message, parameters));

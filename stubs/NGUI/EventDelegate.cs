@@ -162,31 +162,6 @@ public class EventDelegate
 	}
 
 	/// <summary>
-	/// Replaces the whole list with the one callback.
-	/// </summary>
-	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null)
-		{
-			return null;
-		}
-		var del = new EventDelegate(callback);
-		list.Clear();
-		list.Add(del);
-		return del;
-	}
-
-	public static void Set(List<EventDelegate> list, EventDelegate del)
-	{
-		if (list == null)
-		{
-			return;
-		}
-		list.Clear();
-		list.Add(del);
-	}
-
-	/// <summary>
 	/// Adds the callback unless an equal one is already in the list.
 	/// </summary>
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
@@ -211,49 +186,5 @@ public class EventDelegate
 		del.oneShot = oneShot;
 		list.Add(del);
 		return del;
-	}
-
-	public static void Add(List<EventDelegate> list, EventDelegate ev)
-	{
-		Add(list, ev, ev != null && ev.oneShot);
-	}
-
-	public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
-	{
-		if (list == null || ev == null)
-		{
-			return;
-		}
-		foreach (var existing in list)
-		{
-			if (existing != null && existing.Equals(ev))
-			{
-				return;
-			}
-		}
-		ev.oneShot = oneShot;
-		list.Add(ev);
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null)
-		{
-			return false;
-		}
-		for (var i = 0; i < list.Count; ++i)
-		{
-			if (list[i] != null && list[i].Equals(callback))
-			{
-				list.RemoveAt(i);
-				return true;
-			}
-		}
-		return false;
-	}
-
-	public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-	{
-		return list != null && list.Remove(ev);
 	}
 }

@@ -4,18 +4,6 @@ using UnityEngine;
 public static class NGUITools
 {
 	/// <summary>
-	/// An integer from min to max, both included.
-	/// </summary>
-	public static int RandomRange(int min, int max)
-	{
-		if (min == max)
-		{
-			return min;
-		}
-		return Random.Range(min, max + 1);
-	}
-
-	/// <summary>
 	/// A copy of the prefab under the parent, at its origin with no rotation and unit scale, on the
 	/// parent's layer.
 	/// </summary>

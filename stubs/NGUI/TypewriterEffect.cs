@@ -22,38 +22,12 @@ public class TypewriterEffect : MonoBehaviour
 	bool mActive = false;
 
 	/// <summary>
-	/// True while text is still being revealed.
-	/// </summary>
-	public bool isActive
-	{
-		get { return mActive; }
-	}
-
-	/// <summary>
 	/// Starts over at the next frame with the text the label holds then.
 	/// </summary>
 	public void ResetToBeginning()
 	{
 		mReset = true;
 		mActive = true;
-	}
-
-	/// <summary>
-	/// Shows all the text at once and ends as if it had been typed.
-	/// </summary>
-	public void Finish()
-	{
-		if (!mActive)
-		{
-			return;
-		}
-		if (mReset)
-		{
-			Restart();
-		}
-		mOffset = mFullText.Length;
-		mLabel.text = mFullText;
-		Done();
 	}
 
 	void OnEnable()

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIBasicSprite: how a sprite or texture is drawn (simple, sliced, filled...).
+// Stand-in for NGUI's UIBasicSprite: how a sprite or texture is drawn (simple or filled).
 using UnityEngine;
 
 public abstract class UIBasicSprite : UIWidget
@@ -6,18 +6,12 @@ public abstract class UIBasicSprite : UIWidget
 	public enum Type
 	{
 		Simple,
-		Sliced,
-		Tiled,
 		Filled,
-		Advanced,
 	}
 
 	public enum FillDirection
 	{
 		Horizontal,
-		Vertical,
-		Radial90,
-		Radial180,
 		Radial360,
 	}
 

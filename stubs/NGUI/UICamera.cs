@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UICamera: delivers taps and drags to UI objects as NGUI's event messages.
+// Stand-in for NGUI's UICamera: delivers taps to UI objects as NGUI's event messages.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -11,7 +11,6 @@ public class UICamera : MonoBehaviour
 	{
 		public Vector2 pos;
 		public Vector2 lastPos;
-		public Vector2 delta;
 		public float pressTime;
 		public bool dragStarted;
 	}
@@ -101,37 +100,6 @@ public class UICamera : MonoBehaviour
 			Notify(target, "OnPress", true);
 			Notify(target, "OnPress", false);
 			Notify(target, "OnClick", null);
-		}
-		finally
-		{
-			End(touch);
-		}
-		return true;
-	}
-
-	/// <summary>
-	/// A drag on the object by delta screen pixels: OnPress(true), OnDragStart, OnDrag(delta),
-	/// OnDragEnd, OnPress(false). No click follows a drag.
-	/// </summary>
-	public static bool Drag(GameObject target, Vector2 delta)
-	{
-		if (!CanReceive(target))
-		{
-			return false;
-		}
-
-		var touch = Begin(target, new Vector2(Screen.width * 0.5f, Screen.height * 0.5f));
-		try
-		{
-			Notify(target, "OnPress", true);
-			touch.dragStarted = true;
-			Notify(target, "OnDragStart", null);
-			touch.lastPos = touch.pos;
-			touch.pos += delta;
-			touch.delta = delta;
-			Notify(target, "OnDrag", delta);
-			Notify(target, "OnDragEnd", null);
-			Notify(target, "OnPress", false);
 		}
 		finally
 		{

@@ -10,8 +10,6 @@ public class UIInput : MonoBehaviour
 	public static UIInput current;
 
 	public UILabel label;
-
-	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	[SerializeField]
@@ -37,14 +35,6 @@ public class UIInput : MonoBehaviour
 			}
 			Run(onChange);
 		}
-	}
-
-	/// <summary>
-	/// Ends the input as the Enter key would: runs onSubmit.
-	/// </summary>
-	public void Submit()
-	{
-		Run(onSubmit);
 	}
 
 	void Run(List<EventDelegate> list)

@@ -6,9 +6,7 @@ public class UIPanel : MonoBehaviour
 	public enum Clipping
 	{
 		None,
-		TextureMask,
 		SoftClip,
-		ConstrainButDontClip,
 	}
 
 	[SerializeField]
@@ -32,21 +30,6 @@ public class UIPanel : MonoBehaviour
 	{
 		get { return mDepth; }
 		set { mDepth = value; }
-	}
-
-	public Clipping clipping
-	{
-		get { return mClipping; }
-		set { mClipping = value; }
-	}
-
-	/// <summary>
-	/// Clip area before scrolling: centre x, centre y, width, height in the panel's space.
-	/// </summary>
-	public Vector4 baseClipRegion
-	{
-		get { return mClipRange; }
-		set { mClipRange = value; }
 	}
 
 	/// <summary>

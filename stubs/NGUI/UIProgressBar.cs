@@ -8,7 +8,6 @@ public class UIProgressBar : MonoBehaviour
 	{
 		LeftToRight,
 		RightToLeft,
-		BottomToTop,
 		TopToBottom,
 	}
 

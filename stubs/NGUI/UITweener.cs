@@ -52,15 +52,6 @@ public abstract class UITweener : MonoBehaviour
 	bool mStarted = false;
 
 	/// <summary>
-	/// Where the tween is, 0 to 1, before the easing is applied.
-	/// </summary>
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
-
-	/// <summary>
 	/// Change of the factor per second, signed by the direction of play.
 	/// </summary>
 	float amountPerDelta
@@ -227,16 +218,6 @@ public abstract class UITweener : MonoBehaviour
 			mStarted = false;
 			enabled = true;
 		}
-	}
-
-	/// <summary>
-	/// Puts the tween back at the end it plays from and applies that value.
-	/// </summary>
-	public void ResetToBeginning()
-	{
-		mStarted = false;
-		mFactor = mDirection < 0f ? 1f : 0f;
-		Sample(mFactor, false);
 	}
 
 	public void AddOnFinished(EventDelegate.Callback del)

@@ -128,43 +128,12 @@ public class UIWidget : MonoBehaviour
 		}
 	}
 
-	public int depth
-	{
-		get { return mDepth; }
-		set
-		{
-			if (mDepth != value)
-			{
-				mDepth = value;
-				mChanged = true;
-			}
-		}
-	}
-
-	public Pivot pivot
-	{
-		get { return mPivot; }
-		set
-		{
-			if (mPivot != value)
-			{
-				mPivot = value;
-				mChanged = true;
-			}
-		}
-	}
-
 	/// <summary>
 	/// Where the transform sits in the rectangle: (0,0) bottom-left, (0.5,0.5) centre, (1,1) top-right.
 	/// </summary>
 	public Vector2 pivotOffset
 	{
 		get { return GetPivotOffset(mPivot); }
-	}
-
-	public bool hasChanged
-	{
-		get { return mChanged; }
 	}
 
 	/// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the native Android alert dialog plug-in: it keeps the alert shown until PressOk.
+// Stand-in for the native Android alert dialog plug-in: it logs the alert and keeps it shown.
 using System;
 using UnityEngine;
 
@@ -35,21 +35,5 @@ public class AndroidAlertMain
 		OkButtonText = okButton;
 		IsShowing = true;
 		Debug.Log("[Alert stand-in] " + title + ": " + message + " [" + okButton + "]");
-	}
-
-	/// <summary>
-	/// The player taps the alert's button: the alert closes and OkButtonPressed is raised.
-	/// </summary>
-	public void PressOk()
-	{
-		if (!IsShowing)
-		{
-			return;
-		}
-		IsShowing = false;
-		if (OkButtonPressed != null)
-		{
-			OkButtonPressed();
-		}
 	}
 }

@@ -50,20 +50,9 @@ namespace HutongGames.PlayMaker
 			globalTransitions = source.globalTransitions;
 		}
 
-		public string Name
-		{
-			get { return name; }
-			set { name = value; }
-		}
-
 		public MonoBehaviour Owner
 		{
 			get { return _owner; }
-		}
-
-		public GameObject GameObject
-		{
-			get { return _owner != null ? _owner.gameObject : null; }
 		}
 
 		public FsmVariables Variables
@@ -247,14 +236,6 @@ namespace HutongGames.PlayMaker
 			}
 			_started = true;
 			SwitchTo(target);
-		}
-
-		public void Event(FsmEvent fsmEvent)
-		{
-			if (fsmEvent != null)
-			{
-				Event(fsmEvent.Name);
-			}
 		}
 
 		/// <summary>

@@ -16,14 +16,6 @@ namespace HutongGames.PlayMaker
 
 		public string Name { get; private set; }
 
-		/// <summary>
-		/// Sent by a state when every one of its actions has finished.
-		/// </summary>
-		public static FsmEvent Finished
-		{
-			get { return GetFsmEvent(FinishedName); }
-		}
-
 		public static FsmEvent GetFsmEvent(string name)
 		{
 			if (name == null)

@@ -1,5 +1,4 @@
 // Stand-in for PlayMaker: the base of every action that runs inside an FSM state.
-using UnityEngine;
 
 namespace HutongGames.PlayMaker
 {
@@ -13,11 +12,6 @@ namespace HutongGames.PlayMaker
 		public Fsm Fsm { get; private set; }
 
 		public FsmState State { get; set; }
-
-		public GameObject Owner
-		{
-			get { return Fsm != null ? Fsm.GameObject : null; }
-		}
 
 		public bool Enabled { get; set; }
 

@@ -114,21 +114,6 @@ namespace HutongGames.PlayMaker
 			return GetOrAdd<FsmBool>(name);
 		}
 
-		public FsmInt GetFsmInt(string name)
-		{
-			return GetOrAdd<FsmInt>(name);
-		}
-
-		public FsmFloat GetFsmFloat(string name)
-		{
-			return GetOrAdd<FsmFloat>(name);
-		}
-
-		public FsmGameObject GetFsmGameObject(string name)
-		{
-			return GetOrAdd<FsmGameObject>(name);
-		}
-
 		public FsmArray GetFsmArray(string name)
 		{
 			return GetOrAdd<FsmArray>(name);

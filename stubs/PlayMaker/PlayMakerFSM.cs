@@ -23,12 +23,6 @@ public class PlayMakerFSM : MonoBehaviour
 		}
 	}
 
-	public string FsmName
-	{
-		get { return Fsm.Name; }
-		set { Fsm.Name = value; }
-	}
-
 	public FsmVariables FsmVariables
 	{
 		get { return Fsm.Variables; }

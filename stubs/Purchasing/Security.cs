@@ -19,20 +19,11 @@ namespace UnityEngine.Purchasing.Security
 
 	public enum GooglePurchaseState
 	{
-		Purchased,
-		Cancelled,
-		Refunded
+		Purchased
 	}
 
 	public class GooglePlayReceipt : IPurchaseReceipt
 	{
-		public GooglePlayReceipt(string productID, DateTime purchaseDate, GooglePurchaseState purchaseState)
-		{
-			this.productID = productID;
-			this.purchaseDate = purchaseDate;
-			this.purchaseState = purchaseState;
-		}
-
 		public string productID { get; private set; }
 
 		public DateTime purchaseDate { get; private set; }
@@ -42,13 +33,6 @@ namespace UnityEngine.Purchasing.Security
 
 	public class AppleInAppPurchaseReceipt : IPurchaseReceipt
 	{
-		public AppleInAppPurchaseReceipt(string productID, DateTime purchaseDate, DateTime subscriptionExpirationDate)
-		{
-			this.productID = productID;
-			this.purchaseDate = purchaseDate;
-			this.subscriptionExpirationDate = subscriptionExpirationDate;
-		}
-
 		public string productID { get; private set; }
 
 		public DateTime purchaseDate { get; private set; }
@@ -58,11 +42,6 @@ namespace UnityEngine.Purchasing.Security
 
 	public class AppleReceipt
 	{
-		public AppleReceipt(AppleInAppPurchaseReceipt[] inAppPurchaseReceipts)
-		{
-			this.inAppPurchaseReceipts = inAppPurchaseReceipts;
-		}
-
 		public AppleInAppPurchaseReceipt[] inAppPurchaseReceipts { get; private set; }
 	}
 

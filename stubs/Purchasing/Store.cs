@@ -16,8 +16,7 @@ namespace UnityEngine.Purchasing
 		ExistingPurchasePending,
 		ProductUnavailable,
 		UserCancelled,
-		PaymentDeclined,
-		Unknown
+		PaymentDeclined
 	}
 
 	public enum InitializationFailureReason

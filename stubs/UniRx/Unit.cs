@@ -6,6 +6,5 @@ namespace UniRx
 	[Serializable]
 	public struct Unit
 	{
-		public static readonly Unit Default = new Unit();
 	}
 }

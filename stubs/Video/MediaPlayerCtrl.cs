@@ -5,8 +5,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 {
 	public enum MEDIAPLAYER_ERROR
 	{
-		MEDIA_ERROR_NONE,
-		MEDIA_ERROR_UNKNOWN
+		// Empty: the stand-in never reports an error.
 	}
 
 	public enum MEDIAPLAYER_STATE
@@ -39,11 +38,6 @@ public class MediaPlayerCtrl : MonoBehaviour
 	public string FileName { get; private set; }
 
 	public float Volume { get; private set; } = 1f;
-
-	public MEDIAPLAYER_STATE GetCurrentState()
-	{
-		return _state;
-	}
 
 	/// <summary>
 	/// The video reports ready on the next frame.

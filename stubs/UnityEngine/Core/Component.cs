@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: Component, Behaviour, MonoBehaviour and ScriptableObject.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -66,19 +65,9 @@ namespace UnityEngine
 			return gameObjectValue.GetComponents<T>();
 		}
 
-		public Component[] GetComponents(Type type)
-		{
-			return gameObjectValue.GetComponents(type);
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return gameObjectValue.GetComponentInChildren<T>();
-		}
-
-		public T GetComponentInChildren<T>(bool includeInactive)
-		{
-			return gameObjectValue.GetComponentInChildren<T>(includeInactive);
 		}
 
 		public T[] GetComponentsInChildren<T>()

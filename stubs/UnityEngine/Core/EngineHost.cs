@@ -112,12 +112,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		// Names the scene the game starts in (the active scene before any LoadScene).
-		public static void SetStartScene(string sceneName)
-		{
-			SceneManagement.SceneManager.SetStartScene(sceneName);
-		}
-
 		// The frame
 
 		public static void RunFrame(float deltaTime)
@@ -244,17 +238,6 @@ namespace UnityEngine
 				if (mb.isActiveAndEnabled)
 				{
 					Messages.CallWithBool(mb, "OnApplicationPause", paused);
-				}
-			}
-		}
-
-		public static void RaiseApplicationFocus(bool focused)
-		{
-			foreach (MonoBehaviour mb in behaviours.ToArray())
-			{
-				if (mb.isActiveAndEnabled)
-				{
-					Messages.CallWithBool(mb, "OnApplicationFocus", focused);
 				}
 			}
 		}

@@ -7,13 +7,6 @@ namespace UnityEngine
 	public enum HideFlags
 	{
 		None = 0,
-		HideInHierarchy = 1,
-		HideInInspector = 2,
-		DontSaveInEditor = 4,
-		NotEditable = 8,
-		DontSaveInBuild = 16,
-		DontUnloadUnusedAsset = 32,
-		DontSave = 52,
 		HideAndDontSave = 61
 	}
 
@@ -26,16 +19,11 @@ namespace UnityEngine
 	public enum NetworkReachability
 	{
 		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
 		ReachableViaLocalAreaNetwork = 2
 	}
 
 	public class UnityException : Exception
 	{
-		public UnityException()
-		{
-		}
-
 		public UnityException(string message) : base(message)
 		{
 		}

@@ -225,11 +225,6 @@ namespace UnityEngine
 			return c == null ? default(T) : (T)c;
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			return GetComponentInChildren(type, false);
-		}
-
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			if (!CountsAsActive(includeInactive))
@@ -255,11 +250,6 @@ namespace UnityEngine
 				result[i] = (T)(object)found[i];
 			}
 			return result;
-		}
-
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false);
 		}
 
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)

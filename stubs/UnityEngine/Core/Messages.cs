@@ -47,11 +47,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static bool Has(object target, string name)
-		{
-			return Lookup(target.GetType(), name).Length > 0;
-		}
-
 		// Calls a life-cycle message without arguments; a returned IEnumerator becomes a coroutine.
 		public static void Call(Object target, string name)
 		{

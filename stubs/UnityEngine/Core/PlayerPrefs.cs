@@ -58,11 +58,6 @@ namespace UnityEngine
 			Values[key] = value;
 		}
 
-		public static void SetFloat(string key, float value)
-		{
-			Values[key] = value;
-		}
-
 		public static void SetString(string key, string value)
 		{
 			Values[key] = value ?? "";
@@ -77,17 +72,6 @@ namespace UnityEngine
 		{
 			object v;
 			return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
-		}
-
-		public static float GetFloat(string key)
-		{
-			return GetFloat(key, 0f);
-		}
-
-		public static float GetFloat(string key, float defaultValue)
-		{
-			object v;
-			return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
 		}
 
 		public static string GetString(string key)

@@ -38,18 +38,6 @@ namespace UnityEngine
 			}
 		}
 
-		public byte[] bytes
-		{
-			get
-			{
-				if (data == null)
-				{
-					data = Encoding.UTF8.GetBytes(textValue);
-				}
-				return data;
-			}
-		}
-
 		public override string ToString()
 		{
 			return text;

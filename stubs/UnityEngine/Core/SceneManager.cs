@@ -112,12 +112,6 @@ namespace UnityEngine.SceneManagement
 			EngineHost.SendToAll("OnLevelWasLoaded", scene.buildIndex);
 		}
 
-		// Makes `name` the active scene (the host's first scene) without destroying anything.
-		internal static void SetStartScene(string name)
-		{
-			active = Make(name);
-		}
-
 		internal static void Clear()
 		{
 			pending.Clear();

@@ -11,9 +11,7 @@ namespace UnityEngine
 		Call,
 		CallStatic,
 		Get,
-		GetStatic,
-		Set,
-		SetStatic
+		GetStatic
 	}
 
 	// The one place where Java calls are answered. A device stand-in (stubs/Android) installs:
@@ -160,29 +158,9 @@ namespace UnityEngine
 			return (FieldType)AndroidBridge.Dispatch(this, AndroidCallKind.Get, fieldName, new object[0], typeof(FieldType));
 		}
 
-		public void Set<FieldType>(string fieldName, FieldType val)
-		{
-			AndroidBridge.Dispatch(this, AndroidCallKind.Set, fieldName, new object[] { val }, typeof(void));
-		}
-
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
 			return (FieldType)AndroidBridge.Dispatch(this, AndroidCallKind.GetStatic, fieldName, new object[0], typeof(FieldType));
-		}
-
-		public void SetStatic<FieldType>(string fieldName, FieldType val)
-		{
-			AndroidBridge.Dispatch(this, AndroidCallKind.SetStatic, fieldName, new object[] { val }, typeof(void));
-		}
-
-		public IntPtr GetRawObject()
-		{
-			return IntPtr.Zero;
-		}
-
-		public IntPtr GetRawClass()
-		{
-			return IntPtr.Zero;
 		}
 
 		public void Dispose()

@@ -12,32 +12,13 @@ namespace UnityEngine
 	{
 		Float = 1,
 		Int = 3,
-		Bool = 4,
-		Trigger = 9
-	}
-
-	public enum AnimatorCullingMode
-	{
-		AlwaysAnimate = 0,
-		CullUpdateTransforms = 1,
-		CullCompletely = 2
-	}
-
-	public enum AnimatorUpdateMode
-	{
-		Normal = 0,
-		AnimatePhysics = 1,
-		UnscaledTime = 2
+		Bool = 4
 	}
 
 	public class AnimatorControllerParameter
 	{
 		public string name { get; set; }
 		public AnimatorControllerParameterType type { get; set; }
-		public float defaultFloat { get; set; }
-		public int defaultInt { get; set; }
-		public bool defaultBool { get; set; }
-		public int nameHash { get { return Animator.StringToHash(name); } }
 	}
 
 	public struct AnimatorStateInfo
@@ -51,46 +32,14 @@ namespace UnityEngine
 		internal bool looping;
 
 		public int fullPathHash { get { return fullPath; } }
-		public int shortNameHash { get { return shortName; } }
-		public int nameHash { get { return fullPath; } }
 		public int tagHash { get { return tag; } }
 		public float normalizedTime { get { return time; } }
-		public float length { get { return stateLength; } }
-		public float speed { get { return stateSpeed; } }
-		public float speedMultiplier { get { return 1f; } }
 		public bool loop { get { return looping; } }
 
 		public bool IsName(string name)
 		{
 			int h = Animator.StringToHash(name);
 			return h == fullPath || h == shortName;
-		}
-
-		public bool IsTag(string tag)
-		{
-			return Animator.StringToHash(tag) == this.tag;
-		}
-	}
-
-	public class RuntimeAnimatorController : Object
-	{
-		public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
-	}
-
-	public class AnimatorOverrideController : RuntimeAnimatorController
-	{
-		readonly Dictionary<string, AnimationClip> overrides = new Dictionary<string, AnimationClip>();
-
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-
-		public AnimationClip this[string name]
-		{
-			get
-			{
-				AnimationClip c;
-				return overrides.TryGetValue(name, out c) ? c : null;
-			}
-			set { overrides[name] = value; }
 		}
 	}
 
@@ -112,7 +61,6 @@ namespace UnityEngine
 			public int fullPath;
 			public int shortName;
 			public float startTime;
-			public float weight = 1f;
 		}
 
 		readonly Dictionary<int, object> values = new Dictionary<int, object>();
@@ -120,27 +68,16 @@ namespace UnityEngine
 		readonly List<LayerState> layers = new List<LayerState> { new LayerState() };
 
 		public float speed { get; set; } = 1f;
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
-		public bool applyRootMotion { get; set; }
-		public AnimatorCullingMode cullingMode { get; set; }
-		public AnimatorUpdateMode updateMode { get; set; }
-		public bool isInitialized { get { return true; } }
-		public bool hasRootMotion { get { return false; } }
 		public int layerCount { get { return layers.Count; } }
 		public Vector3 rootPosition { get { return transform != null ? transform.position : Vector3.zero; } set { } }
 		public Quaternion rootRotation { get { return transform != null ? transform.rotation : Quaternion.identity; } set { } }
 		public Vector3 velocity { get { return Vector3.zero; } }
-		public Vector3 angularVelocity { get { return Vector3.zero; } }
-		public Vector3 deltaPosition { get { return Vector3.zero; } }
-		public Quaternion deltaRotation { get { return Quaternion.identity; } }
 
 		// The parameters the game has set so far (the controller asset itself is not loaded).
 		public AnimatorControllerParameter[] parameters
 		{
 			get { return new List<AnimatorControllerParameter>(known.Values).ToArray(); }
 		}
-
-		public int parameterCount { get { return known.Count; } }
 
 		// A CRC-32 of the name, so that the same name always gives the same id.
 		public static int StringToHash(string name)
@@ -174,25 +111,11 @@ namespace UnityEngine
 
 		public void SetFloat(string name, float value) { Remember(name, AnimatorControllerParameterType.Float); values[StringToHash(name)] = value; }
 		public void SetFloat(int id, float value) { values[id] = value; }
-		public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
-		public void SetFloat(int id, float value, float dampTime, float deltaTime) { SetFloat(id, value); }
-		public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
-		public float GetFloat(int id) { return Get<float>(id); }
 
 		public void SetInteger(string name, int value) { Remember(name, AnimatorControllerParameterType.Int); values[StringToHash(name)] = value; }
-		public void SetInteger(int id, int value) { values[id] = value; }
 		public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
-		public int GetInteger(int id) { return Get<int>(id); }
 
 		public void SetBool(string name, bool value) { Remember(name, AnimatorControllerParameterType.Bool); values[StringToHash(name)] = value; }
-		public void SetBool(int id, bool value) { values[id] = value; }
-		public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
-		public bool GetBool(int id) { return Get<bool>(id); }
-
-		public void SetTrigger(string name) { Remember(name, AnimatorControllerParameterType.Trigger); values[StringToHash(name)] = true; }
-		public void SetTrigger(int id) { values[id] = true; }
-		public void ResetTrigger(string name) { values[StringToHash(name)] = false; }
-		public void ResetTrigger(int id) { values[id] = false; }
 
 		LayerState Layer(int layer)
 		{
@@ -203,30 +126,12 @@ namespace UnityEngine
 			return layers[Math.Max(0, layer)];
 		}
 
-		public void Play(string stateName) { Play(stateName, -1, 0f); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
-
-		public void Play(string stateName, int layer, float normalizedTime)
-		{
-			int dot = stateName.LastIndexOf('.');
-			int full = dot >= 0 ? StringToHash(stateName) : StringToHash("Base Layer." + stateName);
-			int shortName = StringToHash(dot >= 0 ? stateName.Substring(dot + 1) : stateName);
-			Enter(layer, full, shortName, normalizedTime);
-		}
-
 		public void Play(int stateNameHash) { Play(stateNameHash, -1, 0f); }
-		public void Play(int stateNameHash, int layer) { Play(stateNameHash, layer, 0f); }
 
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
 			Enter(layer, stateNameHash, stateNameHash, normalizedTime);
 		}
-
-		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-		public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer); }
-		public void CrossFade(int stateNameHash, float transitionDuration) { Play(stateNameHash); }
-		public void CrossFade(int stateNameHash, float transitionDuration, int layer) { Play(stateNameHash, layer); }
-		public void CrossFadeInFixedTime(string stateName, float transitionDuration) { Play(stateName); }
 
 		void Enter(int layer, int full, int shortName, float normalizedTime)
 		{
@@ -255,32 +160,12 @@ namespace UnityEngine
 		}
 
 		public bool IsInTransition(int layerIndex) { return false; }
-		public float GetLayerWeight(int layerIndex) { return Layer(layerIndex).weight; }
-		public void SetLayerWeight(int layerIndex, float weight) { Layer(layerIndex).weight = weight; }
-		public string GetLayerName(int layerIndex) { return layerIndex == 0 ? "Base Layer" : "Layer " + layerIndex; }
-		public int GetLayerIndex(string layerName) { return layerName == "Base Layer" ? 0 : -1; }
-
-		public T GetBehaviour<T>() where T : StateMachineBehaviour { return null; }
-		public T[] GetBehaviours<T>() where T : StateMachineBehaviour { return new T[0]; }
-
-		public void Rebind()
-		{
-			values.Clear();
-			layers.Clear();
-			layers.Add(new LayerState());
-		}
-
-		public void Update(float deltaTime)
-		{
-		}
 	}
 
 	public class AnimationClip : Object
 	{
 		public float length { get; set; } = 1f;
-		public float frameRate { get; set; } = 30f;
 		public WrapMode wrapMode { get; set; }
-		public bool legacy { get; set; }
 	}
 
 	public class AnimationState
@@ -294,7 +179,6 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 		public float time { get; set; }
 		public WrapMode wrapMode { get; set; }
-		public int layer { get; set; }
 		public float length { get { return clip != null ? clip.length : 1f; } }
 
 		public float normalizedTime
@@ -340,7 +224,6 @@ namespace UnityEngine
 		readonly List<AnimationState> states = new List<AnimationState>();
 
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 
 		public bool isPlaying
@@ -371,8 +254,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int GetClipCount() { return states.Count; }
-
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			RemoveClip(newName);
@@ -382,18 +263,6 @@ namespace UnityEngine
 		public void RemoveClip(string clipName)
 		{
 			states.RemoveAll(s => s.name == clipName);
-		}
-
-		public AnimationClip GetClip(string name)
-		{
-			AnimationState s = this[name];
-			return s != null ? s.clip : null;
-		}
-
-		public bool IsPlaying(string name)
-		{
-			AnimationState s = this[name];
-			return s != null && s.Running;
 		}
 
 		public bool Play()
@@ -427,39 +296,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public bool Play(PlayMode mode) { return Play(); }
-		public bool Play(string animation, PlayMode mode) { return Play(animation); }
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
-		public AnimationState PlayQueued(string animation) { Play(animation); return this[animation]; }
-
-		public void Stop()
-		{
-			foreach (AnimationState s in states)
-			{
-				s.enabled = false;
-				s.time = 0f;
-			}
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = this[name];
-			if (s != null)
-			{
-				s.enabled = false;
-				s.time = 0f;
-			}
-		}
-
-		public void Rewind()
-		{
-			foreach (AnimationState s in states)
-			{
-				s.time = 0f;
-			}
-		}
-
 		public void Sample()
 		{
 		}
@@ -468,11 +304,5 @@ namespace UnityEngine
 		{
 			return new List<AnimationState>(states).GetEnumerator();
 		}
-	}
-
-	public enum PlayMode
-	{
-		StopSameLayer = 0,
-		StopAll = 4
 	}
 }

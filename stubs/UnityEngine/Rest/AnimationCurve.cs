@@ -1,17 +1,13 @@
 // Stand-in for the Unity engine: AnimationCurve and Keyframe, evaluated by Hermite interpolation between keys.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public enum WrapMode
 	{
-		Once = 1,
 		Loop = 2,
 		PingPong = 4,
-		Default = 0,
-		ClampForever = 8,
-		Clamp = 1
+		ClampForever = 8
 	}
 
 	[Serializable]
@@ -72,43 +68,6 @@ namespace UnityEngine
 		}
 
 		public int length { get { return m_Keys == null ? 0 : m_Keys.Length; } }
-
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
-
-		public int AddKey(float time, float value)
-		{
-			return AddKey(new Keyframe(time, value));
-		}
-
-		public int AddKey(Keyframe key)
-		{
-			List<Keyframe> list = new List<Keyframe>(m_Keys ?? new Keyframe[0]);
-			for (int i = 0; i < list.Count; i++)
-			{
-				if (list[i].time == key.time)
-				{
-					return -1;
-				}
-			}
-			list.Add(key);
-			keys = list.ToArray();
-			return Array.FindIndex(m_Keys, k => k.time == key.time);
-		}
-
-		public int MoveKey(int index, Keyframe key)
-		{
-			Keyframe[] copy = keys;
-			copy[index] = key;
-			keys = copy;
-			return Array.FindIndex(m_Keys, k => k.time == key.time);
-		}
-
-		public void RemoveKey(int index)
-		{
-			List<Keyframe> list = new List<Keyframe>(m_Keys);
-			list.RemoveAt(index);
-			m_Keys = list.ToArray();
-		}
 
 		// Gives the key one tangent, the mean of the slopes to its neighbours (one-sided at the ends);
 		// the weight is not used here.
@@ -221,22 +180,6 @@ namespace UnityEngine
 			float h01 = -2f * s3 + 3f * s2;
 			float h11 = s3 - s2;
 			return h00 * k0.value + h10 * dt * m0 + h01 * k1.value + h11 * dt * m1;
-		}
-
-		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			float slope = timeEnd == timeStart ? 0f : (valueEnd - valueStart) / (timeEnd - timeStart);
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, slope), new Keyframe(timeEnd, valueEnd, slope, 0f));
-		}
-
-		public static AnimationCurve EaseInOut(float timeStart, float valueStart, float timeEnd, float valueEnd)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, valueStart, 0f, 0f), new Keyframe(timeEnd, valueEnd, 0f, 0f));
-		}
-
-		public static AnimationCurve Constant(float timeStart, float timeEnd, float value)
-		{
-			return new AnimationCurve(new Keyframe(timeStart, value, 0f, 0f), new Keyframe(timeEnd, value, 0f, 0f));
 		}
 	}
 }

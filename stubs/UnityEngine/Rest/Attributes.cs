@@ -18,7 +18,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
 	public abstract class PropertyAttribute : Attribute
 	{
-		public int order { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = true)]
@@ -49,8 +48,6 @@ namespace UnityEngine
 	public sealed class CreateAssetMenuAttribute : Attribute
 	{
 		public string menuName { get; set; }
-		public string fileName { get; set; }
-		public int order { get; set; }
 	}
 
 	// The component types the marked component needs on the same object.
@@ -70,13 +67,6 @@ namespace UnityEngine
 		{
 			m_Type0 = requiredComponent;
 			m_Type1 = requiredComponent2;
-		}
-
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3)
-		{
-			m_Type0 = requiredComponent;
-			m_Type1 = requiredComponent2;
-			m_Type2 = requiredComponent3;
 		}
 	}
 

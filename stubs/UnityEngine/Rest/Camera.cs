@@ -8,43 +8,13 @@ namespace UnityEngine
 	public enum CameraClearFlags
 	{
 		Skybox = 1,
-		Color = 2,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
+		Color = 2
 	}
 
 	public enum FogMode
 	{
 		Linear = 1,
-		Exponential = 2,
 		ExponentialSquared = 3
-	}
-
-	public enum ScreenOrientation
-	{
-		Unknown = 0,
-		Portrait = 1,
-		PortraitUpsideDown = 2,
-		LandscapeLeft = 3,
-		LandscapeRight = 4,
-		AutoRotation = 5,
-		Landscape = 3
-	}
-
-	public enum LightType
-	{
-		Spot = 0,
-		Directional = 1,
-		Point = 2,
-		Area = 3
-	}
-
-	public enum LightShadows
-	{
-		None = 0,
-		Hard = 1,
-		Soft = 2
 	}
 
 	public sealed class Screen
@@ -55,26 +25,6 @@ namespace UnityEngine
 		public static int width { get { return widthValue; } }
 		public static int height { get { return heightValue; } }
 		public static float dpi { get; set; } = 320f;
-		public static bool fullScreen { get; set; } = true;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-		public static int sleepTimeout { get; set; } = -2;
-		public static bool autorotateToPortrait { get; set; }
-		public static bool autorotateToPortraitUpsideDown { get; set; }
-		public static bool autorotateToLandscapeLeft { get; set; } = true;
-		public static bool autorotateToLandscapeRight { get; set; } = true;
-
-		public static void SetResolution(int width, int height, bool fullscreen)
-		{
-			widthValue = width;
-			heightValue = height;
-			fullScreen = fullscreen;
-		}
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public class Camera : Behaviour
@@ -114,8 +64,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static int allCamerasCount { get { return allCameras.Length; } }
-
 		public float fieldOfView { get; set; } = 60f;
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
@@ -128,11 +76,8 @@ namespace UnityEngine
 		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture { get; set; }
-		public bool useOcclusionCulling { get; set; } = true;
-		public bool allowHDR { get; set; }
 		public float[] layerCullDistances { get; set; } = new float[32];
 		public bool layerCullSpherical { get; set; }
-		public DepthTextureMode depthTextureMode { get; set; }
 		internal Shader replacementShader;
 		internal string replacementTag;
 
@@ -153,9 +98,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int pixelWidth { get { return (int)pixelRect.width; } }
-		public int pixelHeight { get { return (int)pixelRect.height; } }
-
 		float aspectValue = -1f;
 
 		public float aspect
@@ -171,8 +113,6 @@ namespace UnityEngine
 			}
 			set { aspectValue = value; }
 		}
-
-		public void ResetAspect() { aspectValue = -1f; }
 
 		public void CopyFrom(Camera other)
 		{
@@ -208,16 +148,6 @@ namespace UnityEngine
 			this.replacementTag = replacementTag;
 		}
 
-		public void ResetReplacementShader()
-		{
-			replacementShader = null;
-			replacementTag = null;
-		}
-
-		public void Render()
-		{
-		}
-
 		// Half sizes of the view at distance 1 (perspective) or in world units (orthographic).
 		void HalfExtents(out float halfW, out float halfH)
 		{
@@ -234,28 +164,6 @@ namespace UnityEngine
 
 		Vector3 CameraPosition { get { return transform != null ? transform.position : Vector3.zero; } }
 		Quaternion CameraRotation { get { return transform != null ? transform.rotation : Quaternion.identity; } }
-
-		public Vector3 WorldToViewportPoint(Vector3 position)
-		{
-			Vector3 local = Quaternion.Inverse(CameraRotation) * (position - CameraPosition);
-			float halfW;
-			float halfH;
-			HalfExtents(out halfW, out halfH);
-			float x;
-			float y;
-			if (orthographic)
-			{
-				x = local.x / halfW;
-				y = local.y / halfH;
-			}
-			else
-			{
-				float z = Math.Abs(local.z) < 1e-6f ? 1e-6f : local.z;
-				x = local.x / (z * halfW);
-				y = local.y / (z * halfH);
-			}
-			return new Vector3((x + 1f) * 0.5f, (y + 1f) * 0.5f, local.z);
-		}
 
 		public Vector3 ViewportToWorldPoint(Vector3 position)
 		{
@@ -282,22 +190,6 @@ namespace UnityEngine
 			return new Vector3((position.x - p.x) / p.width, (position.y - p.y) / p.height, position.z);
 		}
 
-		public Vector3 ViewportToScreenPoint(Vector3 position)
-		{
-			Rect p = pixelRect;
-			return new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, position.z);
-		}
-
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			return ViewportToScreenPoint(WorldToViewportPoint(position));
-		}
-
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(ScreenToViewportPoint(position));
-		}
-
 		public Ray ViewportPointToRay(Vector3 position)
 		{
 			Vector3 near = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
@@ -314,56 +206,25 @@ namespace UnityEngine
 		}
 	}
 
-	[Flags]
-	public enum DepthTextureMode
-	{
-		None = 0,
-		Depth = 1,
-		DepthNormals = 2
-	}
-
 	public class Light : Behaviour
 	{
-		public LightType type { get; set; } = LightType.Point;
 		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1f;
-		public float range { get; set; } = 10f;
-		public float spotAngle { get; set; } = 30f;
-		public float bounceIntensity { get; set; } = 1f;
-		public LightShadows shadows { get; set; }
-		public float shadowStrength { get; set; } = 1f;
-		public int cullingMask { get; set; } = -1;
 	}
 
 	public class ReflectionProbe : Behaviour
 	{
-		public Texture customBakedTexture { get; set; }
 		public Texture bakedTexture { get; set; }
-		public float intensity { get; set; } = 1f;
-		public Vector3 size { get; set; } = new Vector3(10f, 10f, 10f);
-		public Vector3 center { get; set; }
-		public Bounds bounds { get { return new Bounds((transform != null ? transform.position : Vector3.zero) + center, size); } }
 	}
 
 	public sealed class LightmapData
 	{
 		public Texture2D lightmapFar { get; set; }
 		public Texture2D lightmapNear { get; set; }
-		public Texture2D lightmapColor { get { return lightmapFar; } set { lightmapFar = value; } }
-		public Texture2D lightmapDir { get { return lightmapNear; } set { lightmapNear = value; } }
 	}
 
 	public sealed class LightProbes : Object
 	{
 		public Rendering.SphericalHarmonicsL2[] bakedProbes { get; set; } = new Rendering.SphericalHarmonicsL2[0];
-		public Vector3[] positions { get; set; } = new Vector3[0];
-		public int count { get { return positions.Length; } }
-	}
-
-	public enum LightmapsMode
-	{
-		NonDirectional = 0,
-		CombinedDirectional = 1
 	}
 
 	public sealed class LightmapSettings : Object
@@ -377,22 +238,16 @@ namespace UnityEngine
 		}
 
 		public static LightProbes lightProbes { get; set; }
-		public static LightmapsMode lightmapsMode { get; set; }
 	}
 
 	public sealed class RenderSettings : Object
 	{
-		public static bool fog { get; set; }
 		public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
 		public static Color fogColor { get; set; } = Color.gray;
-		public static float fogDensity { get; set; } = 0.01f;
 		public static float fogStartDistance { get; set; }
 		public static float fogEndDistance { get; set; } = 300f;
 		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
-		public static float ambientIntensity { get; set; } = 1f;
 		public static Material skybox { get; set; }
-		public static float reflectionIntensity { get; set; } = 1f;
-		public static Cubemap customReflection { get; set; }
 	}
 
 	public sealed class QualitySettings : Object
@@ -402,11 +257,6 @@ namespace UnityEngine
 
 		public static string[] names { get { return (string[])levelNames.Clone(); } }
 		public static int antiAliasing { get; set; }
-		public static int vSyncCount { get; set; } = 1;
-		public static int pixelLightCount { get; set; } = 2;
-		public static float shadowDistance { get; set; } = 40f;
-		public static float lodBias { get; set; } = 1f;
-		public static int masterTextureLimit { get; set; }
 
 		public static int GetQualityLevel()
 		{
@@ -430,55 +280,31 @@ namespace UnityEngine
 	public sealed class GL
 	{
 		public const int TRIANGLES = 4;
-		public const int TRIANGLE_STRIP = 5;
-		public const int QUADS = 7;
 		public const int LINES = 1;
-		public const int LINE_STRIP = 2;
 
 		public static void PushMatrix() { }
 		public static void PopMatrix() { }
 		public static void LoadPixelMatrix() { }
-		public static void LoadOrtho() { }
 		public static void Begin(int mode) { }
 		public static void End() { }
 		public static void Color(Color c) { }
 		public static void Vertex(Vector3 v) { }
-		public static void Vertex3(float x, float y, float z) { }
 	}
 
 	public sealed class Gizmos
 	{
 		public static Color color { get; set; } = Color.white;
-		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawRay(Vector3 from, Vector3 direction) { }
-		public static void DrawRay(Ray r) { }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 		public static void DrawSphere(Vector3 center, float radius) { }
-		public static void DrawWireSphere(Vector3 center, float radius) { }
-		public static void DrawIcon(Vector3 center, string name) { }
-	}
-
-	public sealed class Graphics
-	{
-		public static void Blit(Texture source, RenderTexture dest) { }
-		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
 	}
 }
 
 namespace UnityEngine.Rendering
 {
-	public enum ShadowCastingMode
-	{
-		Off = 0,
-		On = 1,
-		TwoSided = 2,
-		ShadowsOnly = 3
-	}
-
 	// Third-order spherical harmonics for light probes: 3 colour channels x 9 coefficients.
 	[Serializable]
 	public struct SphericalHarmonicsL2
@@ -495,11 +321,6 @@ namespace UnityEngine.Rendering
 				next[rgb * 9 + coefficient] = value;
 				coefficients = next;
 			}
-		}
-
-		public void Clear()
-		{
-			coefficients = null;
 		}
 
 		public static SphericalHarmonicsL2 operator *(SphericalHarmonicsL2 lhs, float rhs)

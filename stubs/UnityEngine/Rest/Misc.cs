@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine: RectTransform and the small namespaces the game imports
-// (UnityEngine.UI, UnityEngine.Events, UnityEngine.Assertions, UnityEngine.SocialPlatforms).
-using System;
+// Stand-in for the Unity engine: RectTransform and the namespaces the game imports without using
+// anything in them (UnityEngine.UI, UnityEngine.Events, UnityEngine.Assertions, UnityEngine.SocialPlatforms).
 
 namespace UnityEngine
 {
@@ -16,7 +15,6 @@ namespace UnityEngine
 		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 offsetMin { get; set; }
 		public Vector2 offsetMax { get; set; }
-		public Vector2 sizeDelta { get { return offsetMax - offsetMin; } set { offsetMax = offsetMin + value; } }
 
 		public Vector2 anchoredPosition
 		{
@@ -29,91 +27,25 @@ namespace UnityEngine
 			get { return localPosition; }
 			set { localPosition = value; }
 		}
-
-		public Rect rect
-		{
-			get
-			{
-				Vector2 size = sizeDelta;
-				return new Rect(-pivot.x * size.x, -pivot.y * size.y, size.x, size.y);
-			}
-		}
 	}
 }
 
 namespace UnityEngine.UI
 {
-	// Unity UI layout enum; the game imports the namespace but draws its UI with NGUI.
-	public enum CanvasUpdate
-	{
-		Prelayout = 0,
-		Layout = 1,
-		PostLayout = 2,
-		PreRender = 3,
-		LatePreRender = 4
-	}
+	// Empty: the game imports the namespace but draws its UI with NGUI.
 }
 
 namespace UnityEngine.Events
 {
-	public delegate void UnityAction();
-
-	public class UnityEvent
-	{
-		UnityAction listeners;
-
-		public void AddListener(UnityAction call) { listeners += call; }
-		public void RemoveListener(UnityAction call) { listeners -= call; }
-		public void RemoveAllListeners() { listeners = null; }
-
-		public void Invoke()
-		{
-			UnityAction l = listeners;
-			if (l != null)
-			{
-				l();
-			}
-		}
-	}
+	// Empty: the game imports the namespace and uses nothing in it.
 }
 
 namespace UnityEngine.Assertions
 {
-	public class AssertionException : Exception
-	{
-		public AssertionException(string message) : base(message)
-		{
-		}
-	}
-
-	public static class Assert
-	{
-		public static void IsTrue(bool condition, string message = null)
-		{
-			if (!condition)
-			{
-				throw new AssertionException(message ?? "Value was False");
-			}
-		}
-
-		public static void IsFalse(bool condition, string message = null)
-		{
-			IsTrue(!condition, message ?? "Value was True");
-		}
-
-		public static void IsNotNull(object value, string message = null)
-		{
-			IsTrue(value != null && !(value is Object o && o == null), message ?? "Value was Null");
-		}
-	}
+	// Empty: the game imports the namespace and uses nothing in it.
 }
 
 namespace UnityEngine.SocialPlatforms
 {
-	public enum TimeScope
-	{
-		Today = 0,
-		Week = 1,
-		AllTime = 2
-	}
+	// Empty: the game imports the namespace and uses nothing in it.
 }

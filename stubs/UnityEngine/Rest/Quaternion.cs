@@ -110,12 +110,6 @@ namespace UnityEngine
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float dot = Math.Min(Math.Abs(Dot(Normalize(a), Normalize(b))), 1f);
-			return dot > 0.999999f ? 0f : (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
-		}
-
 		public static Quaternion LookRotation(Vector3 forward)
 		{
 			return LookRotation(forward, Vector3.up);
@@ -208,16 +202,6 @@ namespace UnityEngine
 			return Normalize(new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t));
 		}
 
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f)
-			{
-				return to;
-			}
-			return SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / angle));
-		}
-
 		public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
 		{
 			Vector3 a = fromDirection.normalized;
@@ -275,51 +259,6 @@ namespace UnityEngine
 		public float m02, m12, m22, m32;
 		public float m03, m13, m23, m33;
 
-		public static Matrix4x4 identity
-		{
-			get
-			{
-				Matrix4x4 m = new Matrix4x4();
-				m.m00 = 1f;
-				m.m11 = 1f;
-				m.m22 = 1f;
-				m.m33 = 1f;
-				return m;
-			}
-		}
-
-		public float this[int row, int column]
-		{
-			get { return this[row + column * 4]; }
-			set { this[row + column * 4] = value; }
-		}
-
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return m00; case 1: return m10; case 2: return m20; case 3: return m30;
-					case 4: return m01; case 5: return m11; case 6: return m21; case 7: return m31;
-					case 8: return m02; case 9: return m12; case 10: return m22; case 11: return m32;
-					case 12: return m03; case 13: return m13; case 14: return m23; case 15: return m33;
-					default: throw new IndexOutOfRangeException("Invalid matrix index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: m00 = value; break; case 1: m10 = value; break; case 2: m20 = value; break; case 3: m30 = value; break;
-					case 4: m01 = value; break; case 5: m11 = value; break; case 6: m21 = value; break; case 7: m31 = value; break;
-					case 8: m02 = value; break; case 9: m12 = value; break; case 10: m22 = value; break; case 11: m32 = value; break;
-					case 12: m03 = value; break; case 13: m13 = value; break; case 14: m23 = value; break; case 15: m33 = value; break;
-					default: throw new IndexOutOfRangeException("Invalid matrix index!");
-				}
-			}
-		}
-
 		public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
 		{
 			Vector3 r = q * Vector3.right;
@@ -334,51 +273,12 @@ namespace UnityEngine
 			return m;
 		}
 
-		public Vector3 MultiplyPoint(Vector3 p)
-		{
-			float x = m00 * p.x + m01 * p.y + m02 * p.z + m03;
-			float y = m10 * p.x + m11 * p.y + m12 * p.z + m13;
-			float z = m20 * p.x + m21 * p.y + m22 * p.z + m23;
-			float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-			if (w != 0f && w != 1f)
-			{
-				return new Vector3(x / w, y / w, z / w);
-			}
-			return new Vector3(x, y, z);
-		}
-
 		public Vector3 MultiplyPoint3x4(Vector3 p)
 		{
 			return new Vector3(
 				m00 * p.x + m01 * p.y + m02 * p.z + m03,
 				m10 * p.x + m11 * p.y + m12 * p.z + m13,
 				m20 * p.x + m21 * p.y + m22 * p.z + m23);
-		}
-
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z,
-				m10 * v.x + m11 * v.y + m12 * v.z,
-				m20 * v.x + m21 * v.y + m22 * v.z);
-		}
-
-		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-		{
-			Matrix4x4 m = new Matrix4x4();
-			for (int r = 0; r < 4; r++)
-			{
-				for (int c = 0; c < 4; c++)
-				{
-					float sum = 0f;
-					for (int k = 0; k < 4; k++)
-					{
-						sum += a[r, k] * b[k, c];
-					}
-					m[r, c] = sum;
-				}
-			}
-			return m;
 		}
 	}
 }

@@ -1,31 +1,16 @@
-// Stand-in for the Unity engine: rendering objects (renderers, materials, shaders, textures, meshes, sprites);
+// Stand-in for the Unity engine: rendering objects (renderers, materials, shaders, textures);
 // nothing is drawn, each object keeps the values set on it.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum FilterMode
-	{
-		Point = 0,
-		Bilinear = 1,
-		Trilinear = 2
-	}
-
-	public enum TextureWrapMode
-	{
-		Repeat = 0,
-		Clamp = 1
-	}
-
 	public enum TextureFormat
 	{
 		Alpha8 = 1,
-		ARGB4444 = 2,
 		RGB24 = 3,
 		RGBA32 = 4,
-		ARGB32 = 5,
-		RGB565 = 7
+		ARGB32 = 5
 	}
 
 	public enum RenderTextureFormat
@@ -41,8 +26,6 @@ namespace UnityEngine
 		static readonly Dictionary<string, Shader> shaders = new Dictionary<string, Shader>();
 		static readonly HashSet<string> globalKeywords = new HashSet<string>();
 		internal static readonly Dictionary<int, object> globals = new Dictionary<int, object>();
-
-		public bool isSupported { get { return true; } }
 
 		// Any shader name is found; the same name gives the same object.
 		public static Shader Find(string name)
@@ -73,25 +56,11 @@ namespace UnityEngine
 
 		public static void EnableKeyword(string keyword) { globalKeywords.Add(keyword); }
 		public static void DisableKeyword(string keyword) { globalKeywords.Remove(keyword); }
-		public static bool IsKeywordEnabled(string keyword) { return globalKeywords.Contains(keyword); }
 
 		public static void SetGlobalColor(string name, Color value) { globals[PropertyToID(name)] = value; }
 		public static void SetGlobalColor(int nameID, Color value) { globals[nameID] = value; }
 		public static void SetGlobalFloat(string name, float value) { globals[PropertyToID(name)] = value; }
 		public static void SetGlobalFloat(int nameID, float value) { globals[nameID] = value; }
-		public static void SetGlobalVector(string name, Vector4 value) { globals[PropertyToID(name)] = value; }
-		public static void SetGlobalVector(int nameID, Vector4 value) { globals[nameID] = value; }
-		public static void SetGlobalTexture(string name, Texture value) { globals[PropertyToID(name)] = value; }
-		public static void SetGlobalTexture(int nameID, Texture value) { globals[nameID] = value; }
-
-		public static Color GetGlobalColor(string name) { return GetGlobal(PropertyToID(name), default(Color)); }
-		public static float GetGlobalFloat(string name) { return GetGlobal(PropertyToID(name), 0f); }
-
-		static T GetGlobal<T>(int id, T fallback)
-		{
-			object v;
-			return globals.TryGetValue(id, out v) && v is T ? (T)v : fallback;
-		}
 	}
 
 	// Keeps every property set on it by property id; unknown properties read as defaults.
@@ -121,26 +90,8 @@ namespace UnityEngine
 			}
 		}
 
-		public Material(string contents)
-		{
-			shader = Shader.Find("Hidden/Default");
-		}
-
 		public Shader shader { get; set; }
 		public int renderQueue { get; set; }
-
-		public string[] shaderKeywords
-		{
-			get { return new List<string>(keywords).ToArray(); }
-			set
-			{
-				keywords.Clear();
-				if (value != null)
-				{
-					keywords.UnionWith(value);
-				}
-			}
-		}
 
 		public Color color
 		{
@@ -160,45 +111,20 @@ namespace UnityEngine
 			set { SetTextureOffset("_MainTex", value); }
 		}
 
-		public Vector2 mainTextureScale
-		{
-			get { return GetTextureScale("_MainTex"); }
-			set { SetTextureScale("_MainTex", value); }
-		}
-
 		T Get<T>(int id, T fallback)
 		{
 			object v;
 			return values.TryGetValue(id, out v) && v is T ? (T)v : fallback;
 		}
 
-		public bool HasProperty(string name) { return values.ContainsKey(Shader.PropertyToID(name)); }
-		public bool HasProperty(int nameID) { return values.ContainsKey(nameID); }
-
 		public void SetColor(string name, Color value) { values[Shader.PropertyToID(name)] = value; }
-		public void SetColor(int nameID, Color value) { values[nameID] = value; }
 		public Color GetColor(string name) { return Get(Shader.PropertyToID(name), Color.white); }
-		public Color GetColor(int nameID) { return Get(nameID, Color.white); }
 
 		public void SetFloat(string name, float value) { values[Shader.PropertyToID(name)] = value; }
-		public void SetFloat(int nameID, float value) { values[nameID] = value; }
 		public float GetFloat(string name) { return Get(Shader.PropertyToID(name), 0f); }
-		public float GetFloat(int nameID) { return Get(nameID, 0f); }
-
-		public void SetInt(string name, int value) { values[Shader.PropertyToID(name)] = (float)value; }
-		public void SetInt(int nameID, int value) { values[nameID] = (float)value; }
-		public int GetInt(string name) { return (int)GetFloat(name); }
-		public int GetInt(int nameID) { return (int)GetFloat(nameID); }
-
-		public void SetVector(string name, Vector4 value) { values[Shader.PropertyToID(name)] = value; }
-		public void SetVector(int nameID, Vector4 value) { values[nameID] = value; }
-		public Vector4 GetVector(string name) { return Get(Shader.PropertyToID(name), Vector4.zero); }
-		public Vector4 GetVector(int nameID) { return Get(nameID, Vector4.zero); }
 
 		public void SetTexture(string name, Texture value) { values[Shader.PropertyToID(name)] = value; }
-		public void SetTexture(int nameID, Texture value) { values[nameID] = value; }
 		public Texture GetTexture(string name) { return Get<Texture>(Shader.PropertyToID(name), null); }
-		public Texture GetTexture(int nameID) { return Get<Texture>(nameID, null); }
 
 		public void SetTextureOffset(string name, Vector2 value) { values[Shader.PropertyToID(name + "_ST.offset")] = value; }
 		public Vector2 GetTextureOffset(string name) { return Get(Shader.PropertyToID(name + "_ST.offset"), Vector2.zero); }
@@ -208,8 +134,6 @@ namespace UnityEngine
 		public bool SetPass(int pass) { return true; }
 
 		public void EnableKeyword(string keyword) { keywords.Add(keyword); }
-		public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
 
 		public void CopyPropertiesFromMaterial(Material mat)
 		{
@@ -232,12 +156,7 @@ namespace UnityEngine
 
 		public virtual int width { get { return widthValue; } set { widthValue = value; } }
 		public virtual int height { get { return heightValue; } set { heightValue = value; } }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public TextureWrapMode wrapMode { get; set; }
-		public int anisoLevel { get; set; } = 1;
-		public float mipMapBias { get; set; }
 		public virtual int mipmapCount { get { return 1; } }
-		public Vector2 texelSize { get { return new Vector2(width == 0 ? 0f : 1f / width, height == 0 ? 0f : 1f / height); } }
 	}
 
 	// Keeps its pixels in memory so that reading back what was written works; images are not decoded.
@@ -262,10 +181,6 @@ namespace UnityEngine
 			this.format = format;
 			this.mipChain = mipChain;
 			pixels = new Color32[widthValue * heightValue];
-		}
-
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain, bool linear) : this(width, height, format, mipChain)
-		{
 		}
 
 		public TextureFormat format { get; private set; }
@@ -299,16 +214,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Texture2D whiteTexture
-		{
-			get
-			{
-				Texture2D t = new Texture2D(4, 4, TextureFormat.RGBA32, false);
-				t.SetPixels32(Filled(16, new Color32(255, 255, 255, 255)));
-				return t;
-			}
-		}
-
 		static Color32[] Filled(int count, Color32 c)
 		{
 			Color32[] a = new Color32[count];
@@ -324,20 +229,10 @@ namespace UnityEngine
 			return (Color32[])pixels.Clone();
 		}
 
-		public Color32[] GetPixels32(int miplevel)
-		{
-			return GetPixels32();
-		}
-
 		public void SetPixels32(Color32[] colors)
 		{
 			int n = Math.Min(colors.Length, pixels.Length);
 			Array.Copy(colors, pixels, n);
-		}
-
-		public void SetPixels32(Color32[] colors, int miplevel)
-		{
-			SetPixels32(colors);
 		}
 
 		public Color[] GetPixels()
@@ -418,11 +313,6 @@ namespace UnityEngine
 			return pixels[y * width + x];
 		}
 
-		public Color GetPixelBilinear(float u, float v)
-		{
-			return GetPixel((int)(u * width), (int)(v * height));
-		}
-
 		public void SetPixel(int x, int y, Color color)
 		{
 			if (x >= 0 && y >= 0 && x < width && y < height)
@@ -439,22 +329,12 @@ namespace UnityEngine
 		{
 		}
 
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-		{
-		}
-
 		public bool Resize(int width, int height)
 		{
 			widthValue = width;
 			heightValue = height;
 			pixels = new Color32[width * height];
 			return true;
-		}
-
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-		{
-			this.format = format;
-			return Resize(width, height);
 		}
 
 		// Takes the size from a PNG header; the picture itself stays blank.
@@ -474,11 +354,6 @@ namespace UnityEngine
 				}
 			}
 			return true;
-		}
-
-		public bool LoadImage(byte[] data, bool markNonReadable)
-		{
-			return LoadImage(data);
 		}
 
 		public byte[] EncodeToPNG()
@@ -591,32 +466,11 @@ namespace UnityEngine
 			this.depth = depth;
 		}
 
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
-		{
-			this.format = format;
-		}
-
 		public int depth { get; set; }
-		public RenderTextureFormat format { get; set; }
-		public static RenderTexture active { get; set; }
-
-		public bool Create() { return true; }
-		public void Release() { }
-		public bool IsCreated() { return true; }
-
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
-		{
-			return new RenderTexture(width, height, depthBuffer);
-		}
-
-		public static void ReleaseTemporary(RenderTexture temp)
-		{
-		}
 	}
 
 	public enum CubemapFace
 	{
-		Unknown = -1,
 		PositiveX = 0,
 		NegativeX = 1,
 		PositiveY = 2,
@@ -681,105 +535,8 @@ namespace UnityEngine
 			}
 		}
 
-		public void Apply()
-		{
-		}
-
 		public void Apply(bool updateMipmaps)
 		{
-		}
-
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-		{
-		}
-	}
-
-	public class Sprite : Object
-	{
-		public Texture2D texture { get; internal set; }
-		public Rect rect { get; internal set; }
-		public Vector2 pivot { get; internal set; }
-		public float pixelsPerUnit { get; internal set; } = 100f;
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-		{
-			return Create(texture, rect, pivot, 100f);
-		}
-
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-		{
-			Sprite s = new Sprite();
-			s.texture = texture;
-			s.rect = rect;
-			s.pivot = pivot;
-			s.pixelsPerUnit = pixelsPerUnit;
-			return s;
-		}
-	}
-
-	public class Mesh : Object
-	{
-		public Vector3[] vertices { get; set; } = new Vector3[0];
-		public Vector3[] normals { get; set; } = new Vector3[0];
-		public Vector2[] uv { get; set; } = new Vector2[0];
-		public Vector2[] uv2 { get; set; } = new Vector2[0];
-		public Color[] colors { get; set; } = new Color[0];
-		public Color32[] colors32 { get; set; } = new Color32[0];
-		public int[] triangles { get; set; } = new int[0];
-		public Bounds bounds { get; set; }
-		public int vertexCount { get { return vertices == null ? 0 : vertices.Length; } }
-		public int subMeshCount { get; set; } = 1;
-
-		public void Clear()
-		{
-			vertices = new Vector3[0];
-			normals = new Vector3[0];
-			uv = new Vector2[0];
-			uv2 = new Vector2[0];
-			colors = new Color[0];
-			colors32 = new Color32[0];
-			triangles = new int[0];
-		}
-
-		public void RecalculateBounds()
-		{
-			if (vertices == null || vertices.Length == 0)
-			{
-				bounds = new Bounds();
-				return;
-			}
-			Bounds b = new Bounds(vertices[0], Vector3.zero);
-			for (int i = 1; i < vertices.Length; i++)
-			{
-				b.Encapsulate(vertices[i]);
-			}
-			bounds = b;
-		}
-
-		public void RecalculateNormals()
-		{
-		}
-
-		public void MarkDynamic()
-		{
-		}
-	}
-
-	public class MeshFilter : Component
-	{
-		public Mesh sharedMesh { get; set; }
-
-		public Mesh mesh
-		{
-			get
-			{
-				if (sharedMesh == null)
-				{
-					sharedMesh = new Mesh();
-				}
-				return sharedMesh;
-			}
-			set { sharedMesh = value; }
 		}
 	}
 
@@ -789,17 +546,8 @@ namespace UnityEngine
 		bool instanced;
 
 		public bool enabled { get; set; } = true;
-		public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
 		public int lightmapIndex { get; set; } = -1;
 		public Vector4 lightmapScaleOffset { get; set; } = new Vector4(1f, 1f, 0f, 0f);
-		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-		public bool receiveShadows { get; set; } = true;
-
-		public virtual Bounds bounds
-		{
-			get { return new Bounds(transform != null ? transform.position : Vector3.zero, Vector3.zero); }
-		}
 
 		public Material sharedMaterial
 		{
@@ -858,8 +606,5 @@ namespace UnityEngine
 
 	public class SkinnedMeshRenderer : Renderer
 	{
-		public Mesh sharedMesh { get; set; }
-		public Transform[] bones { get; set; } = new Transform[0];
-		public Transform rootBone { get; set; }
 	}
 }
