@@ -182,26 +182,16 @@ namespace HutongGames.PlayMaker
 
 		public void Update()
 		{
-			FsmState state = _activeState;
-			if (state == null || !state.IsActive || state.IsEntering)
-			{
-				return;
-			}
-			int entry = _entryCount;
-			foreach (FsmStateAction action in state.Actions)
-			{
-				if (action.Enabled && action.Entered && !action.Finished)
-				{
-					action.OnUpdate();
-					if (entry != _entryCount)
-					{
-						return;
-					}
-				}
-			}
+			StepActions(action => action.OnUpdate());
 		}
 
 		public void LateUpdate()
+		{
+			StepActions(action => action.OnLateUpdate());
+		}
+
+		// Steps the active state's unfinished actions, until one of them leaves the state.
+		void StepActions(Action<FsmStateAction> step)
 		{
 			FsmState state = _activeState;
 			if (state == null || !state.IsActive || state.IsEntering)
@@ -213,7 +203,7 @@ namespace HutongGames.PlayMaker
 			{
 				if (action.Enabled && action.Entered && !action.Finished)
 				{
-					action.OnLateUpdate();
+					step(action);
 					if (entry != _entryCount)
 					{
 						return;
