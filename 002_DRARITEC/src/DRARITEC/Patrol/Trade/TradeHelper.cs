@@ -150,9 +150,10 @@ namespace DRARITEC.Patrol.Trade
             var cost = ware.GetComponent<Tradable>().Price;
             var starts = GetStars(itemID);
 
-            // The star count indexes StarsPriceMod directly, so the array must cover every star
-            // value. For example, cost 100 with a modifier of 0.35 gives 35.
-            sellPrice = (Mathf.FloorToInt(cost*ProjectSettingsDB.StarsPriceMod[starts]));
+            // What TradeModel.TrySell pays per unit. The star count indexes StarsPriceMod directly,
+            // so the array must cover every star value. For example, cost 20, SellingMod 0.5 and a
+            // modifier of 1.25 give 13.
+            sellPrice = Mathf.CeilToInt(cost*ProjectSettingsDB.SellingMod*ProjectSettingsDB.StarsPriceMod[starts]);
 			
 			return sellPrice;
         }

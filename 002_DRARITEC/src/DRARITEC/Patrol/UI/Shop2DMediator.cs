@@ -261,7 +261,7 @@ namespace DRARITEC.Patrol.UI
             {
                 // No explicit rebuild here: a successful trade changes the inventory and currency,
                 // and their change events rebuild the grid.
-                if (TradeModel.TryBuy(itemID, quantity, skipDelivery: false, isDonated: false))
+                if (ShowcaseModel.Buy(_showcaseID, itemID, quantity))
                 {
                     Debug.Log("Items was bought, start shop update logic!");
                 }

@@ -30,6 +30,8 @@ namespace DRARITEC.Patrol.Data.Models
         public TradeHelper TradeHelper { private get; set; }
         [Dependency]
         public ProjectSettingsDB ProjectSettingsDB { private get; set; }
+        [Dependency]
+        public TradeModel TradeModel { private get; set; }
 
         private List<ShowcaseState> _showcaseStates;
 
@@ -107,59 +109,41 @@ namespace DRARITEC.Patrol.Data.Models
             PlayerItemsModel.Inventory.Add(itemID, quantity);
         }
 
-        public void Buy(string showcaseID, string itemID, int quantity)
+        /// <summary>
+        /// Buys through TradeModel at the showcase's discounted price, then lowers the stock and
+        /// credits the discount progress with what was paid.
+        /// </summary>
+        public bool Buy(string showcaseID, string itemID, int quantity)
         {
             var state = _showcaseStates.FirstOrDefault(x => x.ID == showcaseID);
             if (state == null)
             {
                 Debug.LogError("Can't find showcase with ID=" + showcaseID);
-                return;
+                return false;
             }
             if (state.Wares.All(x => x.Key != itemID))
             {
                 Debug.LogError("Showcase with ID=" + showcaseID + " contains no ware with ID=" + itemID);
-                return;
+                return false;
             }
             // Stock must cover the whole quantity. Partial purchases are refused.
             if (state.Wares.First(x => x.Key == itemID).Value < quantity)
             {
                 Debug.LogError("Showcase contains less than requested quantity!");
-                return;
+                return false;
             }
 
-            if (PlayerItemsModel.Inventory.CanAdd(itemID) == false)
-            {
-                Debug.LogError("Can't add item to inventory!");
-                return;
-            }
-            Item item = ItemDB.GetById(itemID);
-            if (string.IsNullOrEmpty(item.Id))
-            {
-                Debug.LogError("Can't find ware with ID=" + itemID + " in items database!");
-                return;
-            }
-            var tradable = item.GetComponent<Tradable>();
-            if (tradable == null)
-            {
-                Debug.LogError("Ware with ID=" + itemID + " is not tradable!");
-                return;
-            }
             // The discount applies per unit before multiplying. A base of 100 at 10% off gives 90,
             // so 3 units cost 270.
-            int unitPrice = TradeHelper.GetDiscountedBuyPrice(showcaseID, tradable.Price);
-            int price = unitPrice * quantity;
-            if (CurrencyModel.CheckIfHasEnoughCurrency(price, CurrencyType.Soft) == false)
+            int price = TradeHelper.GetDiscountedBuyPrice(showcaseID, itemID) * quantity;
+            if (!TradeModel.TryBuy(itemID, quantity, false, false, price))
             {
-                Debug.LogError("Not enough currency soft!");
-                return;
+                return false;
             }
-            // Currency is spent before the inventory and stock change, and nothing is rolled back
-            // if a later step fails.
-            CurrencyModel.SpendCurrency(price, CurrencyType.Soft);
-            PlayerItemsModel.Inventory.Add(itemID, quantity);
             CheckShowcaseItemState(showcaseID, itemID, quantity);
             // Discount progress is credited with the discounted amount actually paid.
             DiscountModel.SpendCurrencySoft(showcaseID, price);
+            return true;
         }
 
         public void Sell(string itemID, int quantity)

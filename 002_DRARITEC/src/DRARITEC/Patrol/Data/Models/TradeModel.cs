@@ -81,12 +81,19 @@ namespace DRARITEC.Patrol.Data.Models
                 return false;
             }
 
-            // Currency is spent and ItemBought fires before the inventory check below, so a later
-            // failure returns false after the charge.
+            var decorWare = itemPrefab.GetComponent<DecorComponent>();
+            // Decor goes to the attic and instantly consumable wares to no slot; anything else
+            // needs room in the inventory before it is paid for.
+            var isInstantConsumable = ProjectSettingsDB.InstantConsumableWares.Contains(itemID);
+            if (decorWare == null && !isInstantConsumable && !PlayerItemsModel.Inventory.CanAdd(itemID))
+            {
+                Debug.LogError("Can't add item to inventory!");
+                return false;
+            }
+
             CurrencyModel.SpendCurrency(price, type);
             ItemBought(itemID, quantity, price, type);
 
-            var decorWare = itemPrefab.GetComponent<DecorComponent>();
             if (decorWare != null)
             {
 
@@ -99,19 +106,9 @@ namespace DRARITEC.Patrol.Data.Models
                     AtticMediator.ReceiveItemAfterBuy(itemID, CurrentTimeProvider.CurrentTimeUtc.AddSeconds(dur), true);
                 }
             }
-            else
+            else if (!isInstantConsumable)
             {
-                if (!PlayerItemsModel.Inventory.CanAdd(itemID))
-                {
-                    Debug.LogError("Can't add item to inventory!");
-                    return false;
-                }
-                // Wares listed as instantly consumable are paid for but never put in the
-                // inventory.
-                if (!ProjectSettingsDB.InstantConsumableWares.Contains(itemID))
-                {
-                    PlayerItemsModel.Inventory.Add(itemID, quantity);
-                }
+                PlayerItemsModel.Inventory.Add(itemID, quantity);
             }
             return true;
         }
