@@ -54,11 +54,9 @@ namespace DRARITEC.Patrol.Data.Models
            }
            else
            {
-               var activeSpell = _spellActiveBook.FirstOrDefault(x => x.SpellType == spellType);
-               activeSpell.SpellStart = timeNow;
+               spell = _spellActiveBook.FirstOrDefault(x => x.SpellType == spellType);
+               spell.SpellStart = timeNow;
            }
-           // On a repeat cast, the returned object is a fresh copy and not the stored entry, so
-           // changing it does not change the saved state.
            return spell;
        }
 
