@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -10,14 +9,16 @@ using DRARITEC.Patrol;
 using DRARITEC.Patrol.Server;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace Patrol.Host
 {
 	/// <summary>
-	/// The engine's part of the start: creates the start scene's objects from the prefabs in
-	/// Resources/Start, wakes them in the scene's execution order (plain behaviours, then GameMain,
-	/// then the scene objects that GameMain's container builds up), runs the frames and takes the
-	/// player's commands. The host program and the tests both start the game here.
+	/// The engine's part of the start: opens the first scene (Resources/Start), whose objects the
+	/// engine stand-in makes from the scene's prefabs and wakes in the scene's execution order (plain
+	/// behaviours, then GameMain, then the scene objects that GameMain's container builds up), points
+	/// the game server at its stand-in once _Start has loaded, runs the frames and takes the player's
+	/// commands. The host program and the tests both start the game here.
 	/// </summary>
 	public static class GameStart
 	{
@@ -26,27 +27,39 @@ namespace Patrol.Host
 		// The game's timers read the device clock, so a run of frames takes as long on it as in
 		// game time.
 		static readonly Stopwatch clock = new Stopwatch();
+		static int serverPort;
 
 		public static void Boot(string dataPath)
 		{
 			EngineHost.Reset();
 			EngineHost.PersistentDataPath = dataPath;
-			// The device keeps its state (VK session, scheduled notifications) across a restart.
+			// The device keeps its state (VK session, granted permissions, scheduled notifications)
+			// across a restart.
 			AndroidDevice.Install();
+			EngineHost.ScriptExecutionOrder = WakeOrder;
+			serverPort = 0;
+			SceneManager.sceneLoaded += PointAtGameServer;
+			EngineHost.LoadFirstScene("Start");
+		}
 
-			EngineHost.BeginSceneLoad();
-			foreach (GameObject prefab in Resources.LoadAll<GameObject>("Start").OrderBy(p => p.name, StringComparer.Ordinal))
+		// The game server stand-in listens at the port the scene's TaskManager is set to (its _ip is
+		// 127.0.0.1), or at the free port it took if another process holds that one; Start stops the
+		// one a previous Boot started. Its records are kept beside the player's data.
+		static void PointAtGameServer(Scene scene, LoadSceneMode mode)
+		{
+			if (scene.name != "_Start")
 			{
-				GameObject copy = UnityEngine.Object.Instantiate(prefab);
-				copy.name = prefab.name;
+				return;
 			}
-			// The game server stand-in listens at the port the scene's TaskManager is set to (its _ip
-			// is 127.0.0.1), or at the free port it took if another process holds that one; Start
-			// stops the one a previous Boot started. Its records are kept beside the player's data.
-			TaskManager taskManager = UnityEngine.Object.FindObjectOfType<TaskManager>();
-			FieldInfo serverPort = typeof(TaskManager).GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance);
-			serverPort.SetValue(taskManager, GameServerStandIn.Start((int)serverPort.GetValue(taskManager), Path.Combine(dataPath, "GameServer.json")));
-			EngineHost.EndSceneLoad(WakeOrder);
+			FieldInfo port = typeof(TaskManager).GetField("_port", BindingFlags.NonPublic | BindingFlags.Instance);
+			foreach (TaskManager taskManager in UnityEngine.Object.FindObjectsOfType<TaskManager>())
+			{
+				if (serverPort == 0)
+				{
+					serverPort = GameServerStandIn.Start((int)port.GetValue(taskManager), Path.Combine(Application.persistentDataPath, "GameServer.json"));
+				}
+				port.SetValue(taskManager, serverPort);
+			}
 		}
 
 		static int WakeOrder(MonoBehaviour behaviour)
@@ -110,23 +123,39 @@ namespace Patrol.Host
 				case "screen":
 					output.Write(Screen());
 					break;
+				case "ok":
+					if (AndroidAlertMain.Instance.IsShowing)
+					{
+						AndroidAlertMain.Instance.PressOk();
+					}
+					else
+					{
+						output.WriteLine("no alert shown");
+					}
+					RunFrames(1);
+					break;
 				case "quit":
 					Quit();
 					break;
 				default:
-					output.WriteLine("commands: click <path>, frames <n>, wait <seconds>, screen, quit");
+					output.WriteLine("commands: click <path>, frames <n>, wait <seconds>, screen, ok, quit");
 					break;
 			}
 			return !EngineHost.QuitRequested;
 		}
 
 		/// <summary>
-		/// The active UI tree: each active object under a UI camera, with its label text, sprite
-		/// name and button state.
+		/// The device's alert when one is shown, then the active UI tree: each active object under a
+		/// UI camera, with its label text, sprite name and button state.
 		/// </summary>
 		public static string Screen()
 		{
 			var text = new StringBuilder();
+			AndroidAlertMain alert = AndroidAlertMain.Instance;
+			if (alert.IsShowing)
+			{
+				text.Append("alert title=\"").Append(alert.Title).Append("\" text=\"").Append(alert.Message).Append("\" button=\"").Append(alert.OkButtonText).AppendLine("\" [ok]");
+			}
 			foreach (GameObject root in EngineHost.AllRootObjects)
 			{
 				if (root.activeInHierarchy && root.GetComponentInChildren<UICamera>() != null)

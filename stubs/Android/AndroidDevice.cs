@@ -24,6 +24,11 @@ public static class AndroidDevice
 	public static LocalNotificationsStandIn Notifications { get; private set; }
 
 	/// <summary>
+	/// The permissions the player has granted the game (UniAndroidPermission).
+	/// </summary>
+	public static readonly HashSet<AndroidPermission> Permissions = new HashSet<AndroidPermission>();
+
+	/// <summary>
 	/// Country and language of java.util.Locale.getDefault().
 	/// </summary>
 	public static string LocaleCountry { get; set; }
@@ -44,12 +49,14 @@ public static class AndroidDevice
 	}
 
 	/// <summary>
-	/// A fresh device: the default VK account signed out, no notifications, an English locale.
+	/// A fresh device: the default VK account signed out, no notifications, no permission granted,
+	/// an English locale.
 	/// </summary>
 	public static void Reset()
 	{
 		VK = new VKSdkStandIn();
 		Notifications = new LocalNotificationsStandIn();
+		Permissions.Clear();
 		LocaleCountry = "US";
 		LocaleLanguage = "en";
 		_activity = AndroidBridge.Wrap(ActivityClass, null);

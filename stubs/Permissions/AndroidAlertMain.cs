@@ -1,4 +1,5 @@
-// Stand-in for the native Android alert dialog plug-in: it logs the alert and keeps it shown.
+// Stand-in for the native Android alert dialog plug-in: it logs the alert and keeps it shown until
+// the player presses its OK (the host's `ok` command).
 using System;
 using UnityEngine;
 
@@ -35,5 +36,17 @@ public class AndroidAlertMain
 		OkButtonText = okButton;
 		IsShowing = true;
 		Debug.Log("[Alert stand-in] " + title + ": " + message + " [" + okButton + "]");
+	}
+
+	/// <summary>
+	/// The player presses OK: the alert closes and OkButtonPressed is raised.
+	/// </summary>
+	public void PressOk()
+	{
+		IsShowing = false;
+		if (OkButtonPressed != null)
+		{
+			OkButtonPressed();
+		}
 	}
 }

@@ -1,6 +1,6 @@
-// Stand-in for the UniAndroidPermission plug-in: the device grants every permission asked for.
+// Stand-in for the UniAndroidPermission plug-in: the device grants every permission asked for and
+// keeps it granted (AndroidDevice.Permissions).
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public enum AndroidPermission
@@ -10,11 +10,9 @@ public enum AndroidPermission
 
 public static class UniAndroidPermission
 {
-	private static readonly HashSet<AndroidPermission> _granted = new HashSet<AndroidPermission>();
-
 	public static bool IsPermitted(AndroidPermission permission)
 	{
-		return _granted.Contains(permission);
+		return AndroidDevice.Permissions.Contains(permission);
 	}
 
 	/// <summary>
@@ -23,7 +21,7 @@ public static class UniAndroidPermission
 	public static void RequestPremission(AndroidPermission permission, Action onAllow = null, Action<bool> onDeny = null)
 	{
 		Debug.Log("[Permission stand-in] " + permission + " granted");
-		_granted.Add(permission);
+		AndroidDevice.Permissions.Add(permission);
 		if (onAllow != null)
 		{
 			onAllow();
@@ -35,6 +33,6 @@ public static class UniAndroidPermission
 	/// </summary>
 	public static void Reset()
 	{
-		_granted.Clear();
+		AndroidDevice.Permissions.Clear();
 	}
 }

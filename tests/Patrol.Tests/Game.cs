@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
+using DRARITEC.Patrol;
 using Patrol.Host;
 using UnityDI.SceneObjectBinding;
 using UnityEngine;
@@ -16,13 +17,38 @@ namespace Patrol.Tests
 	{
 		public string DataPath { get; } = Path.Combine(Path.GetTempPath(), "patrol-test-" + Guid.NewGuid().ToString("N"));
 
-		public Game(float seconds = 2.5f)
+		/// <summary>
+		/// Starts the game and waits that long once _Start has loaded: the fresh device asks for the
+		/// storage permission first, which the player allows as the host's ok command does.
+		/// </summary>
+		public Game(float seconds = 2.5f) : this(true, seconds)
+		{
+		}
+
+		Game(bool start, float seconds)
 		{
 			// The tests run from their build folder, which may lie outside the source tree.
 			EngineHost.ResourcesRoot = SourceResources();
 			AndroidDevice.Reset();
+			if (!start)
+			{
+				return;
+			}
 			GameStart.Boot(DataPath);
+			GameStart.Execute("ok", TextWriter.Null);
+			for (int i = 0; i < 120 && UnityEngine.Object.FindObjectOfType<GameMain>() == null; i++)
+			{
+				GameStart.RunFrames(1);
+			}
 			GameStart.Wait(seconds);
+		}
+
+		/// <summary>
+		/// A fresh device and profile; the test starts the game with GameStart.Boot(DataPath).
+		/// </summary>
+		public static Game NotStarted()
+		{
+			return new Game(false, 0);
 		}
 
 		static string SourceResources([CallerFilePath] string file = "")

@@ -110,7 +110,7 @@ namespace Patrol.Tests
 
 				GameStart.Quit();
 				GameStart.Boot(game.DataPath);
-				GameStart.Wait(2);
+				GameStart.Wait(2.5f);
 				Assert.Equal("LOC_City", ActiveScene);
 			}
 		}

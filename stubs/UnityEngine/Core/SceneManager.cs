@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: scenes and SceneManager (scenes are not written, so a loaded scene is empty).
+// Stand-in for the Unity engine: scenes and SceneManager (a scene's objects are the prefabs of
+// Resources/<scene name>; the scenes not written there load empty).
 using System;
 using System.Collections.Generic;
 
@@ -105,6 +106,7 @@ namespace UnityEngine.SceneManagement
 				EngineHost.DestroySceneRoots();
 				active = scene;
 			}
+			EngineHost.CreateSceneObjects(sceneName);
 			if (sceneLoaded != null)
 			{
 				sceneLoaded(scene, mode);

@@ -1,0 +1,107 @@
+using System;
+using System.IO;
+using System.Reflection;
+using DRARITEC.Multiresolution;
+using DRARITEC.Patrol;
+using DRARITEC.Patrol.QuestScenarios;
+using Patrol.Host;
+using UnityEngine;
+using Xunit;
+
+namespace Patrol.Tests
+{
+	/// <summary>
+	/// The scenes before the game: the permission prompt (Start), the version check (_CheckVersion),
+	/// then _Start with the platform set-up.
+	/// </summary>
+	[Collection("Game")]
+	public class StartSceneTests
+	{
+		const string UpdateWindow = "CheckVersion/Camera/UpdateWindow";
+
+		static bool GameLoaded
+		{
+			get { return UnityEngine.Object.FindObjectOfType<GameMain>() != null; }
+		}
+
+		[Fact]
+		public void FirstStartAsksForStorageAndGoesPastTheUnreachableVersionCheckToTheGameAndTheNextStartAsksNothing()
+		{
+			using (var game = Game.NotStarted())
+			{
+				var log = new StringWriter();
+				EngineHost.Log = log;
+				try
+				{
+					GameStart.Boot(game.DataPath);
+					GameStart.RunFrames(1);
+					Assert.StartsWith("alert title=\"Внимание!\" text=\"Дайте, пожалуйста, разрешение", GameStart.Screen());
+					Assert.False(GameLoaded);
+
+					var output = new StringWriter();
+					GameStart.Execute("ok", output);
+					Assert.Equal("", output.ToString());
+					Assert.True(UniAndroidPermission.IsPermitted(AndroidPermission.WRITE_EXTERNAL_STORAGE));
+					GameStart.Wait(3);
+					Assert.Contains("[Version checker]: FailedToLoad", log.ToString());
+					Assert.DoesNotContain("alert", GameStart.Screen());
+					Assert.Null(GameObject.Find("CheckVersion"));
+					Assert.Contains(game.Resolve<IQuestScenarioSaveModel>().GetAllSaves(), save => save.ScenarioName == "Unlock1_Tutorial");
+					Assert.Empty(EngineHost.Exceptions);
+
+					GameStart.Quit();
+					GameStart.Boot(game.DataPath);
+					GameStart.Wait(1);
+					Assert.False(AndroidAlertMain.Instance.IsShowing);
+					Assert.True(GameLoaded);
+				}
+				finally
+				{
+					EngineHost.Log = Console.Out;
+				}
+			}
+		}
+
+		[Fact]
+		public void ANewerVersionInTheStoreShowsTheUpdateWindowWhoseCancelGoesOnToTheGame()
+		{
+			using (var game = Game.NotStarted())
+			{
+				// The config folder names the store page, which holds a newer version than ShortVersion.
+				string config = Path.Combine(game.DataPath, "config");
+				string page = Path.Combine(config, "store.html");
+				Directory.CreateDirectory(Path.Combine(config, "CheckVersion"));
+				File.WriteAllText(page, "<div itemprop=\"softwareVersion\"> 1.1  </div>");
+				File.WriteAllText(Path.Combine(config, "CheckVersion", "Android.txt"), "file://" + page);
+
+				GameStart.Boot(game.DataPath);
+				var controller = Resources.Load<GameObject>("_CheckVersion/CheckVersion").GetComponent<CheckVersionController>();
+				typeof(CheckVersionController).GetField("_configPath", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(controller, "file://" + config + "/");
+				GameStart.Execute("ok", TextWriter.Null);
+				GameStart.Wait(1);
+				Assert.Contains(UpdateWindow + "/CancelButton [button]", GameStart.Screen());
+				Assert.False(GameLoaded);
+
+				var output = new StringWriter();
+				GameStart.Execute("click " + UpdateWindow + "/CancelButton", output);
+				GameStart.Wait(1);
+				Assert.Equal("", output.ToString());
+				Assert.Null(GameObject.Find("CheckVersion"));
+				Assert.True(GameLoaded);
+				Assert.Empty(EngineHost.OpenedUrls);
+			}
+		}
+
+		[Fact]
+		public void TheMultiresolutionSetUpChoosesItsResolutionAtStart()
+		{
+			using (new Game(1))
+			{
+				Assert.Equal("HD", MultiresolutionManagerSingleton.Instance.CurrentResolution);
+				var root = GameObject.Find("GuiRoot").GetComponent<UIRoot>();
+				Assert.Equal(UIRoot.Scaling.Constrained, root.scalingStyle);
+				Assert.Equal(720, root.manualHeight);
+			}
+		}
+	}
+}
