@@ -110,11 +110,15 @@ namespace Patrol.Host
 				case "screen":
 					output.Write(Screen());
 					break;
+				case "back":
+					Input.PressForOneFrame(KeyCode.Escape);
+					RunFrames(1);
+					break;
 				case "quit":
 					Quit();
 					break;
 				default:
-					output.WriteLine("commands: click <path>, frames <n>, wait <seconds>, screen, quit");
+					output.WriteLine("commands: click <path>, back, frames <n>, wait <seconds>, screen, quit");
 					break;
 			}
 			return !EngineHost.QuitRequested;

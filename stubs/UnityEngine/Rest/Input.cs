@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Input, Touch and KeyCode. There is no mouse, keyboard or touch screen:
-// no key is down and no finger touches (the host taps the UI through the NGUI stand-in).
+// no finger touches (the host taps the UI through the NGUI stand-in) and a key is down only for the
+// frame the host presses it in (its Back).
 using System;
 
 namespace UnityEngine
@@ -30,6 +31,17 @@ namespace UnityEngine
 		{
 			throw new ArgumentException("Index out of bounds.");
 		}
-		public static bool GetKeyDown(KeyCode key) { return false; }
+
+		static KeyCode pressedKey;
+		static int pressedFrame = -1;
+
+		// The key is down during the next frame only.
+		public static void PressForOneFrame(KeyCode key)
+		{
+			pressedKey = key;
+			pressedFrame = Time.frameCount + 1;
+		}
+
+		public static bool GetKeyDown(KeyCode key) { return key == pressedKey && Time.frameCount == pressedFrame; }
 	}
 }

@@ -149,7 +149,7 @@ namespace DRARITEC.Patrol.Notifications
 						new Notification
 						{
 							Message = Localization.Get(NotificationKeys.UpgradeNotification),
-							Time = upgrade.CompleteDateTime
+							Time = upgrade.CompleteDateTime.ToLocalTime()
 						},
 						"Upgrade_" + upgrade.ID);
 				}

@@ -58,12 +58,16 @@ namespace DRARITEC.Patrol.Server
 				var response = _serializer.Deserialize<Model.ServerModel.Package>(reader);
 
 				// Succed is acknowledged with a Succed package; any other reply type is raised as
-				// a failure.
+				// a failure, but for a sign-in, whose refusal the caller answers by registering again.
 				if (response.PackageType == PackageType.Succed)
 				{
 					writer = new BsonWriter(_stream);
 					_serializer.Serialize(writer, new Model.ServerModel.Package {PackageType = PackageType.Succed});
 					Debug.Log("Task Succed: Package type " + _package.PackageType);
+					return response;
+				}
+				if (_package.PackageType == PackageType.UserAuthentication)
+				{
 					return response;
 				}
 

@@ -21,11 +21,12 @@ namespace DRARITEC.Patrol.Data.State
 			try
 			{
 				// The "$type" hint makes Newtonsoft rebind the pedia object to PediaCollection
-				// when type-name handling reads it back.
-				JToken pediaToken = obj["Pedia"];
+				// when type-name handling reads it back; it reads the hint only as the first member.
+				JObject pediaToken = obj["Pedia"] as JObject;
 				if (pediaToken != null && pediaToken.HasValues)
 				{
-					pediaToken["$type"] = "DRARITEC.Patrol.Data.State.PediaCollection, Assembly-CSharp";
+					pediaToken.Remove("$type");
+					pediaToken.AddFirst(new JProperty("$type", "DRARITEC.Patrol.Data.State.PediaCollection, Assembly-CSharp"));
 				}
 
 				JToken shopState = obj["ShopStates"];
