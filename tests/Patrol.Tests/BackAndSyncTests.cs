@@ -21,6 +21,7 @@ namespace Patrol.Tests
 	public class BackAndSyncTests
 	{
 		const string Inventory = "GuiRoot/Camera/Inventory(Clone)";
+		const string Bank = "GuiRoot/Camera/Bank(Clone)";
 		const string Rating = "GuiRoot/Camera/UserRating(Clone)/";
 
 		static bool Execute(string line)
@@ -59,8 +60,13 @@ namespace Patrol.Tests
 				currency.GainCurrency(7, CurrencyType.Soft);
 				game.Resolve<IGuiRoot>().Show(GuiPanelID.Inventory);
 				GameStart.RunFrames(1);
-				Assert.Contains(Inventory + "/CloseButton", GameStart.Screen());
+				Execute("click " + Inventory + "/BankButton");
+				Assert.Contains(Bank + "/CloseButton", GameStart.Screen());
 
+				// Stacked windows close one at a time, the last opened first.
+				Assert.True(Execute("back"));
+				Assert.DoesNotContain(Bank, GameStart.Screen());
+				Assert.Contains(Inventory + "/CloseButton", GameStart.Screen());
 				Assert.True(Execute("back"));
 				Assert.DoesNotContain(Inventory, GameStart.Screen());
 

@@ -29,10 +29,15 @@ namespace DRARITEC.Patrol.UI
 			ExitButton.RemoveBackButton(this);
 		}
 
+		// The frame Escape last pressed a button in: the button it closes leaves the head to the
+		// one below, which must wait for the next press.
+		private static int _pressedFrame = -1;
+
 		private void Update()
 		{
-			if (Input.GetKeyDown(KeyCode.Escape) && ExitButton.IsOnHead(this))
+			if (Input.GetKeyDown(KeyCode.Escape) && ExitButton.IsOnHead(this) && _pressedFrame != Time.frameCount)
 			{
+				_pressedFrame = Time.frameCount;
 				InvokeButton();
 			}
 		}
