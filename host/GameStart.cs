@@ -134,11 +134,15 @@ namespace Patrol.Host
 					}
 					RunFrames(1);
 					break;
+				case "back":
+					Input.PressForOneFrame(KeyCode.Escape);
+					RunFrames(1);
+					break;
 				case "quit":
 					Quit();
 					break;
 				default:
-					output.WriteLine("commands: click <path>, frames <n>, wait <seconds>, screen, ok, quit");
+					output.WriteLine("commands: click <path>, back, frames <n>, wait <seconds>, screen, ok, quit");
 					break;
 			}
 			return !EngineHost.QuitRequested;
