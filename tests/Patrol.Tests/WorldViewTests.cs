@@ -4,7 +4,9 @@ using System.Reflection;
 using DRARITEC.Patrol.Collectables;
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
+using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.Interactivity.Character;
+using DRARITEC.Patrol.Trade;
 using DRARITEC.Patrol.QuestScenarios.Actions;
 using DRARITEC.Patrol.SceneManagement;
 using DRARITEC.Patrol.UserInput.TouchHandler;
@@ -22,6 +24,9 @@ namespace Patrol.Tests
 	[Collection("Game")]
 	public class WorldViewTests
 	{
+		const string Panel = "GuiRoot/Camera/Unlock/";
+		const string Upgrade = "GuiRoot/Camera/LocationUpgrade/";
+
 		// An object of a location scene (scenes are not written here): its serialized fields are set
 		// before it wakes, as the scene's data would set them.
 		static T Place<T>(string name, Vector3 position, params (string field, object value)[] fields) where T : Component
@@ -29,7 +34,13 @@ namespace Patrol.Tests
 			var go = new GameObject(name);
 			go.SetActive(false);
 			go.transform.position = position;
+			// An interactive object is tapped through the tap processor beside it.
+			var tap = typeof(InteractiveObject).IsAssignableFrom(typeof(T)) ? go.AddComponent<ActionTapProcessor>() : null;
 			T component = go.AddComponent<T>();
+			if (tap != null)
+			{
+				typeof(InteractiveObject).GetField("_actionTapProcessor", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, tap);
+			}
 			foreach (var (field, value) in fields)
 			{
 				FieldInfo info = null;
@@ -41,6 +52,13 @@ namespace Patrol.Tests
 			}
 			go.SetActive(true);
 			return component;
+		}
+
+		static void Click(string path)
+		{
+			var output = new StringWriter();
+			GameStart.Execute("click " + path, output);
+			Assert.Equal(string.Empty, output.ToString());
 		}
 
 		static void GoTo(Game game, Teleport teleport)
@@ -77,6 +95,84 @@ namespace Patrol.Tests
 				Assert.Null(point.GetComponentInChildren<PlantBehaviour>());
 				Assert.Empty(EngineHost.Exceptions);
 			}
+		}
+
+		[Fact]
+		public void ATappedUnlockOpensItsScreenWhereItStartsSkipsForCrystalsAndCompletes()
+		{
+			using (var game = new Game())
+			{
+				var unlocks = game.Resolve<UnlocksModel>();
+				var currency = game.Resolve<CurrencyModel>();
+				var settings = game.Resolve<ProjectSettingsDB>();
+				game.Resolve<IPlayerItemsModel>().Inventory.Add("Plant_Dandelion_1", 3);
+				GoTo(game, Teleport.TELEPORT_CITY);
+				var locked = new GameObject("Gate");
+				var open = new GameObject("OpenGate");
+				var gate = Place<Unlock>("ParkGate", new Vector3(0, 0, 1), ("_id", InteractiveObjectID.UL_City_ParkGate),
+					("_lockedState", new[] { locked }), ("_unlockedState", new[] { open }));
+				GameStart.RunFrames(1);
+				Assert.NotNull(gate.transform.Find("UnlockNPCPrefab(Clone)"));
+				Assert.False(open.activeSelf);
+
+				gate.GetComponent<ActionTapProcessor>().ProcessTap(TapType.Tap);
+				GameStart.RunFrames(1);
+				string screen = GameStart.Screen();
+				Assert.Contains(Panel + "Name label=\"Park gate\"", screen);
+				Assert.Contains(Panel + "Info/Slot0/Collected label=\"3\"", screen);
+				Assert.Contains(Panel + "StartButton/Coins label=\"100\"", screen);
+
+				Click(Panel + "StartButton");
+				Assert.Equal(UnlockState.InProgress, unlocks.GetUnlockState(UnlockID.UL_City_ParkGate));
+				Assert.Contains(Panel + "Progress/SkipButton [button]", GameStart.Screen());
+				int price = settings.GetHardCountBySeconds(unlocks.GetUnlockSecondsTillFinish(UnlockID.UL_City_ParkGate));
+				Click(Panel + "Progress/SkipButton");
+				Click("GuiRoot/Camera/Alert(Clone)/ConfirmButton");
+				GameStart.RunFrames(1);
+				Assert.Equal(settings.StartHardCurrencyAmount - price, currency.GetCurrentCurrency(CurrencyType.Hard));
+				Assert.Contains(Panel + "CompleteButton [button]", GameStart.Screen());
+
+				Click(Panel + "CompleteButton");
+				Assert.Equal(UnlockState.Complete, unlocks.GetUnlockState(UnlockID.UL_City_ParkGate));
+				Assert.DoesNotContain(Panel, GameStart.Screen());
+				Assert.True(open.activeSelf);
+				Assert.False(locked.activeSelf);
+				Assert.Empty(EngineHost.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void ATappedLocationUpgradeOpensItsScreenAndItsCloseButtonShutsIt()
+		{
+			using (var game = new Game())
+			{
+				GoTo(game, Teleport.TELEPORT_ATTIC);
+				var level0 = new GameObject("Plain");
+				var level1 = new GameObject("Upgraded");
+				var upgrade = Place<LocationUpgrade>("AtticUpgrade", new Vector3(0, 0, 10), ("_id", InteractiveObjectID.UP_Attic_Attic),
+					("_locationUpgradeLevelObjects", new[] { Level(level0), Level(level1) }));
+				GameStart.RunFrames(1);
+				Assert.True(level0.activeSelf);
+				Assert.False(level1.activeSelf);
+
+				upgrade.GetComponent<ActionTapProcessor>().ProcessTap(TapType.Tap);
+				GameStart.RunFrames(1);
+				string screen = GameStart.Screen();
+				Assert.Contains(Upgrade + "Name label=\"Attic\"", screen);
+				// Three dandelions are wanted and the player has none, so the start stays disabled.
+				Assert.Contains(Upgrade + "DisabledStartButton/Coins label=\"200\"", screen);
+				Assert.Contains(Upgrade + "Info/Slot0/Required label=\"3\"", screen);
+				Assert.DoesNotContain(Upgrade + "StartButton ", screen);
+
+				Click(Upgrade + "CloseButton");
+				Assert.DoesNotContain(Upgrade, GameStart.Screen());
+				Assert.Empty(EngineHost.Exceptions);
+			}
+		}
+
+		static LocationUpgradeLevelObjects Level(GameObject go)
+		{
+			return new LocationUpgradeLevelObjects { GameObjects = new[] { go } };
 		}
 
 		[Fact]
