@@ -101,6 +101,21 @@ namespace Patrol.Host
 					}
 					RunFrames(1);
 					break;
+				case "drag":
+					// The path may hold spaces; the last two words are the move in pixels.
+					string[] drag = argument.Split(' ');
+					int words = drag.Length;
+					GameObject pressed = words >= 3 ? GameObject.Find(string.Join(" ", drag, 0, words - 2)) : null;
+					Vector2 move = pressed == null ? Vector2.zero : new Vector2(float.Parse(drag[words - 2], CultureInfo.InvariantCulture), float.Parse(drag[words - 1], CultureInfo.InvariantCulture));
+					if (pressed == null || !UICamera.Press(pressed, new Vector2(UnityEngine.Screen.width * 0.5f, UnityEngine.Screen.height * 0.5f)))
+					{
+						output.WriteLine("no active object to drag at " + argument);
+						break;
+					}
+					UICamera.Drag(move);
+					UICamera.Release();
+					RunFrames(1);
+					break;
 				case "frames":
 					RunFrames(int.Parse(argument, CultureInfo.InvariantCulture));
 					break;
@@ -114,7 +129,7 @@ namespace Patrol.Host
 					Quit();
 					break;
 				default:
-					output.WriteLine("commands: click <path>, frames <n>, wait <seconds>, screen, quit");
+					output.WriteLine("commands: click <path>, drag <path> <dx> <dy>, frames <n>, wait <seconds>, screen, quit");
 					break;
 			}
 			return !EngineHost.QuitRequested;

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UICamera: delivers taps to UI objects as NGUI's event messages.
+// Stand-in for NGUI's UICamera: delivers taps, presses and drags to UI objects as NGUI's event messages.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,6 +13,7 @@ public class UICamera : MonoBehaviour
 		public Vector2 lastPos;
 		public float pressTime;
 		public bool dragStarted;
+		public GameObject pressed;
 	}
 
 	/// <summary>
@@ -106,6 +107,89 @@ public class UICamera : MonoBehaviour
 			End(touch);
 		}
 		return true;
+	}
+
+	/// <summary>
+	/// A finger put down on the object at a screen position: OnPress(true) is sent to it, and the
+	/// touch stays down (for Drag and Release) until released. Returns false, sending nothing, as Tap
+	/// does.
+	/// </summary>
+	public static bool Press(GameObject target, Vector2 screenPos)
+	{
+		if (!CanReceive(target))
+		{
+			return false;
+		}
+
+		var touch = Begin(target, screenPos);
+		touch.pressed = target;
+		Send(touch, target, "OnPress", true);
+		return true;
+	}
+
+	/// <summary>
+	/// The pressed finger moves by delta pixels: the first move sends OnDragStart, every move
+	/// OnDrag(delta) to the pressed object, as NGUI does.
+	/// </summary>
+	public static void Drag(Vector2 delta)
+	{
+		var touch = activeTouches.Count > 0 ? activeTouches[activeTouches.Count - 1] : null;
+		if (touch == null || touch.pressed == null)
+		{
+			return;
+		}
+
+		touch.lastPos = touch.pos;
+		touch.pos += delta;
+		if (!touch.dragStarted)
+		{
+			touch.dragStarted = true;
+			Send(touch, touch.pressed, "OnDragStart", null);
+		}
+		Send(touch, touch.pressed, "OnDrag", delta);
+	}
+
+	/// <summary>
+	/// The pressed finger is lifted: OnDragEnd if it dragged, OnPress(false), then OnClick if it did
+	/// not, as NGUI does.
+	/// </summary>
+	public static void Release()
+	{
+		var touch = activeTouches.Count > 0 ? activeTouches[activeTouches.Count - 1] : null;
+		if (touch == null)
+		{
+			return;
+		}
+
+		try
+		{
+			if (touch.dragStarted)
+			{
+				Send(touch, touch.pressed, "OnDragEnd", null);
+			}
+			Send(touch, touch.pressed, "OnPress", false);
+			if (!touch.dragStarted)
+			{
+				Send(touch, touch.pressed, "OnClick", null);
+			}
+		}
+		finally
+		{
+			End(touch);
+		}
+	}
+
+	static void Send(MouseOrTouch touch, GameObject go, string funcName, object obj)
+	{
+		currentTouch = touch;
+		try
+		{
+			Notify(go, funcName, obj);
+		}
+		finally
+		{
+			currentTouch = null;
+		}
 	}
 
 	/// <summary>

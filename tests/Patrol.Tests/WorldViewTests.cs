@@ -26,6 +26,7 @@ namespace Patrol.Tests
 	{
 		const string Panel = "GuiRoot/Camera/Unlock/";
 		const string Upgrade = "GuiRoot/Camera/LocationUpgrade/";
+		const string Input = "GuiRoot/Camera/GameInput(Clone)";
 
 		// An object of a location scene (scenes are not written here): its serialized fields are set
 		// before it wakes, as the scene's data would set them.
@@ -173,6 +174,62 @@ namespace Patrol.Tests
 		static LocationUpgradeLevelObjects Level(GameObject go)
 		{
 			return new LocationUpgradeLevelObjects { GameObjects = new[] { go } };
+		}
+
+		static void Drag(float dx, float dy)
+		{
+			var output = new StringWriter();
+			GameStart.Execute("drag " + Input + " " + dx + " " + dy, output);
+			Assert.Equal(string.Empty, output.ToString());
+		}
+
+		[Fact]
+		public void DraggingInTheAtticScrollsTheCameraWithinTheAtticsBounds()
+		{
+			using (var game = new Game())
+			{
+				GoTo(game, Teleport.TELEPORT_ATTIC);
+				Transform camera = game.Resolve<Camera>().transform;
+				float start = camera.position.x;
+
+				// The camera moves against the finger, and no further than the attic's edges.
+				Drag(-100, 0);
+				GameStart.Wait(0.5f);
+				float left = camera.position.x;
+				Assert.True(left < start);
+				Drag(-1000, 0);
+				GameStart.Wait(0.5f);
+				Assert.Equal(left, camera.position.x, 3);
+				Assert.True(left > -15);
+
+				Drag(1000, 0);
+				GameStart.Wait(0.5f);
+				Assert.True(camera.position.x > start && camera.position.x < 15);
+				Assert.Empty(EngineHost.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void APressOnTheGameInputWalksTheCharacterUntilReleased()
+		{
+			using (var game = new Game())
+			{
+				var control = game.Resolve<CharacterControl>();
+				GoTo(game, Teleport.TELEPORT_CITY);
+				Place<PlayerSpawnPoint>("StartPoint", Vector3.zero, ("StartPoint", true));
+				GameStart.RunFrames(1);
+				int moved = 0, stopped = 0;
+				control.PlayerMoved += () => moved++;
+				control.PlayerStopped += () => stopped++;
+
+				Assert.True(UICamera.Press(GameObject.Find(Input), new Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height * 0.5f)));
+				GameStart.RunFrames(5);
+				Assert.True(moved > 0);
+				Assert.Equal(0, stopped);
+
+				UICamera.Release();
+				Assert.Equal(1, stopped);
+			}
 		}
 
 		[Fact]
