@@ -4,6 +4,7 @@ using System.Reflection;
 using DRARITEC.Patrol.Collectables;
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
+using DRARITEC.Patrol.Environment;
 using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.Interactivity.Character;
 using DRARITEC.Patrol.Trade;
@@ -11,6 +12,8 @@ using DRARITEC.Patrol.QuestScenarios.Actions;
 using DRARITEC.Patrol.SceneManagement;
 using DRARITEC.Patrol.UserInput.TouchHandler;
 using DRARITEC.Patrol.UserInput.TouchProcessor;
+using FluffyUnderware.Curvy;
+using FluffyUnderware.Curvy.Controllers;
 using Patrol.Host;
 using UnityEngine;
 using Xunit;
@@ -44,15 +47,20 @@ namespace Patrol.Tests
 			}
 			foreach (var (field, value) in fields)
 			{
-				FieldInfo info = null;
-				for (Type type = typeof(T); info == null && type != null; type = type.BaseType)
-				{
-					info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-				}
-				info.SetValue(component, value);
+				Set(component, field, value);
 			}
 			go.SetActive(true);
 			return component;
+		}
+
+		static void Set(object target, string field, object value)
+		{
+			FieldInfo info = null;
+			for (Type type = target.GetType(); info == null && type != null; type = type.BaseType)
+			{
+				info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			}
+			info.SetValue(target, value);
 		}
 
 		static void Click(string path)
@@ -229,6 +237,67 @@ namespace Patrol.Tests
 
 				UICamera.Release();
 				Assert.Equal(1, stopped);
+			}
+		}
+
+		[Fact]
+		public void ACarOnAPlacedSplineStopsAtARedLightAndGoesOnAtGreen()
+		{
+			using (var game = new Game())
+			{
+				GoTo(game, Teleport.TELEPORT_CITY);
+				// A road: from the start 20 units to the crossing's stop point, then on.
+				var road = new GameObject("Road").AddComponent<CurvySpline>();
+				CurvySplineSegment stop = null;
+				foreach (var at in new[] { Vector3.zero, new Vector3(20, 0, 0), new Vector3(60, 0, 0), new Vector3(60, 0, 40) })
+				{
+					var point = new GameObject("Point" + at.x + "_" + at.z).AddComponent<CurvySplineSegment>();
+					point.transform.SetParent(road.transform);
+					point.transform.position = at;
+					stop = stop ?? (at.x > 0 ? point : null);
+				}
+				var stopView = new GameObject("StopPoint").AddComponent<CurvyPointView>();
+				stopView.Point = stop;
+				var stops = Place<StopManager>("Stops", Vector3.zero, ("_stopPointList", new[] { stopView }));
+				var red = new GameObject("Red");
+				var green = new GameObject("Green");
+				var lights = Place<TrafficController>("Crossing", Vector3.zero, ("_trafficLight_P_Red", new GameObject("PRed")),
+					("_trafficLight_P_Green", new GameObject("PGreen")), ("_trafficLight_Red", red),
+					("_trafficLight_Yellow", new GameObject("Yellow")), ("_trafficLight_Green", green));
+
+				var car = new GameObject("Car");
+				car.SetActive(false);
+				car.AddComponent<Animator>();
+				var mover = car.AddComponent<SplineController>();
+				Set(mover, "_spline", road);
+				mover.Speed = 10;
+				var driver = car.AddComponent<CarAnimationController>();
+				Set(driver, "_trafficController", lights);
+				Set(driver, "_splineController", mover);
+				Set(driver, "_stopManager", stops);
+				car.SetActive(true);
+				mover.OnControlPointReached.AddListener(driver.StopObject);
+				GameStart.Wait(1);
+				Assert.True(green.activeSelf);
+				Assert.InRange(car.transform.position.x, 5, 15);
+
+				// The heroine steps onto the crossing, as the engine's physics reports it.
+				var heroine = new GameObject("Heroine").AddComponent<CapsuleCollider>();
+				lights.gameObject.SendMessage("OnTriggerEnter", heroine, SendMessageOptions.DontRequireReceiver);
+				GameStart.Wait(3);
+				Assert.True(red.activeSelf);
+				Assert.Equal(0, mover.Speed);
+				float stopped = car.transform.position.x;
+				Assert.InRange(stopped, 20, 30);
+				GameStart.Wait(0.5f);
+				Assert.Equal(stopped, car.transform.position.x);
+
+				lights.gameObject.SendMessage("OnTriggerExit", heroine, SendMessageOptions.DontRequireReceiver);
+				GameStart.Wait(1.5f);
+				Assert.True(green.activeSelf);
+				Assert.Equal(10, mover.Speed);
+				Assert.True(car.transform.position.x > stopped);
+				Assert.Empty(EngineHost.Exceptions);
 			}
 		}
 
