@@ -6,6 +6,7 @@ using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Environment;
 using DRARITEC.Patrol.InteractiveObject;
+using DRARITEC.Patrol.Interactivity.Attic;
 using DRARITEC.Patrol.Interactivity.Character;
 using DRARITEC.Patrol.Trade;
 using DRARITEC.Patrol.QuestScenarios.Actions;
@@ -14,6 +15,7 @@ using DRARITEC.Patrol.UserInput.TouchHandler;
 using DRARITEC.Patrol.UserInput.TouchProcessor;
 using FluffyUnderware.Curvy;
 using FluffyUnderware.Curvy.Controllers;
+using DarkTonic.MasterAudio;
 using Patrol.Host;
 using UnityEngine;
 using Xunit;
@@ -297,6 +299,48 @@ namespace Patrol.Tests
 				Assert.True(green.activeSelf);
 				Assert.Equal(10, mover.Speed);
 				Assert.True(car.transform.position.x > stopped);
+				Assert.Empty(EngineHost.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void AnAtticHeroinesComputerAnimationTypesAndGlowsAtItsTimesAndTheGlowIsReused()
+		{
+			using (var game = new Game())
+			{
+				GoTo(game, Teleport.TELEPORT_ATTIC);
+				// Masha's place, as the attic scene holds it.
+				var masha = Place<CharacterAtticAI>("Masha", Vector3.zero, ("_characterType", CharacterType.Masha));
+				GameStart.RunFrames(1);
+				var animator = masha.GetComponentInChildren<Animator>();
+
+				// Her animator enters the computer state (its controller is the engine's); the shipped
+				// settings type from 0.2 to 0.8 of it and glow from 0.3 to 0.7.
+				MasterAudio.StopAllOfSound("ButtonTap");
+				SoundGroupVariation typing = MasterAudio.GrabGroup("ButtonTap").groupVariations[0];
+				Transform body = animator.transform.Find("Body");
+				animator.Play(Animator.StringToHash("Base Layer.Computer"));
+				GameStart.Wait(0.1f);
+				Assert.False(typing.IsPlaying);
+				Assert.Equal(0, body.childCount);
+
+				GameStart.Wait(0.4f);
+				Assert.True(typing.IsPlaying);
+				Assert.Equal(animator.transform, typing.FollowTransform);
+				GameObject glow = body.Find("ScreenGlow(Clone)").gameObject;
+				Assert.True(glow.activeInHierarchy);
+
+				GameStart.Wait(0.5f);
+				Assert.False(typing.IsPlaying);
+				Assert.Equal(0, body.childCount);
+				Assert.False(glow.activeInHierarchy);
+
+				animator.Play(Animator.StringToHash("Base Layer.Idle"));
+				GameStart.RunFrames(2);
+				animator.Play(Animator.StringToHash("Base Layer.Computer"));
+				GameStart.Wait(0.5f);
+				Assert.Same(glow, body.Find("ScreenGlow(Clone)").gameObject);
+				Assert.True(glow.activeInHierarchy);
 				Assert.Empty(EngineHost.Exceptions);
 			}
 		}
