@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using DarkTonic.MasterAudio;
 using DRARITEC.Patrol.Collectables;
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
@@ -8,14 +9,13 @@ using DRARITEC.Patrol.Environment;
 using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.Interactivity.Attic;
 using DRARITEC.Patrol.Interactivity.Character;
-using DRARITEC.Patrol.Trade;
 using DRARITEC.Patrol.QuestScenarios.Actions;
 using DRARITEC.Patrol.SceneManagement;
+using DRARITEC.Patrol.Trade;
 using DRARITEC.Patrol.UserInput.TouchHandler;
 using DRARITEC.Patrol.UserInput.TouchProcessor;
 using FluffyUnderware.Curvy;
 using FluffyUnderware.Curvy.Controllers;
-using DarkTonic.MasterAudio;
 using Patrol.Host;
 using UnityEngine;
 using Xunit;
@@ -316,6 +316,7 @@ namespace Patrol.Tests
 
 				// Her animator enters the computer state (its controller is the engine's); the shipped
 				// settings type from 0.2 to 0.8 of it and glow from 0.3 to 0.7.
+				// The audio device is one per process: an earlier test's key tap may still sound.
 				MasterAudio.StopAllOfSound("ButtonTap");
 				SoundGroupVariation typing = MasterAudio.GrabGroup("ButtonTap").groupVariations[0];
 				Transform body = animator.transform.Find("Body");
