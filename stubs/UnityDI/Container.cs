@@ -50,8 +50,11 @@ namespace UnityDI
 		// Objects injected during the outermost Resolve/BuildUp, told in the order their injection
 		// finished (dependencies first) once the whole graph has its properties set. This lets
 		// singletons that depend on each other see each other fully injected in OnInjected.
+		// A singleton handed out while they are being told is told first, if it is still waiting.
 		readonly List<object> pending = new List<object>();
+		readonly HashSet<object> untold = new HashSet<object>(ReferenceEqualityComparer.Instance);
 		int depth;
+		bool notifying;
 
 		public void RegisterInstance<T>(T instance)
 		{
@@ -73,6 +76,10 @@ namespace UnityDI
 					// Recorded before its properties are injected, so a dependency that needs it
 					// back gets this same object.
 					Create(typeof(TImpl), created => instance = created);
+				}
+				else if (notifying)
+				{
+					Tell(instance);
 				}
 				return instance;
 			};
@@ -97,7 +104,7 @@ namespace UnityDI
 			Run(() =>
 			{
 				Inject(target);
-				pending.Add(target);
+				Add(target);
 				return target;
 			});
 		}
@@ -131,6 +138,7 @@ namespace UnityDI
 				depth--;
 				if (depth == 0)
 				{
+					untold.ExceptWith(pending);
 					pending.Clear();
 				}
 				throw;
@@ -148,6 +156,8 @@ namespace UnityDI
 		void Notify()
 		{
 			ExceptionDispatchInfo failure = null;
+			bool outer = notifying;
+			notifying = true;
 			while (pending.Count > 0)
 			{
 				var ready = pending.ToArray();
@@ -156,16 +166,7 @@ namespace UnityDI
 				{
 					try
 					{
-						var dependent = target as IDependent;
-						if (dependent != null)
-						{
-							dependent.OnInjected();
-						}
-						var initializable = target as IInitializable;
-						if (initializable != null)
-						{
-							initializable.Initialize();
-						}
+						Tell(target);
 					}
 					catch (Exception e)
 					{
@@ -180,9 +181,35 @@ namespace UnityDI
 					}
 				}
 			}
+			notifying = outer;
 			if (failure != null)
 			{
 				failure.Throw();
+			}
+		}
+
+		void Add(object target)
+		{
+			pending.Add(target);
+			untold.Add(target);
+		}
+
+		// Each object is told once, whichever comes first: its turn or its being handed out.
+		void Tell(object target)
+		{
+			if (!untold.Remove(target))
+			{
+				return;
+			}
+			var dependent = target as IDependent;
+			if (dependent != null)
+			{
+				dependent.OnInjected();
+			}
+			var initializable = target as IInitializable;
+			if (initializable != null)
+			{
+				initializable.Initialize();
 			}
 		}
 
@@ -211,7 +238,7 @@ namespace UnityDI
 				record(target);
 			}
 			Inject(target);
-			pending.Add(target);
+			Add(target);
 			return target;
 		}
 

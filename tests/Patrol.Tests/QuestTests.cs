@@ -325,6 +325,7 @@ namespace Patrol.Tests
 				season.LastUpdate = DateTime.UtcNow.AddDays(-1).AddHours(-1);
 				Restart(game);
 				Assert.NotNull(State(game).SeasonQuestState.CurrentSeasonQuest);
+				Assert.Empty(EngineHost.Exceptions);
 			}
 		}
 
