@@ -27,19 +27,19 @@ namespace Patrol.Tests
 	[Collection("Game")]
 	public class QuestTests
 	{
-		const string Dialogue = "GuiRoot/Camera/Dialogue";
+		internal const string Dialogue = "GuiRoot/Camera/Dialogue";
 		const string Tutorial = "Unlock1_Tutorial";
 		const string Reward = "GuiRoot/Camera/Reward(Clone)/";
-		const string FirstLine = "Hi! You're the new girl, aren't you? The bus won't come for ages - come over here!";
+		internal const string FirstLine = "Hi! You're the new girl, aren't you? The bus won't come for ages - come over here!";
 
-		static void Click(string path)
+		internal static void Click(string path)
 		{
 			var output = new StringWriter();
 			GameStart.Execute("click " + path, output);
 			Assert.Equal(string.Empty, output.ToString());
 		}
 
-		static void WaitFor(Func<bool> condition, float seconds = 10)
+		internal static void WaitFor(Func<bool> condition, float seconds = 10)
 		{
 			for (float waited = 0; !condition(); waited += 0.25f)
 			{
@@ -50,7 +50,7 @@ namespace Patrol.Tests
 
 		// A dialogue types its text out; its Continue button shows once the whole line is there.
 		// NpcMessage holds what others say, PcMessage what the player's character says.
-		static void ContinueDialogue(string text, string panel = "NpcMessage")
+		internal static void ContinueDialogue(string text, string panel = "NpcMessage")
 		{
 			string path = Dialogue + "/" + panel;
 			WaitFor(() => GameStart.Screen().Contains(path + "/ContinueButton"));
@@ -60,7 +60,7 @@ namespace Patrol.Tests
 
 		// The NPC as a location scene holds it (scenes are not written here), tapped by the player
 		// standing next to it.
-		static void TapNpc(InteractiveObjectID id)
+		internal static void TapNpc(InteractiveObjectID id)
 		{
 			var npc = new GameObject(id.ToString());
 			npc.SetActive(false);
@@ -74,7 +74,7 @@ namespace Patrol.Tests
 			GameStart.RunFrames(1);
 		}
 
-		static GameState State(Game game)
+		internal static GameState State(Game game)
 		{
 			return game.Resolve<ISaveController>().GameState;
 		}
