@@ -1,7 +1,9 @@
 using System.Linq;
+using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
 using DRARITEC.Patrol.InteractiveObject;
+using DRARITEC.Patrol.Trade;
 using Patrol.Host;
 using UnityEngine;
 using Xunit;
@@ -41,6 +43,37 @@ namespace Patrol.Tests
 				Assert.Equal(4, game.Resolve<DailyQuestModel>().GetDailyQuests().Count);
 				Assert.NotNull(State(game).SeasonQuestState.CurrentSeasonQuest);
 				Assert.Empty(EngineHost.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void DailyQuestsCountBoughtItemsAndFamiliarsPhotographedAtTheirSpot()
+		{
+			using (var game = new Game())
+			{
+				var daily = game.Resolve<DailyQuestModel>();
+				var trade = game.Resolve<TradeModel>();
+				daily.GeneratorIsActive = new[] { false, false, true, false };
+				DailyQuest buy = daily.GetDailyQuests().Single();
+				Assert.Equal(DailyActivity.BuyItem, buy.ActivityType);
+				Assert.True(trade.TryBuy("CameraCharge", 2, false, false));
+				Assert.True(trade.TryBuy("SickleCharge", 3, false, false));
+				Assert.Equal(5, buy.AddedItemsPool.Sum(x => x.Quantity));
+				Assert.True(daily.DailyQuestCanBePassed(buy));
+
+				// Each spot a familiar photo quest may name is one some familiar group lives at.
+				foreach (Location spot in new[] { Location.Tree, Location.Flower, Location.Urban })
+				{
+					var photo = new DailyQuest
+					{
+						ActivityType = DailyActivity.PhotoFamiliar,
+						Targets = { new CollectibleParamForDailyQuests(new InventoryId(InventoryType.Familiar, "Any"), 1, spot) }
+					};
+					daily.AddDailyQuest(photo);
+					string familiar = game.Resolve<CollectableGroupsDB>().Familiars.First(group => group.Location.HasFlag(spot)).ItemsId[0];
+					game.Resolve<IPlayerItemsModel>().Inventory.Add(familiar, 1);
+					Assert.True(daily.DailyQuestCanBePassed(photo), spot.ToString());
+				}
 			}
 		}
 	}

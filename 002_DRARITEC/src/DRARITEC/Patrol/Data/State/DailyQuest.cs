@@ -64,10 +64,10 @@ namespace DRARITEC.Patrol.Data.State
 					AddedItemsPool.Add(item);
 				}
 			}
-			else if (item.Id.Type == InventoryType.FairyItem)
+			else if (group == null || item.Id.Type == InventoryType.FairyItem)
 			{
-				// Other collectables are added whenever the group filter fails, without merging by
-				// name.
+				// Items of no group (bought ones) and fairy items are added whenever the group
+				// filter fails, without merging by name.
 				AddedItemsPool.Add(item);
 			}
 		}
