@@ -1,8 +1,12 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
 using DRARITEC.Patrol.InteractiveObject;
+using DRARITEC.Patrol.QuestScenarios;
 using DRARITEC.Patrol.Trade;
 using Patrol.Host;
 using UnityEngine;
@@ -74,6 +78,30 @@ namespace Patrol.Tests
 					game.Resolve<IPlayerItemsModel>().Inventory.Add(familiar, 1);
 					Assert.True(daily.DailyQuestCanBePassed(photo), spot.ToString());
 				}
+			}
+		}
+
+		[Fact]
+		public void ReminderHintShowsAfterItsTimerAndGoesWhenTheItemIsBought()
+		{
+			using (var game = new Game())
+			{
+				// No shipped scenario uses ActivateReminder yet: the test brings one of its own.
+				const string scenario = "Reminder_BuyCameraCharge";
+				const string hint = Dialogue + "/Tooltip/Message label=\"Buy a camera charge in the shop.\"";
+				var template = ScriptableObject.CreateInstance<FsmTemplate>();
+				Newtonsoft.Json.JsonConvert.PopulateObject(File.ReadAllText(Game.DataFile(scenario + ".json")), template.fsm);
+				((List<FsmTemplate>)typeof(QuestScenarioFiles).GetField("_fsmTemplates", BindingFlags.NonPublic | BindingFlags.Instance)
+					.GetValue(game.Resolve<IQuestScenarioFiles>())).Add(template);
+				game.Resolve<QuestScenarioRunner>().ScenarioSendsStartAnotherEvent(scenario);
+				GameStart.Wait(0.5f);
+				Assert.DoesNotContain(Dialogue + "/Tooltip", GameStart.Screen());
+				WaitFor(() => GameStart.Screen().Contains(hint), 2);
+
+				Assert.True(game.Resolve<TradeModel>().TryBuy("CameraCharge", 1, false, false));
+				GameStart.RunFrames(2);
+				Assert.DoesNotContain(Dialogue + "/Tooltip", GameStart.Screen());
+				Assert.Empty(EngineHost.Exceptions);
 			}
 		}
 	}

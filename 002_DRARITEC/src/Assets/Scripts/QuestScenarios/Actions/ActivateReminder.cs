@@ -1,9 +1,11 @@
 using Assets.Scripts.QuestScenarios.Reminders;
 using DRARITEC.Patrol.Collectables;
+using DRARITEC.Patrol.Dialogues;
 using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.QuestScenarios;
 using DRARITEC.Patrol.QuestScenarios.Actions;
 using DRARITEC.Patrol.QuestScenarios.Editor;
+using DRARITEC.Patrol.Tutorial.ArrowPointer;
 using UnityDI;
 
 namespace Assets.Scripts.QuestScenarios.Actions
@@ -50,12 +52,24 @@ namespace Assets.Scripts.QuestScenarios.Actions
         /// OpenInterfaceWindow: the window to open.
         /// </summary>
         public UIWindow UIWindowToOpen;
+
+        /// <summary>
+        /// The hint shown in the dialogue's tooltip once the timer runs out.
+        /// </summary>
+        public string Text;
         #endregion
 
         private BaseReminder _reminder;
+        private bool _shown;
 
         [Dependency]
         public ReminderFactory ReminderFactory { private get; set; }
+
+        [Dependency]
+        public DialogueMediator DialogueMediator { private get; set; }
+
+        [Dependency]
+        public IHelpArrowController HelpArrow { private get; set; }
 
         /// <summary>
         /// The reminder subscribes to what it watches in Initialize, so the handlers are attached
@@ -65,6 +79,7 @@ namespace Assets.Scripts.QuestScenarios.Actions
         {
             _reminder = ReminderFactory.CreateReminder(ReminderType, this);
             _reminder.ConditionFullfiled += OnConditionFullfiled;
+            _reminder.ShowReminder += OnShowReminder;
             _reminder.Initialize(this);
         }
 
@@ -80,14 +95,38 @@ namespace Assets.Scripts.QuestScenarios.Actions
         }
 
         /// <summary>
+        /// The tooltip tells what to do; a reminder to tap someone also points the arrow at them.
+        /// </summary>
+        private void OnShowReminder()
+        {
+            _shown = true;
+            DialogueMediator.ShowTooltip(Text);
+            if (ReminderType == ReminderType.ClickNpc)
+            {
+                HelpArrow.EnableArrow(InteractiveObjectIDToClick);
+            }
+        }
+
+        /// <summary>
         /// The reminder itself has no way to stop; once detached, its late events reach no one.
+        /// A hint on show goes with it.
         /// </summary>
         private void Detach()
         {
             if (_reminder != null)
             {
                 _reminder.ConditionFullfiled -= OnConditionFullfiled;
+                _reminder.ShowReminder -= OnShowReminder;
                 _reminder = null;
+            }
+            if (_shown)
+            {
+                _shown = false;
+                DialogueMediator.HideTooltip();
+                if (ReminderType == ReminderType.ClickNpc)
+                {
+                    HelpArrow.DisableArrow();
+                }
             }
         }
     }
