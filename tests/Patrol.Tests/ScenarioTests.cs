@@ -104,5 +104,24 @@ namespace Patrol.Tests
 				Assert.Empty(EngineHost.Exceptions);
 			}
 		}
+
+		[Fact]
+		public void TutorialHighlightsTheFirstContinueButtonAndShowsTheHandDuringTheWalkHint()
+		{
+			using (var game = new Game())
+			{
+				const string button = Dialogue + "/NpcMessage/ContinueButton";
+				WaitFor(() => GameStart.Screen().Contains(button));
+				Assert.Contains(button + "/HighlightParticles(Clone)", GameStart.Screen());
+				Assert.DoesNotContain("TutorialScreenHand", GameStart.Screen());
+
+				Click(button);
+				GameStart.RunFrames(2);
+				string screen = GameStart.Screen();
+				Assert.DoesNotContain("HighlightParticles", screen);
+				Assert.Contains("UI Root/Camera/TutorialScreenHand(Clone)", screen);
+				Assert.Contains(Dialogue + "/Tooltip/Message", screen);
+			}
+		}
 	}
 }
