@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -7,6 +8,7 @@ using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
 using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.QuestScenarios;
+using DRARITEC.Patrol.TimeManagement;
 using DRARITEC.Patrol.Trade;
 using Patrol.Host;
 using UnityEngine;
@@ -19,6 +21,11 @@ namespace Patrol.Tests
 	public class ScenarioTests
 	{
 		const string Hud = "GuiRoot/Camera/HUD(Clone)/";
+
+		sealed class Clock : ICurrentTimeProvider
+		{
+			public DateTime CurrentTimeUtc { get; set; }
+		}
 
 		[Fact]
 		public void TutorialEndHandsOverTheHudThePhoneAndTheQuestGenerators()
@@ -121,6 +128,46 @@ namespace Patrol.Tests
 				Assert.DoesNotContain("HighlightParticles", screen);
 				Assert.Contains("UI Root/Camera/TutorialScreenHand(Clone)", screen);
 				Assert.Contains(Dialogue + "/Tooltip/Message", screen);
+			}
+		}
+
+		[Fact]
+		public void NewYearQuestRunsInsideItsWindowAndIsTakenBackAfterIt()
+		{
+			using (var game = new Game())
+			{
+				const string id = "NewYearQuest";
+				var scenarios = game.Resolve<QuestScenarioManager>();
+				var objects = game.Resolve<IInteractiveObjectsManager>();
+				var quests = game.Resolve<QuestsModel>();
+				NewYearQuest quest = game.Resolve<QuestScenarioDB>().NewYearQuest;
+				var clock = new Clock { CurrentTimeUtc = new DateTime(2016, 11, 22, 12, 0, 0, DateTimeKind.Utc) };
+				typeof(QuestScenarioManager).GetProperty("CurrentTimeProvider").SetValue(scenarios, clock);
+
+				// What SwitchOnNeyYearQuest does.
+				State(game).NewYearQuestEnabled = true;
+				scenarios.CheckDB();
+				Assert.True(scenarios.Contains(id));
+				Assert.True(objects.CheckIfVisible(InteractiveObjectID.UP_Attic_ChristmasTree));
+				Assert.Contains(game.Resolve<MessagesModel>().Messages, message => message.Text == quest.Messages[0]);
+				Assert.Equal(quest.QuestDescriptions[0], quests.GetQuestById(id).QuestDescription);
+
+				// The tree's levels after the first are the quest's three stages, asking for what each stage collects.
+				var levels = game.Resolve<UnlocksDB>().GetLocationUpgradeData(LocationUpgradeID.UP_Attic_ChristmasTree).UpgradeLevels;
+				var stages = new[] { quest.FirstUpgrade, quest.SecondUpgrade, quest.ThirdUpgrade };
+				Assert.Equal(stages.Length + 1, levels.Length);
+				for (int i = 0; i < stages.Length; i++)
+				{
+					Assert.Equal(stages[i].Select(x => x.CollectItemName + x.NeedToCollect), levels[i + 1].Requirements.Select(x => x.ID + x.Quantity));
+				}
+
+				clock.CurrentTimeUtc = new DateTime(2016, 11, 23, 12, 0, 0, DateTimeKind.Utc);
+				scenarios.CheckDB();
+				Assert.False(scenarios.Contains(id));
+				Assert.Null(quests.GetQuestById(id));
+				Assert.False(objects.CheckIfVisible(InteractiveObjectID.UP_Attic_ChristmasTree));
+				Assert.Equal(stages.Length, game.Resolve<LocationUpgradesModel>().GetLocationUpgradeCurrentLevel(LocationUpgradeID.UP_Attic_ChristmasTree));
+				Assert.Empty(EngineHost.Exceptions);
 			}
 		}
 	}
