@@ -9,9 +9,47 @@ public class EventDelegate
 {
 	public delegate void Callback();
 
-	// A delegate set in a prefab names its target and method.
+	/// <summary>
+	/// An argument set in a prefab: the object itself, or the value of its field or property named
+	/// by field. A GameObject given where a component is expected passes its component of that type.
+	/// </summary>
+	[Serializable]
+	public class Parameter
+	{
+		public UnityEngine.Object obj;
+		public string field;
+
+		public object Value(Type expected)
+		{
+			if (obj != null && !string.IsNullOrEmpty(field))
+			{
+				var type = obj.GetType();
+				var property = type.GetProperty(field);
+				if (property != null)
+				{
+					return property.GetValue(obj, null);
+				}
+				var fieldInfo = type.GetField(field);
+				return fieldInfo != null ? fieldInfo.GetValue(obj) : null;
+			}
+			var go = obj as GameObject;
+			if (go != null && typeof(Component).IsAssignableFrom(expected))
+			{
+				return go.GetComponent(expected);
+			}
+			var component = obj as Component;
+			if (component != null && expected == typeof(GameObject))
+			{
+				return component.gameObject;
+			}
+			return obj;
+		}
+	}
+
+	// A delegate set in a prefab names its target, method and the method's arguments.
 	[SerializeField] MonoBehaviour mTarget;
 	[SerializeField] string mMethodName;
+	[SerializeField] Parameter[] mParameters;
 	Callback mCallback;
 
 	/// <summary>
@@ -68,7 +106,8 @@ public class EventDelegate
 	}
 
 	/// <summary>
-	/// Runs the callback, or the named method on the target (any access level, no parameters).
+	/// Runs the callback, or the named method on the target (any access level) with the parameters
+	/// set for it.
 	/// Returns false when there is nothing to run.
 	/// </summary>
 	public bool Execute()
@@ -84,17 +123,27 @@ public class EventDelegate
 			return false;
 		}
 
+		var count = mParameters != null ? mParameters.Length : 0;
 		for (var type = mTarget.GetType(); type != null; type = type.BaseType)
 		{
-			var method = type.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-			if (method != null)
+			foreach (var method in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				method.Invoke(method.IsStatic ? null : mTarget, null);
+				var parameters = method.GetParameters();
+				if (method.Name != mMethodName || parameters.Length != count)
+				{
+					continue;
+				}
+				var args = new object[count];
+				for (var i = 0; i < count; i++)
+				{
+					args[i] = mParameters[i] != null ? mParameters[i].Value(parameters[i].ParameterType) : null;
+				}
+				method.Invoke(method.IsStatic ? null : mTarget, args);
 				return true;
 			}
 		}
 
-		Debug.LogError("EventDelegate: no method " + mTarget.GetType().Name + "." + mMethodName + "()");
+		Debug.LogError("EventDelegate: no method " + mTarget.GetType().Name + "." + mMethodName + " with " + count + " parameters");
 		return false;
 	}
 

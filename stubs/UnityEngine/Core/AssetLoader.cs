@@ -631,7 +631,9 @@ namespace UnityEngine
 			{
 				return AssetLoader.Load(path.Substring(4), type);
 			}
-			bool sceneType = type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type);
+			// A field that holds any Object (an event delegate's argument) takes an object of the
+			// prefab too.
+			bool sceneType = type == typeof(GameObject) || type == typeof(Object) || typeof(Component).IsAssignableFrom(type);
 			if (sceneType && inPrefab)
 			{
 				ok = false;
@@ -649,7 +651,7 @@ namespace UnityEngine
 				Debug.LogWarning(source + ": no object at path '" + path + "'");
 				return null;
 			}
-			if (type == typeof(GameObject))
+			if (type == typeof(GameObject) || type == typeof(Object))
 			{
 				return t.gameObject;
 			}
