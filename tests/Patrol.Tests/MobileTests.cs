@@ -128,7 +128,7 @@ namespace Patrol.Tests
 				Click(Hud + "MobileButton");
 				Assert.True(Shows(Phone + "Main/MessagesButton/Badge"));
 				Click(Phone + "Main/MessagesButton");
-				Assert.True(Shows(Phone + "Messages/MobileMessages(Clone)/Scroll/Table/1/Text label=\"Hello there\""));
+				Assert.True(Shows(Phone + "Messages/MobileMessages(Clone)/Table/1/Text label=\"Hello there\""));
 				Assert.False(Shows(Hud + "MobileButton/Messages"));
 
 				Click(Phone + "Messages/BackButton");
@@ -159,9 +159,9 @@ namespace Patrol.Tests
 				daily.GetReward();
 				Assert.Equal(soft, Currency(game, CurrencyType.Soft));
 
-				Click(view + "Scroll/Table/DailyQuestItem(Clone)/Done/PassButton");
+				Click(view + "Table/DailyQuestItem(Clone)/Done/PassButton");
 				Assert.Equal(soft + quest.Soft, Currency(game, CurrencyType.Soft));
-				Assert.False(Shows(view + "Scroll/Table/DailyQuestItem(Clone)"));
+				Assert.False(Shows(view + "Table/DailyQuestItem(Clone)"));
 				Assert.True(daily.CanGetReward);
 
 				Click(view + "Chest/OpenButton");
