@@ -1,6 +1,9 @@
 // Stand-in for the UniAndroidPermission plug-in: the device grants every permission asked for and
-// keeps it granted (AndroidDevice.Permissions).
+// keeps it granted (AndroidDevice.Permissions), in the device's saved state beside the player's data,
+// so a later start of the game asks nothing.
 using System;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public enum AndroidPermission
@@ -10,8 +13,17 @@ public enum AndroidPermission
 
 public static class UniAndroidPermission
 {
+	static string SavedFile
+	{
+		get { return Path.Combine(Application.persistentDataPath, "Permissions.txt"); }
+	}
+
 	public static bool IsPermitted(AndroidPermission permission)
 	{
+		if (File.Exists(SavedFile) && File.ReadAllLines(SavedFile).Contains(permission.ToString()))
+		{
+			AndroidDevice.Permissions.Add(permission);
+		}
 		return AndroidDevice.Permissions.Contains(permission);
 	}
 
@@ -22,6 +34,7 @@ public static class UniAndroidPermission
 	{
 		Debug.Log("[Permission stand-in] " + permission + " granted");
 		AndroidDevice.Permissions.Add(permission);
+		File.WriteAllLines(SavedFile, AndroidDevice.Permissions.Select(granted => granted.ToString()));
 		if (onAllow != null)
 		{
 			onAllow();
@@ -34,5 +47,6 @@ public static class UniAndroidPermission
 	public static void Reset()
 	{
 		AndroidDevice.Permissions.Clear();
+		File.Delete(SavedFile);
 	}
 }

@@ -49,7 +49,10 @@ namespace Patrol.Tests
 					Assert.Contains(game.Resolve<IQuestScenarioSaveModel>().GetAllSaves(), save => save.ScenarioName == "Unlock1_Tutorial");
 					Assert.Empty(EngineHost.Exceptions);
 
+					// The next start is a new process: what the device held in memory is gone, its saved
+					// state stays.
 					GameStart.Quit();
+					AndroidDevice.Permissions.Clear();
 					GameStart.Boot(game.DataPath);
 					GameStart.Wait(1);
 					Assert.False(AndroidAlertMain.Instance.IsShowing);
