@@ -24,33 +24,6 @@ namespace Patrol.Tests
 		const string Bank = "GuiRoot/Camera/Bank(Clone)";
 		const string Rating = "GuiRoot/Camera/UserRating(Clone)/";
 
-		static bool Execute(string line)
-		{
-			var output = new StringWriter();
-			bool running = GameStart.Execute(line, output);
-			Assert.Equal(string.Empty, output.ToString());
-			Assert.Empty(EngineHost.Exceptions);
-			return running;
-		}
-
-		static bool WaitFor(Func<bool> condition, float seconds)
-		{
-			for (float waited = 0; waited < seconds && !condition(); waited += 0.5f)
-			{
-				GameStart.Wait(0.5f);
-			}
-			return condition();
-		}
-
-		/// <summary>
-		/// The game state as the last save left it in the player's data.
-		/// </summary>
-		static JObject SavedState(Game game)
-		{
-			var prefs = JObject.Parse(File.ReadAllText(Path.Combine(game.DataPath, "PlayerPrefs.json")));
-			return JObject.Parse((string)prefs["GameState"]);
-		}
-
 		[Fact]
 		public void BackClosesTheOpenWindowThenQuitsAndTheGameIsSaved()
 		{
@@ -60,18 +33,18 @@ namespace Patrol.Tests
 				currency.GainCurrency(7, CurrencyType.Soft);
 				game.Resolve<IGuiRoot>().Show(GuiPanelID.Inventory);
 				GameStart.RunFrames(1);
-				Execute("click " + Inventory + "/BankButton");
+				Game.Click(Inventory + "/BankButton");
 				Assert.Contains(Bank + "/CloseButton", GameStart.Screen());
 
 				// Stacked windows close one at a time, the last opened first.
-				Assert.True(Execute("back"));
+				Assert.True(Game.Execute("back"));
 				Assert.DoesNotContain(Bank, GameStart.Screen());
 				Assert.Contains(Inventory + "/CloseButton", GameStart.Screen());
-				Assert.True(Execute("back"));
+				Assert.True(Game.Execute("back"));
 				Assert.DoesNotContain(Inventory, GameStart.Screen());
 
-				Assert.False(Execute("back"));
-				Assert.Equal(currency.GetCurrentCurrency(CurrencyType.Soft), (int)SavedState(game)["CurrencyState"]["CurrencySoft"]);
+				Assert.False(Game.Execute("back"));
+				Assert.Equal(currency.GetCurrentCurrency(CurrencyType.Soft), (int)game.SavedState()["CurrencyState"]["CurrencySoft"]);
 			}
 		}
 
@@ -83,7 +56,7 @@ namespace Patrol.Tests
 				GameStart.Quit();
 				// The fresh profile's save as version 0 wrote it: no version nor later fields, lists
 				// wrapped in "$values", the shops' older fields, and a pedia without a type name.
-				JObject save = SavedState(game);
+				JObject save = game.SavedState();
 				save.Remove("JSonVersion");
 				save.Remove("VKRewardReceived");
 				foreach (JObject shop in save["ShopStates"])
@@ -102,7 +75,7 @@ namespace Patrol.Tests
 				Assert.Equal(1234, game.Resolve<CurrencyModel>().GetCurrentCurrency(CurrencyType.Soft));
 
 				GameStart.Quit();
-				JObject saved = SavedState(game);
+				JObject saved = game.SavedState();
 				Assert.Equal(GameStateActualizer.TargetJsonVersion, (int)saved["JSonVersion"]);
 				Assert.Equal(1234, (int)saved["CurrencyState"]["CurrencySoft"]);
 			}
@@ -125,9 +98,9 @@ namespace Patrol.Tests
 
 				passQuest();
 				Assert.Contains(Rating + "ReviewPopup/Text label=\"SCRIPTABLE_TEXTDB_TEXT_RATING_REVIEW\"", GameStart.Screen());
-				Execute("click " + Rating + "ReviewPopup/ConfirmButton");
+				Game.Click(Rating + "ReviewPopup/ConfirmButton");
 				Assert.Contains(Rating + "StorePopup/Text label=\"SCRIPTABLE_TEXTDB_TEXT_RATING_STORE\"", GameStart.Screen());
-				Execute("click " + Rating + "StorePopup/ConfirmButton");
+				Game.Click(Rating + "StorePopup/ConfirmButton");
 				Assert.Equal(new[] { "market://details?id=com.example.game" }, EngineHost.OpenedUrls);
 				Assert.DoesNotContain(Rating + "StorePopup", GameStart.Screen());
 
@@ -137,9 +110,9 @@ namespace Patrol.Tests
 				// A player who has not been asked yet answers No and is offered the feedback mail.
 				PlayerPrefs.DeleteKey("ReviewShow");
 				passQuest();
-				Execute("click " + Rating + "ReviewPopup/CancelButton");
+				Game.Click(Rating + "ReviewPopup/CancelButton");
 				Assert.Contains(Rating + "FeedbackPopup/Text label=\"SCRIPTABLE_TEXTDB_TEXT_RATING_FEEDBACK\"", GameStart.Screen());
-				Execute("click " + Rating + "FeedbackPopup/ConfirmButton");
+				Game.Click(Rating + "FeedbackPopup/ConfirmButton");
 				Assert.Equal("mailto:support@studio.example", EngineHost.OpenedUrls.Last());
 			}
 		}
@@ -160,9 +133,7 @@ namespace Patrol.Tests
 					// The upgrade ends at 22:30 local time (UTC+7), 15:30 UTC; the restart schedules it anew.
 					DateTime end = DateTime.UtcNow.Date.AddDays(2).AddHours(15).AddMinutes(30);
 					upgrades.GetLocationUpgradeStates().Single(s => s.ID == LocationUpgradeID.UP_Attic_Attic).CompleteDateTime = end;
-					GameStart.Quit();
-					GameStart.Boot(game.DataPath);
-					GameStart.Wait(2.5f);
+					game.Restart(2.5f);
 
 					string message = Localization.Get(game.Resolve<NotificationsDB>().UpgradeNotification);
 					var push = Assert.Single(AndroidDevice.Notifications.Scheduled, n => n.Message == message);
@@ -186,15 +157,15 @@ namespace Patrol.Tests
 				PlayerPrefs.Save();
 
 				GameStart.Boot(game.DataPath);
-				Assert.True(WaitFor(() => GameServerStandIn.FindUser(SharedState.UserId) != null
-					&& GameServerStandIn.FindUser(SharedState.UserId).LastSessionTime != default(DateTime), 35));
+				Game.WaitFor(() => GameServerStandIn.FindUser(SharedState.UserId) != null
+					&& GameServerStandIn.FindUser(SharedState.UserId).LastSessionTime != default(DateTime), 35);
 				string id = SharedState.UserId;
 				Assert.NotEqual("5f0000000000000000000000", id);
 
 				var currency = game.Resolve<CurrencyModel>();
 				currency.GainCurrency(5, CurrencyType.Soft);
 				int soft = currency.GetCurrentCurrency(CurrencyType.Soft);
-				Assert.True(WaitFor(() => GameServerStandIn.FindUser(id).Currency != null && GameServerStandIn.FindUser(id).Currency.Soft == soft, 3));
+				Game.WaitFor(() => GameServerStandIn.FindUser(id).Currency != null && GameServerStandIn.FindUser(id).Currency.Soft == soft, 3);
 			}
 		}
 	}

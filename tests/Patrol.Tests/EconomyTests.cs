@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
@@ -21,23 +20,6 @@ namespace Patrol.Tests
 		const string Shop = "GuiRoot/Camera/Shop2D";
 		const string Transaction = "GuiRoot/Camera/ShopTransaction";
 
-		static void Click(string path)
-		{
-			var output = new StringWriter();
-			GameStart.Execute("click " + path, output);
-			Assert.Equal(string.Empty, output.ToString());
-			Assert.Empty(EngineHost.Exceptions);
-		}
-
-		static void OpenShop(Game game, string showcaseID)
-		{
-			// As Shop2DController does when its shop keeper is tapped.
-			var root = game.Resolve<IGuiRoot>();
-			root.StringTemp = showcaseID;
-			root.Show(GuiPanelID.Shop2D);
-			GameStart.RunFrames(1);
-		}
-
 		static void TakePhoto(Game game, string group, int stars)
 		{
 			// The tutorial hands the first camera (SetToolToPlayer); then, as CollectablesManager does
@@ -49,13 +31,6 @@ namespace Patrol.Tests
 			game.Resolve<CharacterControl>().CollectFamiliar(group, stars);
 			GameStart.RunFrames(1);
 			Assert.Empty(EngineHost.Exceptions);
-		}
-
-		static void Restart(Game game)
-		{
-			GameStart.Quit();
-			GameStart.Boot(game.DataPath);
-			GameStart.Wait(1);
 		}
 
 		[Fact]
@@ -75,7 +50,7 @@ namespace Patrol.Tests
 				int index = state.InventoryKeys.IndexOf("Fam_Cat_2");
 				Assert.Equal(1, state.InventoryValues[index]);
 
-				Restart(game);
+				game.Restart(1);
 				items = game.Resolve<IPlayerItemsModel>();
 				Assert.Equal(1, items.GetConcreteItemQuantity("Fam_Cat_2"));
 				Assert.Equal(1, items.GetCameraChargesCount);
@@ -104,7 +79,7 @@ namespace Patrol.Tests
 				Assert.Contains(Alert + "/Message label=\"SCRIPTABLE_TEXTDB_TEXT_NOSTORAGE\"", screen);
 				Assert.Contains(Alert + "/ConfirmButton/Label label=\"SCRIPTABLE_TEXTDB_TEXT_BUY" + items.GetPriceToIncreaseCapacity + "\"", screen);
 
-				Click(Alert + "/CloseButton");
+				Game.Click(Alert + "/CloseButton");
 				Assert.Equal(0, items.GetConcreteItemQuantity("Fam_Cat_1"));
 				Assert.Equal(1, items.Inventory.Capacity);
 				Assert.Equal(20, currency.GetCurrentCurrency(CurrencyType.Hard));
@@ -122,7 +97,7 @@ namespace Patrol.Tests
 				items.Inventory.Capacity = 1;
 
 				TakePhoto(game, "Fam_Cat", 1);
-				Click(Alert + "/ConfirmButton");
+				Game.Click(Alert + "/ConfirmButton");
 
 				Assert.Equal(9, items.Inventory.Capacity);
 				Assert.Equal(10, game.Resolve<CurrencyModel>().GetCurrentCurrency(CurrencyType.Hard));
@@ -140,8 +115,8 @@ namespace Patrol.Tests
 				GameStart.RunFrames(1);
 				Assert.Contains(Inventory + "/IncreaseButton/Price label=\"" + prices[0] + "\"", GameStart.Screen());
 
-				Click(Inventory + "/IncreaseButton");
-				Click(Alert + "/ConfirmButton");
+				Game.Click(Inventory + "/IncreaseButton");
+				Game.Click(Alert + "/ConfirmButton");
 
 				var items = game.Resolve<IPlayerItemsModel>();
 				Assert.Equal(24, items.Inventory.Capacity);
@@ -150,7 +125,7 @@ namespace Patrol.Tests
 				Assert.Contains(Inventory + "/Stacks/Max label=\"24\"", screen);
 				Assert.Contains(Inventory + "/IncreaseButton/Price label=\"" + prices[1] + "\"", screen);
 
-				Restart(game);
+				game.Restart(1);
 				items = game.Resolve<IPlayerItemsModel>();
 				Assert.Equal(24, items.Inventory.Capacity);
 				Assert.Equal(prices[1], items.GetPriceToIncreaseCapacity);
@@ -170,8 +145,8 @@ namespace Patrol.Tests
 				game.Resolve<IGuiRoot>().Show(GuiPanelID.Inventory);
 				GameStart.RunFrames(1);
 
-				Click(Inventory + "/IncreaseButton");
-				Click(Alert + "/ConfirmButton");
+				Game.Click(Inventory + "/IncreaseButton");
+				Game.Click(Alert + "/ConfirmButton");
 
 				Assert.True(failed);
 				Assert.Equal(16, items.Inventory.Capacity);
@@ -209,11 +184,11 @@ namespace Patrol.Tests
 		{
 			using (var game = new Game())
 			{
-				OpenShop(game, "Showcase_Park");
+				game.OpenShop("Showcase_Park");
 				Assert.Contains(Shop + "/Scroll/Grid/Plant_Dandelion_1/Price label=\"8\"", GameStart.Screen());
 
-				Click(Shop + "/Scroll/Grid/Plant_Dandelion_1");
-				Click(Transaction + "/Window/ConfirmButton");
+				Game.Click(Shop + "/Scroll/Grid/Plant_Dandelion_1");
+				Game.Click(Transaction + "/Window/ConfirmButton");
 
 				Assert.Equal(492, game.Resolve<CurrencyModel>().GetCurrentCurrency(CurrencyType.Soft));
 				Assert.Equal(1, game.Resolve<IPlayerItemsModel>().GetConcreteItemQuantity("Plant_Dandelion_1"));
@@ -228,10 +203,10 @@ namespace Patrol.Tests
 			{
 				var currency = game.Resolve<CurrencyModel>();
 				currency.SpendCurrency(495, CurrencyType.Soft);
-				OpenShop(game, "Showcase_Park");
+				game.OpenShop("Showcase_Park");
 
-				Click(Shop + "/Scroll/Grid/Plant_Dandelion_1");
-				Click(Transaction + "/Window/ConfirmButton");
+				Game.Click(Shop + "/Scroll/Grid/Plant_Dandelion_1");
+				Game.Click(Transaction + "/Window/ConfirmButton");
 
 				Assert.Equal(5, currency.GetCurrentCurrency(CurrencyType.Soft));
 				Assert.Equal(0, game.Resolve<IPlayerItemsModel>().GetConcreteItemQuantity("Plant_Dandelion_1"));
@@ -251,12 +226,12 @@ namespace Patrol.Tests
 			{
 				var items = game.Resolve<IPlayerItemsModel>();
 				items.Inventory.Capacity = 0;
-				OpenShop(game, "Showcase_City");
+				game.OpenShop("Showcase_City");
 
-				Click(Shop + "/Scroll/Grid/CameraCharge");
-				Click(Transaction + "/Window/ConfirmButton");
-				Click(Shop + "/Scroll/Grid/SickleCharge");
-				Click(Transaction + "/Window/ConfirmButton");
+				Game.Click(Shop + "/Scroll/Grid/CameraCharge");
+				Game.Click(Transaction + "/Window/ConfirmButton");
+				Game.Click(Shop + "/Scroll/Grid/SickleCharge");
+				Game.Click(Transaction + "/Window/ConfirmButton");
 
 				Assert.Equal(1, items.GetCameraChargesCount);
 				Assert.Equal(1, items.GetSickleChargesCount);
@@ -275,11 +250,11 @@ namespace Patrol.Tests
 			{
 				var items = game.Resolve<IPlayerItemsModel>();
 				TakePhoto(game, "Fam_Cat", 2);
-				OpenShop(game, "Showcase_City");
+				game.OpenShop("Showcase_City");
 
-				Click(Shop + "/ModeButton");
-				Click(Shop + "/Scroll/Grid/Fam_Cat_2");
-				Click(Transaction + "/Window/ConfirmButton");
+				Game.Click(Shop + "/ModeButton");
+				Game.Click(Shop + "/Scroll/Grid/Fam_Cat_2");
+				Game.Click(Transaction + "/Window/ConfirmButton");
 
 				// Price 20 x SellingMod 0.5 x two-star mod 1.25 = 12.5, paid rounded up.
 				Assert.Equal(500 + 13, game.Resolve<CurrencyModel>().GetCurrentCurrency(CurrencyType.Soft));

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Magic;
 using DRARITEC.Patrol.Trade;
@@ -19,29 +18,19 @@ namespace Patrol.Tests
 		const string Nature = "GuiRoot/Camera/HUD(Clone)/MagicPanel/Spells/Nature/";
 		const string Alert = "GuiRoot/Camera/Alert(Clone)";
 
-		static void Click(string path)
-		{
-			var output = new StringWriter();
-			GameStart.Execute("click " + path, output);
-			Assert.Equal(string.Empty, output.ToString());
-			Assert.Empty(EngineHost.Exceptions);
-		}
-
 		static void OpenSpells(Game game)
 		{
 			var controls = game.Resolve<GuiControlsManager>();
 			controls.SetGuiControlState(GuiControlID.MagicControl, true);
 			controls.SetGuiControlState(GuiControlID.BlueMagicButtonInMagicPanel, true);
-			Click("GuiRoot/Camera/HUD(Clone)/MagicPanel/CollapseButton");
+			Game.Click("GuiRoot/Camera/HUD(Clone)/MagicPanel/CollapseButton");
 		}
 
 		// A start from a save whose rain spell was cast 400 s ago (effect 300 s, recharge 3600 s).
 		static void RestartRecharging(Game game)
 		{
 			game.Resolve<MagicModel>().StartTimeMagic(SpellType.NatureChange).SpellStart = DateTime.UtcNow.AddSeconds(-400);
-			GameStart.Quit();
-			GameStart.Boot(game.DataPath);
-			GameStart.Wait(2.5f);
+			game.Restart(2.5f);
 		}
 
 		static int Crystals(Game game)
@@ -57,16 +46,14 @@ namespace Patrol.Tests
 			Assert.Contains(Nature + "SkipButton/Price label=\"19\"", GameStart.Screen());
 			int crystals = Crystals(game);
 
-			Click(Nature + "SkipButton");
+			Game.Click(Nature + "SkipButton");
 			Assert.Contains(Alert + "/Message label=\"SCRIPTABLE_TEXTDB_TEXT_ALERT_SPENDGEMS\"", GameStart.Screen());
 			Assert.Equal(crystals, Crystals(game));
-			Click(Alert + "/ConfirmButton");
+			Game.Click(Alert + "/ConfirmButton");
 
 			Assert.Equal(crystals - 19, Crystals(game));
 			Assert.DoesNotContain(Nature + "SkipButton", GameStart.Screen());
-			GameStart.Quit();
-			GameStart.Boot(game.DataPath);
-			GameStart.Wait(2.5f);
+			game.Restart(2.5f);
 			Assert.Equal(crystals - 19, Crystals(game));
 			Assert.False(game.Resolve<ActiveSpellManager>().IsActiveRainEffect);
 			OpenSpells(game);
@@ -92,7 +79,7 @@ namespace Patrol.Tests
 				var magic = game.Resolve<MagicModel>();
 				magic.StartTimeMagic(SpellType.NatureChange).SpellStart = DateTime.UtcNow.AddDays(-1);
 				OpenSpells(game);
-				Click(Nature + "Button");
+				Game.Click(Nature + "Button");
 				GameStart.Wait(1.5f);
 				Assert.True(game.Resolve<ActiveSpellManager>().IsActiveRainEffect);
 
@@ -113,7 +100,7 @@ namespace Patrol.Tests
 				var start = game.Resolve<MagicModel>().GetSpellState(SpellType.NatureChange).SpellStart;
 				OpenSpells(game);
 
-				Click(Nature + "SkipButton");
+				Game.Click(Nature + "SkipButton");
 
 				Assert.Contains(Alert + "/Message label=\"SCRIPTABLE_TEXTDB_TEXT_ALERT_LOWGEMS\"", GameStart.Screen());
 				Assert.Equal(5, Crystals(game));

@@ -11,8 +11,6 @@ using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.Server;
 using DRARITEC.Patrol.Trade;
 using DRARITEC.Patrol.VK;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using Patrol.Host;
 using UnityEngine;
 using Xunit;
@@ -29,66 +27,15 @@ namespace Patrol.Tests
 		const string Phone = "GuiRoot/Camera/Mobile(Clone)/";
 		const string AuthorizeVk = "GuiRoot/Camera/AuthorizeVk(Clone)/";
 
-		static void Click(string path)
-		{
-			var output = new StringWriter();
-			GameStart.Execute("click " + path, output);
-			Assert.Equal("", output.ToString());
-		}
-
 		static bool Shows(string path)
 		{
 			return GameStart.Screen().Split('\n').Any(line => line == path || line.StartsWith(path + " "));
 		}
 
-		static void WaitFor(Func<bool> condition, float seconds)
-		{
-			for (float waited = 0; !condition(); waited += 0.5f)
-			{
-				Assert.True(waited < seconds, "timed out");
-				GameStart.Wait(0.5f);
-			}
-		}
-
-		/// <summary>
-		/// The player's save with the tutorial done and every HUD control given.
-		/// </summary>
-		static void WritePastTutorial(string dataPath)
-		{
-			string file = Path.Combine(dataPath, "PlayerPrefs.json");
-			var prefs = JObject.Parse(File.ReadAllText(file));
-			var state = JObject.Parse((string)prefs["GameState"]);
-			state["ScenarioSaves"] = new JObject();
-			state["IsTutorialEnabled"] = false;
-			foreach (var control in ((JObject)state["GuiControlsState"]).Properties())
-			{
-				control.Value = control.Name != "DebugControls" && control.Name != "SkipTutorialButton";
-			}
-			prefs["GameState"] = state.ToString(Formatting.None);
-			File.WriteAllText(file, prefs.ToString());
-		}
-
-		static Game PastTutorial()
-		{
-			var game = new Game();
-			GameStart.Quit();
-			WritePastTutorial(game.DataPath);
-			GameStart.Boot(game.DataPath);
-			GameStart.Wait(2);
-			return game;
-		}
-
-		static void Restart(Game game)
-		{
-			GameStart.Quit();
-			GameStart.Boot(game.DataPath);
-			GameStart.Wait(2);
-		}
-
 		static void OpenTab(string button)
 		{
-			Click(Hud + "MobileButton");
-			Click(Phone + "Main/" + button);
+			Game.Click(Hud + "MobileButton");
+			Game.Click(Phone + "Main/" + button);
 		}
 
 		static int Currency(Game game, CurrencyType type)
@@ -99,7 +46,7 @@ namespace Patrol.Tests
 		[Fact]
 		public void QuestLogListsAQuestAndMarksIt()
 		{
-			using (var game = PastTutorial())
+			using (var game = Game.PastTutorial())
 			{
 				var quests = game.Resolve<QuestsModel>();
 				quests.AddNewTextQuest("TalkToGirls", "Talk", "Talk to the girls", InteractiveObjectID.NPC_Attic_Book, false);
@@ -107,10 +54,10 @@ namespace Patrol.Tests
 				OpenTab("QuestsButton");
 				string item = Phone + "Quests/MobileQuests(Clone)/Scroll/Table/QuestItem(Clone)/";
 				Assert.True(Shows(item + "Name label=\"Talk\""));
-				Click(item + "MarkButton");
+				Game.Click(item + "MarkButton");
 				Assert.Equal("TalkToGirls", quests.GetMarkedQuest().Id);
 
-				Click(Phone + "Quests/BackButton");
+				Game.Click(Phone + "Quests/BackButton");
 				Assert.True(Shows(Phone + "Main/QuestsButton"));
 				Assert.False(Shows(Phone + "Quests"));
 				Assert.Empty(EngineHost.Exceptions);
@@ -120,18 +67,18 @@ namespace Patrol.Tests
 		[Fact]
 		public void ReadingAMessageClearsItsBadge()
 		{
-			using (var game = PastTutorial())
+			using (var game = Game.PastTutorial())
 			{
 				new AddMessageToPlayer(new Message("Hello", "NPC_Attic_Book", RecencyStatus.New, "Hello there")).Execute();
 				Assert.True(Shows(Hud + "MobileButton/Messages"));
 
-				Click(Hud + "MobileButton");
+				Game.Click(Hud + "MobileButton");
 				Assert.True(Shows(Phone + "Main/MessagesButton/Badge"));
-				Click(Phone + "Main/MessagesButton");
+				Game.Click(Phone + "Main/MessagesButton");
 				Assert.True(Shows(Phone + "Messages/MobileMessages(Clone)/Table/1/Text label=\"Hello there\""));
 				Assert.False(Shows(Hud + "MobileButton/Messages"));
 
-				Click(Phone + "Messages/BackButton");
+				Game.Click(Phone + "Messages/BackButton");
 				Assert.False(Shows(Phone + "Main/MessagesButton/Badge"));
 				Assert.False(game.Resolve<MessagesModel>().HasNewData);
 			}
@@ -140,7 +87,7 @@ namespace Patrol.Tests
 		[Fact]
 		public void DailyQuestPassedFromItsRowPaysAndFillsTheChestWhichOpensOnlyWhenFull()
 		{
-			using (var game = PastTutorial())
+			using (var game = Game.PastTutorial())
 			{
 				var daily = game.Resolve<DailyQuestModel>();
 				daily.GeneratorIsActive = new[] { false, false, false, true };
@@ -159,12 +106,12 @@ namespace Patrol.Tests
 				daily.GetReward();
 				Assert.Equal(soft, Currency(game, CurrencyType.Soft));
 
-				Click(view + "Table/DailyQuestItem(Clone)/Done/PassButton");
+				Game.Click(view + "Table/DailyQuestItem(Clone)/Done/PassButton");
 				Assert.Equal(soft + quest.Soft, Currency(game, CurrencyType.Soft));
 				Assert.False(Shows(view + "Table/DailyQuestItem(Clone)"));
 				Assert.True(daily.CanGetReward);
 
-				Click(view + "Chest/OpenButton");
+				Game.Click(view + "Chest/OpenButton");
 				Assert.Equal(soft + quest.Soft + game.Resolve<DailyQuestDB>().SoftByDailyQuests, Currency(game, CurrencyType.Soft));
 				Assert.False(Shows(view + "Chest/OpenButton"));
 				Assert.True(Shows(view + "Calendar/Day3/Star"));
@@ -174,14 +121,14 @@ namespace Patrol.Tests
 		[Fact]
 		public void MusicSwitchInTheOptionsStopsTheMusicAndIsSaved()
 		{
-			using (var game = PastTutorial())
+			using (var game = Game.PastTutorial())
 			{
 				OpenTab("OptionsButton");
-				Click(Phone + "Options/MobileOptions(Clone)/MusicButton");
+				Game.Click(Phone + "Options/MobileOptions(Clone)/MusicButton");
 				Assert.Equal(0f, MasterAudio.PlaylistMasterVolume);
 				Assert.Equal(1f, MasterAudio.MasterVolumeLevel);
 
-				Restart(game);
+				game.Restart();
 				Assert.False(game.Resolve<ISaveController>().GameState.IsMusicEnabled);
 				Assert.Equal(0f, MasterAudio.PlaylistMasterVolume);
 			}
@@ -190,24 +137,24 @@ namespace Patrol.Tests
 		[Fact]
 		public void VkLoginFromTheOptionsPaysOnceAndLogoutSignsOut()
 		{
-			using (var game = PastTutorial())
+			using (var game = Game.PastTutorial())
 			{
 				var vk = game.Resolve<IVKMediation>();
 				string options = Phone + "Options/MobileOptions(Clone)/";
 				int hard = Currency(game, CurrencyType.Hard);
 				OpenTab("OptionsButton");
-				Click(options + "LoginButton");
-				Click(AuthorizeVk + "Window/JoinButton");
+				Game.Click(options + "LoginButton");
+				Game.Click(AuthorizeVk + "Window/JoinButton");
 				Assert.True(vk.LoggedIn);
 				Assert.Equal(hard + 100, Currency(game, CurrencyType.Hard));
 				Assert.True(Shows(options + "Name label=\"Local Player\""));
 
-				Click(options + "LogoutButton");
+				Game.Click(options + "LogoutButton");
 				Assert.False(vk.LoggedIn);
 				Assert.False(AndroidDevice.VK.LoggedIn);
 				Assert.False(Shows(options + "LogoutButton"));
 
-				Click(options + "LoginButton");
+				Game.Click(options + "LoginButton");
 				Assert.True(vk.LoggedIn);
 				Assert.False(Shows(AuthorizeVk + "Window"));
 				Assert.Equal(hard + 100, Currency(game, CurrencyType.Hard));
@@ -217,16 +164,16 @@ namespace Patrol.Tests
 		[Fact]
 		public void FriendsTabListsTheFriendsAndSendsAnInvite()
 		{
-			using (var game = PastTutorial())
+			using (var game = Game.PastTutorial())
 			{
 				OpenTab("FriendsButton");
-				Click(AuthorizeVk + "Window/JoinButton");
+				Game.Click(AuthorizeVk + "Window/JoinButton");
 				string row = Phone + "Friends/View/Invite/Scroll/Rows/Row1/";
 				Assert.True(Shows(row + "Slot1/Name label=\"First Friend\""));
 				Assert.True(Shows(row + "Slot2/Name label=\"Second Friend\""));
 				Assert.False(Shows(Phone + "Friends/View/Invite/Scroll/Rows/Row2/Slot1"));
 
-				Click(row + "Slot1/InviteButton");
+				Game.Click(row + "Slot1/InviteButton");
 				Assert.Equal("1002", AndroidDevice.VK.Invites.Single().Key);
 				Assert.Contains("label=\"" + Localization.Get("SCRIPTABLE_TEXTDB_TEXT_INVITATIONSENTSUCCESS") + "\"", GameStart.Screen());
 				Assert.Empty(EngineHost.Exceptions);
@@ -236,21 +183,21 @@ namespace Patrol.Tests
 		[Fact]
 		public void TokenRequestedOnOneProfileBringsItsSaveToAnotherAndAWrongTokenIsRefused()
 		{
-			using (var game = PastTutorial())
+			using (var game = Game.PastTutorial())
 			{
 				string token = Phone + "Options/MobileOptions(Clone)/Token/";
 				// The first profile is registered with the server before it can hand its save on.
-				WaitFor(() => GameServerStandIn.FindUser(SharedState.UserId) != null
+				Game.WaitFor(() => GameServerStandIn.FindUser(SharedState.UserId) != null
 					&& GameServerStandIn.FindUser(SharedState.UserId).LastSessionTime != default(DateTime), 40);
 				game.Resolve<CurrencyModel>().GainCurrency(1234, CurrencyType.Soft);
 				int soft = Currency(game, CurrencyType.Soft);
 				OpenTab("OptionsButton");
-				Click(token + "RequestButton");
-				WaitFor(() => Shows(token + "Window"), 5);
+				Game.Click(token + "RequestButton");
+				Game.WaitFor(() => Shows(token + "Window"), 5);
 				var input = GameObject.Find(token + "Window/Input").GetComponent<UIInput>();
 				string code = input.value;
 				Assert.Equal(6, code.Length);
-				Click(token + "Window/OkButton");
+				Game.Click(token + "Window/OkButton");
 
 				// Another profile on this device: a new player, registered anew.
 				GameStart.Quit();
@@ -258,22 +205,22 @@ namespace Patrol.Tests
 				GameStart.Boot(game.DataPath);
 				GameStart.Wait(2.5f);
 				GameStart.Quit();
-				WritePastTutorial(game.DataPath);
+				game.WritePastTutorial();
 				GameStart.Boot(game.DataPath);
-				WaitFor(() => SharedState.UserAuthorized, 30);
+				Game.WaitFor(() => SharedState.UserAuthorized, 30);
 				Assert.NotEqual(soft, Currency(game, CurrencyType.Soft));
 
 				OpenTab("OptionsButton");
-				Click(token + "SendButton");
+				Game.Click(token + "SendButton");
 				GameObject.Find(token + "Window/Input").GetComponent<UIInput>().value = "WRONG1";
-				Click(token + "Window/OkButton");
-				WaitFor(() => GameStart.Screen().Contains("label=\"Ошибка загрузки сохранения.\""), 5);
+				Game.Click(token + "Window/OkButton");
+				Game.WaitFor(() => GameStart.Screen().Contains("label=\"Ошибка загрузки сохранения.\""), 5);
 				Assert.False(EngineHost.QuitRequested);
 
-				Click(token + "SendButton");
+				Game.Click(token + "SendButton");
 				GameObject.Find(token + "Window/Input").GetComponent<UIInput>().value = code;
-				Click(token + "Window/OkButton");
-				WaitFor(() => EngineHost.QuitRequested, 5);
+				Game.Click(token + "Window/OkButton");
+				Game.WaitFor(() => EngineHost.QuitRequested, 5);
 
 				GameStart.Boot(game.DataPath);
 				GameStart.Wait(1);

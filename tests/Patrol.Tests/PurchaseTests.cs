@@ -1,6 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Purchases;
@@ -53,13 +51,13 @@ namespace Patrol.Tests
 				game.Resolve<IGuiRoot>().Show(GuiPanelID.Bank);
 				GameStart.RunFrames(1);
 
-				Click(Bank + "GemGrid/GemPackTemplate(Clone)/BuyButton");
+				Game.Click(Bank + "GemGrid/GemPackTemplate(Clone)/BuyButton");
 				AssertRefused();
-				Click(AlertOk);
+				Game.Click(AlertOk);
 
 				// The store would complete this one, but the validation server the game pings first is unreachable.
 				StoreStandIn.CompleteNextPurchaseForTest();
-				Click(Bank + "GemGrid/GemPackTemplate(Clone)/BuyButton");
+				Game.Click(Bank + "GemGrid/GemPackTemplate(Clone)/BuyButton");
 				AssertRefused();
 				Assert.Empty(StoreStandIn.PendingPurchases);
 				Assert.Empty(EngineHost.Exceptions);
@@ -89,7 +87,7 @@ namespace Patrol.Tests
 				GameStart.RunFrames(1);
 				EngineHost.InternetReachability = NetworkReachability.NotReachable;
 
-				Click(Bank + "CoinGrid/CoinPackTemplate(Clone)/BuyButton");
+				Game.Click(Bank + "CoinGrid/CoinPackTemplate(Clone)/BuyButton");
 
 				string screen = GameStart.Screen();
 				Assert.Contains(AlertMessage + Localization.Get(Localization.Get("SCRIPTABLE_TEXTDB_TEXT_ALERT_NOCONNECTION")) + "\"", screen);
@@ -130,12 +128,12 @@ namespace Patrol.Tests
 				GameStart.RunFrames(1);
 
 				// Selling is for subscribers: the store holds no subscription, so its screen opens instead.
-				Click("GuiRoot/Camera/Inventory(Clone)/SellButton");
+				Game.Click("GuiRoot/Camera/Inventory(Clone)/SellButton");
 				Assert.False(purchases.IsSubscriptionActive);
 				Assert.Contains("GuiRoot/Camera/SubscriptionAccept(Clone)/Window/PurchaseButton [button]", GameStart.Screen());
 
 				StoreStandIn.CompleteNextPurchaseForTest();
-				Click("GuiRoot/Camera/SubscriptionAccept(Clone)/Window/PurchaseButton");
+				Game.Click("GuiRoot/Camera/SubscriptionAccept(Clone)/Window/PurchaseButton");
 
 				Assert.Contains(AlertMessage + Localization.Get("SCRIPTABLE_TEXTDB_TEXT_SUBSCRIPTIONPURCHASEMEDIATORBUYFAILED") + "\"", GameStart.Screen());
 				Assert.False(subscribed);
@@ -165,23 +163,23 @@ namespace Patrol.Tests
 				Assert.Equal(StartKit, offers.GetShowingOfferStoreId());
 				Assert.Contains(HudOffer + "Name label=\"Starter kit\"", GameStart.Screen());
 
-				Click(HudOffer + "OfferButton");
+				Game.Click(HudOffer + "OfferButton");
 				string screen = GameStart.Screen();
 				Assert.Contains(OfferWindow + "Description label=\"Crystals and coins for a good start\"", screen);
 				Assert.Contains(OfferWindow + "BonusGrid/BonusItemTemplate(Clone)/Count label=\"10\"", screen);
 
 				// Buying is refused like every store purchase here: nothing is given, the offer stays.
 				StoreStandIn.CompleteNextPurchaseForTest();
-				Click(OfferWindow + "BuyButton");
+				Game.Click(OfferWindow + "BuyButton");
 				Assert.Contains(AlertMessage + Localization.Get("SCRIPTABLE_TEXTDB_TEXT_SUBSCRIPTIONPURCHASEMEDIATORBUYFAILED") + "\"", GameStart.Screen());
 				Assert.Equal(hard, currency.GetCurrentCurrency(TradeCurrency.Hard));
 				Assert.Equal(StartKit, offers.GetShowingOfferStoreId());
 
-				RunUntil(() => offers.GetCooldownStoreId().Contains(StartKit), 5);
+				Game.WaitFor(() => offers.GetCooldownStoreId().Contains(StartKit), 5);
 				Assert.Equal(string.Empty, offers.GetShowingOfferStoreId());
 				Assert.DoesNotContain(HudOffer, GameStart.Screen());
 
-				RunUntil(() => !offers.GetCooldownStoreId().Any(), 5);
+				Game.WaitFor(() => !offers.GetCooldownStoreId().Any(), 5);
 				inventory.Add("Clever_00", 1);
 				Assert.Equal(string.Empty, offers.GetShowingOfferStoreId());
 				Assert.Empty(EngineHost.Exceptions);
@@ -239,32 +237,15 @@ namespace Patrol.Tests
 				Assert.Equal("offer_discount_hard_small", offers.GetShowingOfferStoreId());
 				Assert.Contains(HudOffer + "Name label=\"Crystal sale\"", GameStart.Screen());
 
-				RunUntil(() => offers.GetShowingOfferStoreId() == string.Empty, 5);
-				RunUntil(() => offers.GetShowingOfferStoreId() == "offer_discount_hard_small", 5);
-				RunUntil(() => offers.GetShowingOfferStoreId() == "offer_discount_hard_large", 5);
+				Game.WaitFor(() => offers.GetShowingOfferStoreId() == string.Empty, 5);
+				Game.WaitFor(() => offers.GetShowingOfferStoreId() == "offer_discount_hard_small", 5);
+				Game.WaitFor(() => offers.GetShowingOfferStoreId() == "offer_discount_hard_large", 5);
 				Assert.Equal("offer_discount_hard_large", offers.GetLastDiscountId());
 
 				game.Resolve<IPlayerItemsModel>().Inventory.Add("Clever_00", 3);
 				Assert.Equal("offer_discount_hard_large", offers.GetShowingOfferStoreId());
-				RunUntil(() => offers.GetShowingOfferStoreId() == StartKit, 5);
+				Game.WaitFor(() => offers.GetShowingOfferStoreId() == StartKit, 5);
 				Assert.Empty(EngineHost.Exceptions);
-			}
-		}
-
-		static void Click(string path)
-		{
-			var output = new StringWriter();
-			GameStart.Execute("click " + path, output);
-			Assert.Equal(string.Empty, output.ToString());
-		}
-
-		static void RunUntil(Func<bool> condition, float seconds)
-		{
-			var clock = Stopwatch.StartNew();
-			while (!condition())
-			{
-				Assert.True(clock.Elapsed.TotalSeconds < seconds, "timed out");
-				GameStart.RunFrames(1);
 			}
 		}
 	}

@@ -16,8 +16,6 @@ using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.QuestScenarios;
 using DRARITEC.Patrol.Trade;
 using DRARITEC.Patrol.UI;
-using DRARITEC.Patrol.UserInput.TouchHandler;
-using DRARITEC.Patrol.UserInput.TouchProcessor;
 using Patrol.Host;
 using UnityEngine;
 using Xunit;
@@ -27,68 +25,12 @@ namespace Patrol.Tests
 	[Collection("Game")]
 	public class QuestTests
 	{
-		internal const string Dialogue = "GuiRoot/Camera/Dialogue";
 		const string Tutorial = "Unlock1_Tutorial";
 		const string Reward = "GuiRoot/Camera/Reward(Clone)/";
-		internal const string FirstLine = "Hi! You're the new girl, aren't you? The bus won't come for ages - come over here!";
-
-		internal static void Click(string path)
-		{
-			var output = new StringWriter();
-			GameStart.Execute("click " + path, output);
-			Assert.Equal(string.Empty, output.ToString());
-		}
-
-		internal static void WaitFor(Func<bool> condition, float seconds = 10)
-		{
-			for (float waited = 0; !condition(); waited += 0.25f)
-			{
-				Assert.True(waited < seconds, "timed out");
-				GameStart.Wait(0.25f);
-			}
-		}
-
-		// A dialogue types its text out; its Continue button shows once the whole line is there.
-		// NpcMessage holds what others say, PcMessage what the player's character says.
-		internal static void ContinueDialogue(string text, string panel = "NpcMessage")
-		{
-			string path = Dialogue + "/" + panel;
-			WaitFor(() => GameStart.Screen().Contains(path + "/ContinueButton"));
-			Assert.Contains(path + "/Message label=\"" + text + "\"", GameStart.Screen());
-			Click(path + "/ContinueButton");
-		}
-
-		// The NPC as a location scene holds it (scenes are not written here), tapped by the player
-		// standing next to it.
-		internal static void TapNpc(InteractiveObjectID id)
-		{
-			var npc = new GameObject(id.ToString());
-			npc.SetActive(false);
-			var tap = npc.AddComponent<ActionTapProcessor>();
-			var component = npc.AddComponent<Npc>();
-			typeof(InteractiveObject).GetField("_id", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, id);
-			typeof(InteractiveObject).GetField("_actionTapProcessor", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(component, tap);
-			npc.SetActive(true);
-			GameStart.RunFrames(1);
-			tap.ProcessTap(TapType.Tap);
-			GameStart.RunFrames(1);
-		}
-
-		internal static GameState State(Game game)
-		{
-			return game.Resolve<ISaveController>().GameState;
-		}
 
 		static ScenarioSave Save(Game game, string scenario)
 		{
 			return game.Resolve<IQuestScenarioSaveModel>().GetAllSaves().SingleOrDefault(save => save.ScenarioName == scenario);
-		}
-
-		static void Restart(Game game)
-		{
-			GameStart.Quit();
-			GameStart.Boot(game.DataPath);
-			GameStart.Wait(2);
 		}
 
 		[Fact]
@@ -96,18 +38,18 @@ namespace Patrol.Tests
 		{
 			using (var game = new Game())
 			{
-				ContinueDialogue(FirstLine);
+				Game.ContinueDialogue(Game.FirstLine);
 
 				ScenarioSave save = Save(game, Tutorial);
 				Assert.Equal("State 4", save.SavedStateName);
 				Assert.Equal(new[] { "State 2", "State 3", "State 4" }, save.ExecutedActions);
 				Assert.DoesNotContain("NpcMessage", GameStart.Screen());
 
-				Restart(game);
+				game.Restart();
 				Assert.Equal("State 4", Save(game, Tutorial).SavedStateName);
 				string screen = GameStart.Screen();
 				Assert.DoesNotContain("NpcMessage", screen);
-				Assert.Contains(Dialogue + "/Tooltip/Message", screen);
+				Assert.Contains(Game.Dialogue + "/Tooltip/Message", screen);
 				Assert.Empty(EngineHost.Exceptions);
 			}
 		}
@@ -118,19 +60,19 @@ namespace Patrol.Tests
 			using (var game = new Game())
 			{
 				var controls = game.Resolve<GuiControlsManager>();
-				ContinueDialogue(FirstLine);
+				Game.ContinueDialogue(Game.FirstLine);
 				Assert.False(controls.GetGuiControlState(GuiControlID.MapButton));
 
-				TapNpc(InteractiveObjectID.NPC_BusStop_Girls);
-				ContinueDialogue("They seem nice. I think I'll like it here.", "PcMessage");
+				Game.TapNpc(InteractiveObjectID.NPC_BusStop_Girls);
+				Game.ContinueDialogue("They seem nice. I think I'll like it here.", "PcMessage");
 				GameStart.RunFrames(2);
 
 				Assert.Null(Save(game, Tutorial));
 				Assert.True(controls.GetGuiControlState(GuiControlID.MapButton));
 
-				Restart(game);
+				game.Restart();
 				Assert.Null(Save(game, Tutorial));
-				Assert.DoesNotContain(Dialogue + "/", GameStart.Screen());
+				Assert.DoesNotContain(Game.Dialogue + "/", GameStart.Screen());
 				Assert.True(game.Resolve<GuiControlsManager>().GetGuiControlState(GuiControlID.MapButton));
 			}
 		}
@@ -192,7 +134,7 @@ namespace Patrol.Tests
 				// The cooldown and reward steps of the season quest's chain.
 				Action<int> assertRow = row =>
 				{
-					string id = State(game).SeasonQuestState.CurrentSeasonQuest.Id;
+					string id = game.State.SeasonQuestState.CurrentSeasonQuest.Id;
 					factory.AddWaitingQuestCommand(id, "Wait", "Come back later.", InteractiveObjectID.NPC_City_Guide).Execute();
 					Assert.Equal(table[row].Cooldown, quests.GetQuestById(id).CooldownParam.SecondsToUnlock);
 					int soft = currency.GetCurrentCurrency(CurrencyType.Soft);
@@ -219,14 +161,14 @@ namespace Patrol.Tests
 				var daily = game.Resolve<DailyQuestModel>();
 				var currency = game.Resolve<CurrencyModel>();
 				var db = game.Resolve<DailyQuestDB>();
-				var box = State(game).RewardBox;
+				var box = game.State.RewardBox;
 				int soft = currency.GetCurrentCurrency(CurrencyType.Soft);
 
 				daily.GeneratorIsActive = new[] { false, false, false, true };
 				DailyQuest quest = daily.GetDailyQuests().Single();
 				Assert.Equal(DailyActivity.WatchAds, quest.ActivityType);
 				Assert.Equal(db.GetTemplateByActivity(DailyActivity.WatchAds).Description, quest.Name);
-				Assert.Equal(daily.UpdateTime.AddDays(-1), State(game).LastDailyQuestUpdate);
+				Assert.Equal(daily.UpdateTime.AddDays(-1), game.State.LastDailyQuestUpdate);
 				Assert.Equal(1, box.NeedCompletedQuestsToOpen);
 
 				var ads = game.Resolve<AppodealWrapper>();
@@ -248,10 +190,10 @@ namespace Patrol.Tests
 				Assert.Equal(new[] { false, false, true }, box.CompletedHistory);
 
 				// The next day: the last update lies a day further back when the game starts.
-				State(game).LastDailyQuestUpdate = State(game).LastDailyQuestUpdate.AddDays(-1);
-				Restart(game);
+				game.State.LastDailyQuestUpdate = game.State.LastDailyQuestUpdate.AddDays(-1);
+				game.Restart();
 				daily = game.Resolve<DailyQuestModel>();
-				box = State(game).RewardBox;
+				box = game.State.RewardBox;
 				Assert.Equal(DailyActivity.WatchAds, daily.GetDailyQuests().Single().ActivityType);
 				Assert.Equal(0, daily.GetDailyQuests().Single().AddedItemsPool.Sum(x => x.Quantity));
 				Assert.Equal(DailyQuestRewardSoftBoxState.InProgress, box.SoftState);
@@ -275,12 +217,12 @@ namespace Patrol.Tests
 					GameStart.Wait(0.4f);
 				}
 
-				State(game).LastDailyQuestUpdate = State(game).LastDailyQuestUpdate.AddDays(-1);
-				Restart(game);
+				game.State.LastDailyQuestUpdate = game.State.LastDailyQuestUpdate.AddDays(-1);
+				game.Restart();
 				daily = game.Resolve<DailyQuestModel>();
 				DailyQuest quest = daily.GetDailyQuests().Single();
 				Assert.Equal(3, quest.AddedItemsPool.Sum(x => x.Quantity));
-				Assert.Equal(1, State(game).RewardBox.CompletedQuests);
+				Assert.Equal(1, game.State.RewardBox.CompletedQuests);
 				Assert.True(daily.CanGetReward);
 			}
 		}
@@ -294,7 +236,7 @@ namespace Patrol.Tests
 				var db = game.Resolve<SeasonQuestsDB>();
 				season.IsActivated = true;
 
-				SeasonQuest quest = State(game).SeasonQuestState.CurrentSeasonQuest;
+				SeasonQuest quest = game.State.SeasonQuestState.CurrentSeasonQuest;
 				SeasonQuest template = db.AllSeasonQuests.Single().Quest;
 				Assert.Equal(template.Id, quest.Id);
 				Assert.Contains(game.Resolve<NpcDB>().Npces, npc => npc.ID == quest.InteractiveObjectID && npc.CanGenerateSeasonQuest);
@@ -305,9 +247,9 @@ namespace Patrol.Tests
 				Assert.Equal(template.FirstTitle, game.Resolve<QuestsModel>().GetQuestById(quest.Id).QuestTitle);
 				Assert.Contains(game.Resolve<MessagesModel>().Messages, message => message.Text == template.FirstMessage);
 
-				ContinueDialogue(FirstLine);
-				TapNpc(quest.InteractiveObjectID);
-				ContinueDialogue(template.Dialog[0]);
+				Game.ContinueDialogue(Game.FirstLine);
+				Game.TapNpc(quest.InteractiveObjectID);
+				Game.ContinueDialogue(template.Dialog[0]);
 				Assert.DoesNotContain(game.Resolve<MessagesModel>().Messages, message => message.Id == quest.Id);
 			}
 		}
@@ -320,11 +262,11 @@ namespace Patrol.Tests
 				var season = game.Resolve<SeasonQuestsManager>();
 				season.LastUpdate = DateTime.UtcNow.AddHours(-1);
 				season.IsActivated = true;
-				Assert.Null(State(game).SeasonQuestState.CurrentSeasonQuest);
+				Assert.Null(game.State.SeasonQuestState.CurrentSeasonQuest);
 
 				season.LastUpdate = DateTime.UtcNow.AddDays(-1).AddHours(-1);
-				Restart(game);
-				Assert.NotNull(State(game).SeasonQuestState.CurrentSeasonQuest);
+				game.Restart();
+				Assert.NotNull(game.State.SeasonQuestState.CurrentSeasonQuest);
 				Assert.Empty(EngineHost.Exceptions);
 			}
 		}

@@ -13,7 +13,6 @@ using DRARITEC.Patrol.Trade;
 using Patrol.Host;
 using UnityEngine;
 using Xunit;
-using static Patrol.Tests.QuestTests;
 
 namespace Patrol.Tests
 {
@@ -32,10 +31,10 @@ namespace Patrol.Tests
 		{
 			using (var game = new Game())
 			{
-				ContinueDialogue(FirstLine);
+				Game.ContinueDialogue(Game.FirstLine);
 				Assert.DoesNotContain(Hud + "InventoryButton", GameStart.Screen());
-				TapNpc(InteractiveObjectID.NPC_BusStop_Girls);
-				ContinueDialogue("They seem nice. I think I'll like it here.", "PcMessage");
+				Game.TapNpc(InteractiveObjectID.NPC_BusStop_Girls);
+				Game.ContinueDialogue("They seem nice. I think I'll like it here.", "PcMessage");
 				GameStart.RunFrames(2);
 
 				string screen = GameStart.Screen();
@@ -43,7 +42,7 @@ namespace Patrol.Tests
 				{
 					Assert.Contains(Hud + button, screen);
 				}
-				Click(Hud + "MobileButton");
+				Game.Click(Hud + "MobileButton");
 				GameStart.RunFrames(2);
 				screen = GameStart.Screen();
 				foreach (string button in new[] { "MessagesButton", "QuestsButton", "DailyQuestsButton" })
@@ -52,7 +51,7 @@ namespace Patrol.Tests
 				}
 
 				Assert.Equal(4, game.Resolve<DailyQuestModel>().GetDailyQuests().Count);
-				Assert.NotNull(State(game).SeasonQuestState.CurrentSeasonQuest);
+				Assert.NotNull(game.State.SeasonQuestState.CurrentSeasonQuest);
 				Assert.Empty(EngineHost.Exceptions);
 			}
 		}
@@ -95,19 +94,19 @@ namespace Patrol.Tests
 			{
 				// No shipped scenario uses ActivateReminder yet: the test brings one of its own.
 				const string scenario = "Reminder_BuyCameraCharge";
-				const string hint = Dialogue + "/Tooltip/Message label=\"Buy a camera charge in the shop.\"";
+				const string hint = Game.Dialogue + "/Tooltip/Message label=\"Buy a camera charge in the shop.\"";
 				var template = ScriptableObject.CreateInstance<FsmTemplate>();
 				Newtonsoft.Json.JsonConvert.PopulateObject(File.ReadAllText(Game.DataFile(scenario + ".json")), template.fsm);
 				((List<FsmTemplate>)typeof(QuestScenarioFiles).GetField("_fsmTemplates", BindingFlags.NonPublic | BindingFlags.Instance)
 					.GetValue(game.Resolve<IQuestScenarioFiles>())).Add(template);
 				game.Resolve<QuestScenarioRunner>().ScenarioSendsStartAnotherEvent(scenario);
 				GameStart.Wait(0.5f);
-				Assert.DoesNotContain(Dialogue + "/Tooltip", GameStart.Screen());
-				WaitFor(() => GameStart.Screen().Contains(hint), 2);
+				Assert.DoesNotContain(Game.Dialogue + "/Tooltip", GameStart.Screen());
+				Game.WaitFor(() => GameStart.Screen().Contains(hint), 2);
 
 				Assert.True(game.Resolve<TradeModel>().TryBuy("CameraCharge", 1, false, false));
 				GameStart.RunFrames(2);
-				Assert.DoesNotContain(Dialogue + "/Tooltip", GameStart.Screen());
+				Assert.DoesNotContain(Game.Dialogue + "/Tooltip", GameStart.Screen());
 				Assert.Empty(EngineHost.Exceptions);
 			}
 		}
@@ -117,17 +116,17 @@ namespace Patrol.Tests
 		{
 			using (var game = new Game())
 			{
-				const string button = Dialogue + "/NpcMessage/ContinueButton";
-				WaitFor(() => GameStart.Screen().Contains(button));
+				const string button = Game.Dialogue + "/NpcMessage/ContinueButton";
+				Game.WaitFor(() => GameStart.Screen().Contains(button));
 				Assert.Contains(button + "/HighlightParticles(Clone)", GameStart.Screen());
 				Assert.DoesNotContain("TutorialScreenHand", GameStart.Screen());
 
-				Click(button);
+				Game.Click(button);
 				GameStart.RunFrames(2);
 				string screen = GameStart.Screen();
 				Assert.DoesNotContain("HighlightParticles", screen);
 				Assert.Contains("UI Root/Camera/TutorialScreenHand(Clone)", screen);
-				Assert.Contains(Dialogue + "/Tooltip/Message", screen);
+				Assert.Contains(Game.Dialogue + "/Tooltip/Message", screen);
 			}
 		}
 
@@ -145,7 +144,7 @@ namespace Patrol.Tests
 				typeof(QuestScenarioManager).GetProperty("CurrentTimeProvider").SetValue(scenarios, clock);
 
 				// What SwitchOnNeyYearQuest does.
-				State(game).NewYearQuestEnabled = true;
+				game.State.NewYearQuestEnabled = true;
 				scenarios.CheckDB();
 				Assert.True(scenarios.Contains(id));
 				Assert.True(objects.CheckIfVisible(InteractiveObjectID.UP_Attic_ChristmasTree));

@@ -15,14 +15,6 @@ namespace Patrol.Tests
 	{
 		// TaskManager's timings: the check reports 10 s after it starts, a registration goes out 10 s
 		// after that, and the session is saved 10 s after a successful authentication.
-		static bool WaitFor(Func<bool> condition, float seconds)
-		{
-			for (float waited = 0; waited < seconds && !condition(); waited += 0.5f)
-			{
-				GameStart.Wait(0.5f);
-			}
-			return condition();
-		}
 
 		[Fact]
 		public void FreshPlayerIsRegisteredAndTheNextStartAuthenticatesWithTheSavedId()
@@ -30,8 +22,8 @@ namespace Patrol.Tests
 			using (var game = new Game(1))
 			{
 				int usersBefore = GameServerStandIn.UserCount;
-				Assert.True(WaitFor(() => GameServerStandIn.FindUser(SharedState.UserId) != null
-					&& GameServerStandIn.FindUser(SharedState.UserId).LastSessionTime != default(DateTime), 40));
+				Game.WaitFor(() => GameServerStandIn.FindUser(SharedState.UserId) != null
+					&& GameServerStandIn.FindUser(SharedState.UserId).LastSessionTime != default(DateTime), 40);
 				string id = SharedState.UserId;
 				GameServerStandIn.UserRecord user = GameServerStandIn.FindUser(id);
 				DateTime firstSession = user.LastSessionTime;
@@ -40,7 +32,7 @@ namespace Patrol.Tests
 				GameStart.Quit();
 				GameStart.Boot(game.DataPath);
 				// The server's records are read back from its file at the next start.
-				Assert.True(WaitFor(() => GameServerStandIn.FindUser(id).LastSessionTime > firstSession, 15));
+				Game.WaitFor(() => GameServerStandIn.FindUser(id).LastSessionTime > firstSession, 15);
 				Assert.Equal(id, SharedState.UserId);
 				Assert.Equal(usersBefore + 1, GameServerStandIn.UserCount);
 
@@ -48,7 +40,7 @@ namespace Patrol.Tests
 				var currency = game.Resolve<CurrencyModel>();
 				currency.GainCurrency(5, CurrencyType.Soft);
 				int soft = currency.GetCurrentCurrency(CurrencyType.Soft);
-				Assert.True(WaitFor(() => GameServerStandIn.FindUser(id).Currency != null && GameServerStandIn.FindUser(id).Currency.Soft == soft, 3));
+				Game.WaitFor(() => GameServerStandIn.FindUser(id).Currency != null && GameServerStandIn.FindUser(id).Currency.Soft == soft, 3);
 				Assert.Equal(currency.GetCurrentCurrency(CurrencyType.Hard), GameServerStandIn.FindUser(id).Currency.Hard);
 			}
 		}
@@ -68,7 +60,7 @@ namespace Patrol.Tests
 				Assert.True(string.IsNullOrEmpty(SharedState.UserId));
 
 				port.SetValue(TaskManager.TaskManagerInstance, serverPort);
-				Assert.True(WaitFor(() => GameServerStandIn.FindUser(SharedState.UserId) != null, 25));
+				Game.WaitFor(() => GameServerStandIn.FindUser(SharedState.UserId) != null, 25);
 			}
 		}
 	}

@@ -31,13 +31,6 @@ namespace Patrol.Tests
 		const string AuthorizeVk = "GuiRoot/Camera/AuthorizeVk(Clone)/";
 		const int PatrolGroupId = 131738248;
 
-		static void Click(string path)
-		{
-			var output = new StringWriter();
-			GameStart.Execute("click " + path, output);
-			Assert.Equal("", output.ToString());
-		}
-
 		static int Hard(Game game)
 		{
 			return game.Resolve<CurrencyModel>().GetCurrentCurrency(CurrencyType.Hard);
@@ -60,7 +53,7 @@ namespace Patrol.Tests
 
 				vk.StartLogin();
 				GameStart.RunFrames(1);
-				Click(AuthorizeVk + "Window/JoinButton");
+				Game.Click(AuthorizeVk + "Window/JoinButton");
 
 				Assert.True(AndroidDevice.VK.LoggedIn);
 				Assert.True(vk.LoggedIn);
@@ -87,7 +80,7 @@ namespace Patrol.Tests
 				var vk = game.Resolve<IVKMediation>();
 				vk.StartLogin();
 				GameStart.RunFrames(1);
-				Click(AuthorizeVk + "Window/JoinButton");
+				Game.Click(AuthorizeVk + "Window/JoinButton");
 				string url = vk.GetCurrentUser().AvatarUrl;
 				var downloader = game.Resolve<AvatarDownloader>();
 				int downloaded = 0;
@@ -123,7 +116,7 @@ namespace Patrol.Tests
 
 				vk.StartLogin();
 				GameStart.RunFrames(1);
-				Click(AuthorizeVk + "Window/CancelButton");
+				Game.Click(AuthorizeVk + "Window/CancelButton");
 				Assert.Equal(1, cancelled);
 				Assert.DoesNotContain(AuthorizeVk, GameStart.Screen());
 
@@ -132,7 +125,7 @@ namespace Patrol.Tests
 				{
 					vk.StartLogin();
 					GameStart.RunFrames(1);
-					Click(AuthorizeVk + "Window/JoinButton");
+					Game.Click(AuthorizeVk + "Window/JoinButton");
 					GameStart.RunFrames(1);
 				}
 				finally
@@ -157,7 +150,7 @@ namespace Patrol.Tests
 				var vk = game.Resolve<IVKMediation>();
 				vk.StartLogin();
 				GameStart.RunFrames(1);
-				Click(AuthorizeVk + "Window/JoinButton");
+				Game.Click(AuthorizeVk + "Window/JoinButton");
 				int hard = Hard(game);
 				Assert.True(PlayerPrefs.HasKey("VK_Player"));
 
@@ -187,11 +180,8 @@ namespace Patrol.Tests
 				var vk = game.Resolve<IVKMediation>();
 				vk.StartLogin();
 				GameStart.RunFrames(1);
-				Click(AuthorizeVk + "Window/JoinButton");
-				GameStart.Quit();
-
-				GameStart.Boot(game.DataPath);
-				GameStart.Wait(2.5f);
+				Game.Click(AuthorizeVk + "Window/JoinButton");
+				game.Restart(2.5f);
 
 				vk = game.Resolve<IVKMediation>();
 				Assert.True(vk.LoggedIn);
@@ -210,7 +200,7 @@ namespace Patrol.Tests
 				var vk = game.Resolve<IVKMediation>();
 				vk.StartLogin();
 				GameStart.RunFrames(1);
-				Click(AuthorizeVk + "Window/JoinButton");
+				Game.Click(AuthorizeVk + "Window/JoinButton");
 				int invited = 0, inviteFailed = 0, joined = 0;
 				vk.InviteSucceeded += () => invited++;
 				vk.InviteFailed += () => inviteFailed++;
@@ -311,9 +301,7 @@ namespace Patrol.Tests
 				EngineHost.RaiseApplicationPause(false);
 				Assert.Single(PushesAt(end));
 
-				GameStart.Quit();
-				GameStart.Boot(game.DataPath);
-				GameStart.Wait(1);
+				game.Restart(1);
 				Assert.Single(PushesAt(end));
 			}
 		}

@@ -1,6 +1,4 @@
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using DRARITEC.Patrol.Customization;
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Managers;
@@ -26,28 +24,11 @@ namespace Patrol.Tests
 		const string Transaction = "GuiRoot/Camera/ShopTransaction/Window/";
 		const string Fern = Shop + "/Scroll/Grid/Plant_Fern_1";
 
-		static void Click(string path)
-		{
-			var output = new StringWriter();
-			GameStart.Execute("click " + path, output);
-			Assert.Equal(string.Empty, output.ToString());
-			Assert.Empty(EngineHost.Exceptions);
-		}
-
-		static void OpenShop(Game game, string showcaseID)
-		{
-			// As Shop2DController does when its shop keeper is tapped.
-			var root = game.Resolve<IGuiRoot>();
-			root.StringTemp = showcaseID;
-			root.Show(GuiPanelID.Shop2D);
-			GameStart.RunFrames(1);
-		}
-
 		// The dialog's quantity slider dragged to its step for that quantity.
 		static void BuyInDialog(int quantity, int max)
 		{
 			GameObject.Find(Transaction + "Quantity/ScrollBar").GetComponent<UIScrollBar>().value = (quantity - 1) / (float)(max - 1);
-			Click(Transaction + "ConfirmButton");
+			Game.Click(Transaction + "ConfirmButton");
 		}
 
 		static int Soft(Game game)
@@ -63,10 +44,10 @@ namespace Patrol.Tests
 				var items = game.Resolve<IPlayerItemsModel>();
 				items.Inventory.Add("Fam_Owl_1", 1);
 				items.Inventory.Capacity = 1;
-				OpenShop(game, "Showcase_Park");
+				game.OpenShop("Showcase_Park");
 
-				Click(Fern);
-				Click(Transaction + "ConfirmButton");
+				Game.Click(Fern);
+				Game.Click(Transaction + "ConfirmButton");
 
 				Assert.Equal(500, Soft(game));
 				Assert.Equal(0, items.GetConcreteItemQuantity("Plant_Fern_1"));
@@ -81,12 +62,12 @@ namespace Patrol.Tests
 			{
 				var discounts = game.Resolve<DiscountModel>();
 				var showcase = game.Resolve<ShowcaseModel>();
-				OpenShop(game, "Showcase_Park");
+				game.OpenShop("Showcase_Park");
 				Assert.Contains(Fern + "/Quantity label=\"5\"", GameStart.Screen());
 				int price = game.Resolve<TradeHelper>().GetDiscountedBuyPrice("Showcase_Park", "Plant_Fern_1");
 				Assert.Contains(Fern + "/Price label=\"" + price + "\"", GameStart.Screen());
 
-				Click(Fern);
+				Game.Click(Fern);
 				BuyInDialog(3, 5);
 
 				Assert.Equal(500 - 3 * price, Soft(game));
@@ -106,12 +87,12 @@ namespace Patrol.Tests
 			using (var game = new Game())
 			{
 				game.Resolve<IPlayerItemsModel>().Inventory.Add("Fam_Owl_3", 1);
-				OpenShop(game, "Showcase_City");
-				Click(Shop + "/ModeButton");
+				game.OpenShop("Showcase_City");
+				Game.Click(Shop + "/ModeButton");
 				string shown = GameStart.Screen().Split('\n').Single(l => l.StartsWith(Shop + "/Scroll/Grid/Fam_Owl_3/Price label="));
 
-				Click(Shop + "/Scroll/Grid/Fam_Owl_3");
-				Click(Transaction + "ConfirmButton");
+				Game.Click(Shop + "/Scroll/Grid/Fam_Owl_3");
+				Game.Click(Transaction + "ConfirmButton");
 
 				Assert.EndsWith("label=\"" + (Soft(game) - 500) + "\"", shown);
 			}
@@ -137,7 +118,7 @@ namespace Patrol.Tests
 				// As the 3D input caster does when the slot is tapped; the camera zooms in, then the dialog opens.
 				slot.GetComponent<ActionTapProcessor>().ProcessTap(TapType.Tap);
 				GameStart.Wait(0.7f);
-				Click(Transaction + "ConfirmButton");
+				Game.Click(Transaction + "ConfirmButton");
 
 				Assert.Equal(2, tools.CameraLevel);
 				Assert.Equal(200, Soft(game));
@@ -154,19 +135,19 @@ namespace Patrol.Tests
 			shop.SetActive(false);
 			var slots = Child(shop, "Slots");
 			var slot = Child(slots, "CameraSlot").AddComponent<ShopSlot>();
-			Set(slot, "_slotID", 3);
-			Set(slot, "_slotTapZone", slot.gameObject.AddComponent<ActionTapProcessor>());
-			Set(slot, "_slotCameraPosition", Child(slot.gameObject, "CameraPosition").transform);
+			Game.Set(slot, "_slotID", 3);
+			Game.Set(slot, "_slotTapZone", slot.gameObject.AddComponent<ActionTapProcessor>());
+			Game.Set(slot, "_slotCameraPosition", Child(slot.gameObject, "CameraPosition").transform);
 			var view = shop.AddComponent<Shop3D>();
-			Set(view, "_shopID", ShopID.Main);
-			Set(view, "_camera", Child(shop, "Camera").AddComponent<Camera>());
-			Set(view, "_cameraPosition", Child(shop, "CameraPosition").transform);
-			Set(view, "_characterSpawnPoint", Child(shop, "Keeper").transform);
-			Set(view, "_exit", Child(shop, "Exit").AddComponent<ActionTapProcessor>());
-			Set(view, "_sell", Child(shop, "Sell").AddComponent<ActionTapProcessor>());
-			Set(view, "_hardShopEnabled", Child(shop, "HardShop").AddComponent<ActionTapProcessor>());
-			Set(view, "_hardShopDisabled", Child(shop, "HardShopLocked"));
-			Set(view, "_slotsParent", slots);
+			Game.Set(view, "_shopID", ShopID.Main);
+			Game.Set(view, "_camera", Child(shop, "Camera").AddComponent<Camera>());
+			Game.Set(view, "_cameraPosition", Child(shop, "CameraPosition").transform);
+			Game.Set(view, "_characterSpawnPoint", Child(shop, "Keeper").transform);
+			Game.Set(view, "_exit", Child(shop, "Exit").AddComponent<ActionTapProcessor>());
+			Game.Set(view, "_sell", Child(shop, "Sell").AddComponent<ActionTapProcessor>());
+			Game.Set(view, "_hardShopEnabled", Child(shop, "HardShop").AddComponent<ActionTapProcessor>());
+			Game.Set(view, "_hardShopDisabled", Child(shop, "HardShopLocked"));
+			Game.Set(view, "_slotsParent", slots);
 			shop.SetActive(true);
 			return slot;
 		}
@@ -176,11 +157,6 @@ namespace Patrol.Tests
 			var child = new GameObject(name);
 			child.transform.SetParent(parent.transform, false);
 			return child;
-		}
-
-		static void Set(object target, string field, object value)
-		{
-			target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
 		}
 
 		[Fact]
@@ -197,8 +173,8 @@ namespace Patrol.Tests
 				const string Ware = "GuiRoot/Camera/HardShop/Scroll/Grid/Frame_Owl";
 				Assert.Contains(Ware + "/Price label=\"" + price + "\"", GameStart.Screen());
 
-				Click(Ware);
-				Click(Transaction + "ConfirmButton");
+				Game.Click(Ware);
+				Game.Click(Transaction + "ConfirmButton");
 
 				Assert.Equal(20 - price, currency.GetCurrentCurrency(CurrencyType.Hard));
 				Assert.Contains(game.Resolve<AtticModel>().Storage.StorageItems, x => x.ItemId == "Frame_Owl");
@@ -232,8 +208,8 @@ namespace Patrol.Tests
 				game.Resolve<IGuiRoot>().Show(GuiPanelID.Inventory);
 				GameStart.RunFrames(1);
 
-				Click("GuiRoot/Camera/Inventory(Clone)/IncreaseButton");
-				Click("GuiRoot/Camera/Alert(Clone)/ConfirmButton");
+				Game.Click("GuiRoot/Camera/Inventory(Clone)/IncreaseButton");
+				Game.Click("GuiRoot/Camera/Alert(Clone)/ConfirmButton");
 
 				string screen = GameStart.Screen();
 				Assert.Contains("RewardTemplate(Clone)/Name label=\"Inventory slots\"", screen);

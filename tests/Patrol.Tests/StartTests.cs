@@ -31,10 +31,7 @@ namespace Patrol.Tests
 				Assert.Contains("HardCurrency/Label label=\"" + settings.StartHardCurrencyAmount + "\"", screen);
 
 				game.Resolve<CurrencyModel>().GainCurrency(5, CurrencyType.Soft);
-				GameStart.Quit();
-
-				GameStart.Boot(game.DataPath);
-				GameStart.Wait(1);
+				game.Restart(1);
 				var currency = game.Resolve<CurrencyModel>();
 				Assert.Equal(settings.StartSoftCurrencyAmount + 5, currency.GetCurrentCurrency(CurrencyType.Soft));
 				Assert.Equal(settings.StartHardCurrencyAmount, currency.GetCurrentCurrency(CurrencyType.Hard));

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using DRARITEC.Patrol.ClothesChanger;
@@ -35,13 +34,6 @@ namespace Patrol.Tests
 			get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
 		}
 
-		static void Click(string path)
-		{
-			var output = new StringWriter();
-			GameStart.Execute("click " + path, output);
-			Assert.Equal(string.Empty, output.ToString());
-		}
-
 		// The screen shows the text within a few seconds (a message's button waits for its text).
 		static void WaitFor(string text)
 		{
@@ -55,7 +47,7 @@ namespace Patrol.Tests
 		static void OpenMap(Game game)
 		{
 			game.Resolve<GuiControlsManager>().SetGuiControlState(GuiControlID.MapButton, true);
-			Click("GuiRoot/Camera/HUD(Clone)/MapButton");
+			Game.Click("GuiRoot/Camera/HUD(Clone)/MapButton");
 		}
 
 		// The attic scene's slot view (AtticView) zooms to a slot and reports it through the 3D
@@ -81,7 +73,7 @@ namespace Patrol.Tests
 			controls.SetGuiControlState(GuiControlID.MagicControl, true);
 			controls.SetGuiControlState(GuiControlID.BlueMagicButtonInMagicPanel, true);
 			controls.SetGuiControlState(GuiControlID.RedMagicButtonInMagicPanel, true);
-			Click(Magic + "CollapseButton");
+			Game.Click(Magic + "CollapseButton");
 		}
 
 		[Fact]
@@ -96,7 +88,7 @@ namespace Patrol.Tests
 				scenes.OnTeleportComplete += teleport => arrived = teleport;
 
 				OpenMap(game);
-				Click(MapView + "Map/Teleports/City");
+				Game.Click(MapView + "Map/Teleports/City");
 				GameStart.Wait(3);
 
 				// The fade ends once going in, before the load, and once coming out after it.
@@ -108,9 +100,7 @@ namespace Patrol.Tests
 				Assert.DoesNotContain(MapView, GameStart.Screen());
 				Assert.Empty(EngineHost.Exceptions);
 
-				GameStart.Quit();
-				GameStart.Boot(game.DataPath);
-				GameStart.Wait(2.5f);
+				game.Restart(2.5f);
 				Assert.Equal("LOC_City", ActiveScene);
 			}
 		}
@@ -156,7 +146,7 @@ namespace Patrol.Tests
 			using (var game = new Game())
 			{
 				OpenMap(game);
-				Click(MapView + "Map/LocationInfo/City");
+				Game.Click(MapView + "Map/LocationInfo/City");
 				string screen = GameStart.Screen();
 				Assert.Contains(MapView + "Info/UpgradeCounter label=\"(1/5)\"", screen);
 				Assert.Contains(MapView + "Info/Rows/Row1/Enabled/Name label=\"City\"", screen);
@@ -164,7 +154,7 @@ namespace Patrol.Tests
 				Assert.DoesNotContain(MapView + "Info/Rows/Row2/Enabled", screen);
 				Assert.Empty(EngineHost.Exceptions);
 
-				Click(MapView + "Info/BackButton");
+				Game.Click(MapView + "Info/BackButton");
 				Assert.Contains(MapView + "Map/Teleports/City [button]", GameStart.Screen());
 			}
 		}
@@ -198,10 +188,7 @@ namespace Patrol.Tests
 
 				unlocks.CompleteUnlock(UnlockID.UL_City_ParkGate);
 				Assert.Equal(UnlockID.UL_City_ParkGate, completed);
-				GameStart.Quit();
-
-				GameStart.Boot(game.DataPath);
-				GameStart.Wait(1);
+				game.Restart(1);
 				Assert.Equal(UnlockState.Complete, game.Resolve<UnlocksModel>().GetUnlockState(UnlockID.UL_City_ParkGate));
 				Assert.Empty(EngineHost.Exceptions);
 			}
@@ -262,10 +249,7 @@ namespace Patrol.Tests
 				Assert.Equal(1, attic.Level);
 				Assert.Equal(LocationUpgradeState.Ready, upgrades.GetLocationUpgradeState(LocationUpgradeID.UP_Attic_Attic));
 				Assert.Equal(4, attic.AtticSlots.GetSlotCountForType(DecorType.Frame));
-				GameStart.Quit();
-
-				GameStart.Boot(game.DataPath);
-				GameStart.Wait(1);
+				game.Restart(1);
 				Assert.Equal(1, game.Resolve<AtticModel>().Level);
 				Assert.Equal(4, game.Resolve<AtticModel>().AtticSlots.GetSlotCountForType(DecorType.Frame));
 			}
@@ -306,25 +290,22 @@ namespace Patrol.Tests
 				GoToAttic(game);
 				ZoomToSlot(game, 0, DecorType.Frame);
 
-				Click(Ac + "Storage/DeliveryShopButton");
-				Click(Ac + "DeliveryShop/Scroll/Content/Frame_Sunset");
-				Click(Ac + "Central/BuyButton");
+				Game.Click(Ac + "Storage/DeliveryShopButton");
+				Game.Click(Ac + "DeliveryShop/Scroll/Content/Frame_Sunset");
+				Game.Click(Ac + "Central/BuyButton");
 				// The delivery shop adds its mark-up to the frame's 150 coins; delivery takes an hour.
 				Assert.Equal(settings.StartSoftCurrencyAmount - Mathf.CeilToInt(150 * settings.DeliveryShopMod), currency.GetCurrentCurrency(CurrencyType.Soft));
 				string storageId = game.Resolve<AtticModel>().Storage.StorageItems.Single().StorageId;
 				Assert.Contains(Ac + "Storage/Scroll/Content/" + storageId + "/SkipButton/Price label=\"20\"", GameStart.Screen());
 
-				Click(Ac + "Storage/Scroll/Content/" + storageId + "/SkipButton");
-				Click("GuiRoot/Camera/Alert(Clone)/ConfirmButton");
+				Game.Click(Ac + "Storage/Scroll/Content/" + storageId + "/SkipButton");
+				Game.Click("GuiRoot/Camera/Alert(Clone)/ConfirmButton");
 				GameStart.RunFrames(1);
 
 				Assert.Equal(settings.StartHardCurrencyAmount - 20, currency.GetCurrentCurrency(CurrencyType.Hard));
 				Assert.Contains(Ac + "Storage/Scroll/Content/Frame_Sunset/Selected", GameStart.Screen());
 				Assert.Equal(storageId, game.Resolve<AtticModel>().AtticSlots.GetItemsInSlotsByType(DecorType.Frame)[0]);
-				GameStart.Quit();
-
-				GameStart.Boot(game.DataPath);
-				GameStart.Wait(1);
+				game.Restart(1);
 				Assert.Equal(storageId, game.Resolve<AtticModel>().AtticSlots.GetItemsInSlotsByType(DecorType.Frame)[0]);
 			}
 		}
@@ -346,12 +327,12 @@ namespace Patrol.Tests
 				Assert.DoesNotContain(Ac + "Storage/Scroll/Content/Frame_Owl", screen);
 				Assert.DoesNotContain(Ac + "Storage/Scroll/Content/Vase_Roses", screen);
 
-				Click(Ac + "Storage/Scroll/Content/Vase_Tulips");
+				Game.Click(Ac + "Storage/Scroll/Content/Vase_Tulips");
 				var slots = game.Resolve<AtticModel>().AtticSlots;
 				string tulips = game.Resolve<AtticModel>().Storage.StorageItems.Single(x => x.ItemId == "Vase_Tulips").StorageId;
 				Assert.Equal(tulips, slots.GetItemsInSlotsByType(DecorType.Vase)[0]);
 
-				Click(Ac + "ClearSlotButton");
+				Game.Click(Ac + "ClearSlotButton");
 				Assert.False(slots.GetItemsInSlotsByType(DecorType.Vase).ContainsKey(0));
 			}
 		}
@@ -368,24 +349,21 @@ namespace Patrol.Tests
 				GoToAttic(game);
 
 				// Cancel closes the window and leaves the heroine as she was.
-				Click(Girls + "Girls/Varya");
-				Click(Girls + "ChooseWindow/CancelButton");
+				Game.Click(Girls + "Girls/Varya");
+				Game.Click(Girls + "ChooseWindow/CancelButton");
 				Assert.DoesNotContain(Girls + "ChooseWindow", GameStart.Screen());
 				Assert.Equal(0, changes);
 
-				Click(Girls + "Girls/Masha");
+				Game.Click(Girls + "Girls/Masha");
 				Assert.Contains(Girls + "ChooseWindow/OkButton [button]", GameStart.Screen());
-				Click(Girls + "ChooseWindow/OkButton");
+				Game.Click(Girls + "ChooseWindow/OkButton");
 
 				Assert.Equal(1, changes);
 				Assert.Equal(CharacterType.Masha, player.Character);
 				string screen = GameStart.Screen();
 				Assert.Contains(Girls + "Girls/Masha/Selected", screen);
 				Assert.DoesNotContain(Girls + "ChooseWindow", screen);
-				GameStart.Quit();
-
-				GameStart.Boot(game.DataPath);
-				GameStart.Wait(1);
+				game.Restart(1);
 				Assert.Equal(CharacterType.Masha, game.Resolve<PlayerModel>().Character);
 			}
 		}
@@ -402,18 +380,18 @@ namespace Patrol.Tests
 				game.Resolve<GuiControlsManager>().SetGuiControlState(GuiControlID.GirlsAtticSelection, true);
 				GoToAttic(game);
 
-				Click(Girls + "Girls/Alyonka");
-				Click(Girls + "ChooseWindow/RightButton");
+				Game.Click(Girls + "Girls/Alyonka");
+				Game.Click(Girls + "ChooseWindow/RightButton");
 				string screen = GameStart.Screen();
 				Assert.Contains(Girls + "ChooseWindow/BuyButton/Cost label=\"50\"", screen);
 				Assert.DoesNotContain(Girls + "ChooseWindow/OkButton", screen);
 
-				Click(Girls + "ChooseWindow/BuyButton");
-				Click("GuiRoot/Camera/Alert(Clone)/ConfirmButton");
+				Game.Click(Girls + "ChooseWindow/BuyButton");
+				Game.Click("GuiRoot/Camera/Alert(Clone)/ConfirmButton");
 				Assert.Equal(hard - 50, currency.GetCurrentCurrency(CurrencyType.Hard));
 				Assert.True(clothes.Purchased("Prem_Alyonka_1"));
 
-				Click(Girls + "ChooseWindow/OkButton");
+				Game.Click(Girls + "ChooseWindow/OkButton");
 				Assert.Equal("Prem_Alyonka_1", clothes.GetCurrentClothes()[CharacterType.Alyonka]);
 				Assert.Equal(CharacterType.Alyonka, game.Resolve<PlayerModel>().Character);
 			}
@@ -431,11 +409,11 @@ namespace Patrol.Tests
 				nature.SwitchWeather(Weather.Clear);
 
 				OpenSpells(game);
-				Click(Magic + "Spells/Nature/Button");
+				Game.Click(Magic + "Spells/Nature/Button");
 				WaitFor("GuiRoot/Camera/Dialogue/NpcMessage/ContinueButton [button]");
 				Assert.Contains("GuiRoot/Camera/Dialogue/NpcMessage/Message label=\"Let it rain!\"", GameStart.Screen());
 				Assert.Equal(Weather.Clear, nature.Weather);
-				Click("GuiRoot/Camera/Dialogue/NpcMessage/ContinueButton");
+				Game.Click("GuiRoot/Camera/Dialogue/NpcMessage/ContinueButton");
 				GameStart.Wait(1.5f);
 
 				Assert.Equal(Weather.Rain, nature.Weather);
@@ -443,10 +421,7 @@ namespace Patrol.Tests
 				Assert.Equal(hard, currency.GetCurrentCurrency(CurrencyType.Hard));
 				// The spell's start is saved: its effect and then its recharge run from it.
 				Assert.NotNull(game.Resolve<MagicModel>().GetSpellState(SpellType.NatureChange));
-				GameStart.Quit();
-
-				GameStart.Boot(game.DataPath);
-				GameStart.Wait(1);
+				game.Restart(1);
 				Assert.Equal(Weather.Rain, game.Resolve<NatureController>().Weather);
 				Assert.True(game.Resolve<ActiveSpellManager>().IsActiveRainEffect);
 			}
@@ -463,7 +438,7 @@ namespace Patrol.Tests
 				game.Resolve<MagicModel>().StartTimeMagic(SpellType.TimeChange).SpellStart = System.DateTime.UtcNow.AddDays(-1);
 
 				OpenSpells(game);
-				Click(Magic + "Spells/Time/Button");
+				Game.Click(Magic + "Spells/Time/Button");
 				Assert.DoesNotContain("label=\"Time, move on!\"", GameStart.Screen());
 				GameStart.Wait(1.5f);
 

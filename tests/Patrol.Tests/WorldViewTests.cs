@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Reflection;
 using DarkTonic.MasterAudio;
@@ -49,27 +48,10 @@ namespace Patrol.Tests
 			}
 			foreach (var (field, value) in fields)
 			{
-				Set(component, field, value);
+				Game.Set(component, field, value);
 			}
 			go.SetActive(true);
 			return component;
-		}
-
-		static void Set(object target, string field, object value)
-		{
-			FieldInfo info = null;
-			for (Type type = target.GetType(); info == null && type != null; type = type.BaseType)
-			{
-				info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			}
-			info.SetValue(target, value);
-		}
-
-		static void Click(string path)
-		{
-			var output = new StringWriter();
-			GameStart.Execute("click " + path, output);
-			Assert.Equal(string.Empty, output.ToString());
 		}
 
 		static void GoTo(Game game, Teleport teleport)
@@ -133,17 +115,17 @@ namespace Patrol.Tests
 				Assert.Contains(Panel + "Info/Slot0/Collected label=\"3\"", screen);
 				Assert.Contains(Panel + "StartButton/Coins label=\"100\"", screen);
 
-				Click(Panel + "StartButton");
+				Game.Click(Panel + "StartButton");
 				Assert.Equal(UnlockState.InProgress, unlocks.GetUnlockState(UnlockID.UL_City_ParkGate));
 				Assert.Contains(Panel + "Progress/SkipButton [button]", GameStart.Screen());
 				int price = settings.GetHardCountBySeconds(unlocks.GetUnlockSecondsTillFinish(UnlockID.UL_City_ParkGate));
-				Click(Panel + "Progress/SkipButton");
-				Click("GuiRoot/Camera/Alert(Clone)/ConfirmButton");
+				Game.Click(Panel + "Progress/SkipButton");
+				Game.Click("GuiRoot/Camera/Alert(Clone)/ConfirmButton");
 				GameStart.RunFrames(1);
 				Assert.Equal(settings.StartHardCurrencyAmount - price, currency.GetCurrentCurrency(CurrencyType.Hard));
 				Assert.Contains(Panel + "CompleteButton [button]", GameStart.Screen());
 
-				Click(Panel + "CompleteButton");
+				Game.Click(Panel + "CompleteButton");
 				Assert.Equal(UnlockState.Complete, unlocks.GetUnlockState(UnlockID.UL_City_ParkGate));
 				Assert.DoesNotContain(Panel, GameStart.Screen());
 				Assert.True(open.activeSelf);
@@ -175,7 +157,7 @@ namespace Patrol.Tests
 				Assert.Contains(Upgrade + "Info/Slot0/Required label=\"3\"", screen);
 				Assert.DoesNotContain(Upgrade + "StartButton ", screen);
 
-				Click(Upgrade + "CloseButton");
+				Game.Click(Upgrade + "CloseButton");
 				Assert.DoesNotContain(Upgrade, GameStart.Screen());
 				Assert.Empty(EngineHost.Exceptions);
 			}
@@ -188,9 +170,7 @@ namespace Patrol.Tests
 
 		static void Drag(float dx, float dy)
 		{
-			var output = new StringWriter();
-			GameStart.Execute("drag " + Input + " " + dx + " " + dy, output);
-			Assert.Equal(string.Empty, output.ToString());
+			Game.Execute("drag " + Input + " " + dx + " " + dy);
 		}
 
 		[Fact]
@@ -271,12 +251,12 @@ namespace Patrol.Tests
 				car.SetActive(false);
 				car.AddComponent<Animator>();
 				var mover = car.AddComponent<SplineController>();
-				Set(mover, "_spline", road);
+				Game.Set(mover, "_spline", road);
 				mover.Speed = 10;
 				var driver = car.AddComponent<CarAnimationController>();
-				Set(driver, "_trafficController", lights);
-				Set(driver, "_splineController", mover);
-				Set(driver, "_stopManager", stops);
+				Game.Set(driver, "_trafficController", lights);
+				Game.Set(driver, "_splineController", mover);
+				Game.Set(driver, "_stopManager", stops);
 				car.SetActive(true);
 				mover.OnControlPointReached.AddListener(driver.StopObject);
 				GameStart.Wait(1);
