@@ -90,22 +90,11 @@ public class UICamera : MonoBehaviour
 	/// </summary>
 	public static bool Tap(GameObject target, Vector2 screenPos)
 	{
-		if (!CanReceive(target))
+		if (!Press(target, screenPos))
 		{
 			return false;
 		}
-
-		var touch = Begin(target, screenPos);
-		try
-		{
-			Notify(target, "OnPress", true);
-			Notify(target, "OnPress", false);
-			Notify(target, "OnClick", null);
-		}
-		finally
-		{
-			End(touch);
-		}
+		Release();
 		return true;
 	}
 
@@ -123,7 +112,15 @@ public class UICamera : MonoBehaviour
 
 		var touch = Begin(target, screenPos);
 		touch.pressed = target;
-		Send(touch, target, "OnPress", true);
+		try
+		{
+			Send(touch, target, "OnPress", true);
+		}
+		catch
+		{
+			End(touch);
+			throw;
+		}
 		return true;
 	}
 
@@ -224,16 +221,11 @@ public class UICamera : MonoBehaviour
 		touch.lastPos = screenPos;
 		touch.pressTime = Time.unscaledTime;
 		activeTouches.Add(touch);
-		currentTouch = touch;
 		return touch;
 	}
 
 	static void End(MouseOrTouch touch)
 	{
 		activeTouches.Remove(touch);
-		if (currentTouch == touch)
-		{
-			currentTouch = null;
-		}
 	}
 }
