@@ -10,6 +10,7 @@ using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.QuestScenarios;
 using DRARITEC.Patrol.TimeManagement;
 using DRARITEC.Patrol.Trade;
+using DRARITEC.Patrol.UI;
 using Patrol.Host;
 using UnityEngine;
 using Xunit;
@@ -52,6 +53,20 @@ namespace Patrol.Tests
 
 				Assert.Equal(4, game.Resolve<DailyQuestModel>().GetDailyQuests().Count);
 				Assert.NotNull(game.State.SeasonQuestState.CurrentSeasonQuest);
+
+				// Every control the game reads is handed over, the attic's ones too.
+				var controls = game.Resolve<GuiControlsManager>();
+				foreach (GuiControlID control in Enum.GetValues(typeof(GuiControlID)))
+				{
+					Assert.Equal(control != GuiControlID.DebugControls && control != GuiControlID.SkipTutorialButton, controls.GetGuiControlState(control));
+				}
+				Game.Execute("back");
+				Game.Click(Hud + "MapButton");
+				Game.Click("GuiRoot/Camera/MapView(Clone)/Map/Teleports/Attic");
+				GameStart.Wait(3);
+				screen = GameStart.Screen();
+				Assert.Contains("GuiRoot/Camera/AtticCustomization(Clone)/StartButton [button]", screen);
+				Assert.Contains("GuiRoot/Camera/CharacterChoosePanel(Clone)/Girls/", screen);
 				Assert.Empty(EngineHost.Exceptions);
 			}
 		}
@@ -66,6 +81,20 @@ namespace Patrol.Tests
 				daily.GeneratorIsActive = new[] { false, false, true, false };
 				DailyQuest buy = daily.GetDailyQuests().Single();
 				Assert.Equal(DailyActivity.BuyItem, buy.ActivityType);
+
+				// A bought fern is no plain item for the BuyItem quest, nor a plant cut in the city,
+				// where ferns don't grow.
+				var city = new DailyQuest
+				{
+					ActivityType = DailyActivity.CutThePlant,
+					Targets = { new CollectibleParamForDailyQuests(new InventoryId(InventoryType.Plant, "Any"), 1, Location.Urban) }
+				};
+				daily.AddDailyQuest(city);
+				Assert.False(game.Resolve<CollectableGroupsDB>().GetByItemID("Plant_Fern_1").Location.HasFlag(Location.Urban));
+				Assert.True(trade.TryBuy("Plant_Fern_1", 2, false, false));
+				Assert.Empty(city.AddedItemsPool);
+				Assert.Empty(buy.AddedItemsPool);
+
 				Assert.True(trade.TryBuy("CameraCharge", 2, false, false));
 				Assert.True(trade.TryBuy("SickleCharge", 3, false, false));
 				Assert.Equal(5, buy.AddedItemsPool.Sum(x => x.Quantity));

@@ -64,9 +64,9 @@ namespace DRARITEC.Patrol.Data.State
 					AddedItemsPool.Add(item);
 				}
 			}
-			else if (group == null || item.Id.Type == InventoryType.FairyItem)
+			else if (item.Id.Type == InventoryType.Item)
 			{
-				// Items of no group (bought ones) and fairy items are added whenever the group
+				// Plain items (the bought ones a BuyItem quest counts) are added whenever the group
 				// filter fails, without merging by name.
 				AddedItemsPool.Add(item);
 			}
