@@ -4,6 +4,7 @@ using System.Reflection;
 using DRARITEC.Multiresolution;
 using DRARITEC.Patrol;
 using DRARITEC.Patrol.QuestScenarios;
+using DRARITEC.Unity.Platform;
 using Patrol.Host;
 using UnityEngine;
 using Xunit;
@@ -104,6 +105,51 @@ namespace Patrol.Tests
 				var root = GameObject.Find("GuiRoot").GetComponent<UIRoot>();
 				Assert.Equal(UIRoot.Scaling.Constrained, root.scalingStyle);
 				Assert.Equal(720, root.manualHeight);
+			}
+		}
+
+		// Device reads its table once, when first used; each run here is that first use again.
+		static Device DetectDevice()
+		{
+			var device = (Device)Activator.CreateInstance(typeof(Device), true);
+			typeof(Device).GetProperty("Settings").SetValue(device, new DeviceSettings());
+			typeof(Device).GetMethod("Init", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(device, null);
+			return device;
+		}
+
+		[Fact]
+		public void TheDeviceDatabaseShipsAndItsRowForTheDevicesModelSetsTheQualityShadowsAndFrameRate()
+		{
+			Device detected = Device.Instance;
+			var log = new StringWriter();
+			using (var game = Game.NotStarted())
+			{
+				EngineHost.Log = log;
+				try
+				{
+					Assert.Equal("Fastest", DetectDevice().Settings.QualityProfile);
+					Assert.DoesNotContain("Device database not loaded", log.ToString());
+					Assert.DoesNotContain("from device database", log.ToString());
+
+					string table = Path.Combine(EngineHost.ResourcesRoot, "Config", "Generated", "DeviceDatabase.csv.txt");
+					string copy = Path.Combine(game.DataPath, "Resources", "Config", "Generated");
+					Directory.CreateDirectory(copy);
+					File.WriteAllText(Path.Combine(copy, "DeviceDatabase.csv.txt"), File.ReadAllText(table) + "PC;false;Rendered;Simple;30\n");
+					EngineHost.ResourcesRoot = Path.Combine(game.DataPath, "Resources");
+					Device device = DetectDevice();
+					Assert.Contains("Loaded additional device information from device database", log.ToString());
+					Assert.Equal(ShadowsType.Rendered, device.Settings.ShadowsType);
+
+					typeof(Device).GetProperty("Instance").SetValue(null, device);
+					new GameObject("Platform").AddComponent<PlatformInitializer>();
+					Assert.Equal(2, QualitySettings.GetQualityLevel());
+					Assert.Equal(30, Application.targetFrameRate);
+				}
+				finally
+				{
+					typeof(Device).GetProperty("Instance").SetValue(null, detected);
+					EngineHost.Log = Console.Out;
+				}
 			}
 		}
 	}
