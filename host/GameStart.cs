@@ -129,6 +129,21 @@ namespace Patrol.Host
 					UICamera.Release();
 					RunFrames(1);
 					break;
+				case "type":
+					// The path may hold spaces; the last word is the text, entered as the keyboard does.
+					int space = argument.LastIndexOf(' ');
+					GameObject field = space > 0 ? GameObject.Find(argument.Substring(0, space)) : null;
+					UIInput input = field == null ? null : field.GetComponent<UIInput>();
+					if (input == null)
+					{
+						output.WriteLine("no active input to type into at " + argument);
+					}
+					else
+					{
+						input.value = argument.Substring(space + 1);
+					}
+					RunFrames(1);
+					break;
 				case "frames":
 					RunFrames(int.Parse(argument, CultureInfo.InvariantCulture));
 					break;
@@ -157,7 +172,7 @@ namespace Patrol.Host
 					Quit();
 					break;
 				default:
-					output.WriteLine("commands: click <path>, back, drag <path> <dx> <dy>, frames <n>, wait <seconds>, screen, ok, quit");
+					output.WriteLine("commands: click <path>, back, drag <path> <dx> <dy>, type <path> <text>, frames <n>, wait <seconds>, screen, ok, quit");
 					break;
 			}
 			return !EngineHost.QuitRequested;

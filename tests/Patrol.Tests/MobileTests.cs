@@ -212,13 +212,14 @@ namespace Patrol.Tests
 
 				OpenTab("OptionsButton");
 				Game.Click(token + "SendButton");
-				GameObject.Find(token + "Window/Input").GetComponent<UIInput>().value = "WRONG1";
+				Game.Execute("type " + token + "Window/Input WRONG1");
 				Game.Click(token + "Window/OkButton");
 				Game.WaitFor(() => GameStart.Screen().Contains("label=\"Ошибка загрузки сохранения.\""), 5);
 				Assert.False(EngineHost.QuitRequested);
 
 				Game.Click(token + "SendButton");
-				GameObject.Find(token + "Window/Input").GetComponent<UIInput>().value = code;
+				Game.Execute("type " + token + "Window/Input " + code);
+				Assert.True(Shows(token + "Window/Input/Label label=\"" + code + "\""));
 				Game.Click(token + "Window/OkButton");
 				Game.WaitFor(() => EngineHost.QuitRequested, 5);
 
