@@ -223,6 +223,7 @@ namespace UnityEngine
 			PlayerPrefs.Unload();
 			SceneManagement.SceneManager.Clear();
 			Time.Clear();
+			Input.Clear();
 			Exceptions.Clear();
 			OpenedUrls.Clear();
 			QuitRequested = false;

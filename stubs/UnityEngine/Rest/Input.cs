@@ -43,5 +43,11 @@ namespace UnityEngine
 		}
 
 		public static bool GetKeyDown(KeyCode key) { return key == pressedKey && Time.frameCount == pressedFrame; }
+
+		// A new engine run counts its frames from 0 again; a press of the last run is gone.
+		internal static void Clear()
+		{
+			pressedFrame = -1;
+		}
 	}
 }
