@@ -127,18 +127,20 @@ namespace Patrol.Tests
 				EngineHost.Log = log;
 				try
 				{
-					Assert.Equal("Fastest", DetectDevice().Settings.QualityProfile);
+					DeviceSettings detectedSettings = DetectDevice().Settings;
+					Assert.Equal("Fastest", detectedSettings.QualityProfile);
+					Assert.Equal(ShadowsType.Rendered, detectedSettings.ShadowsType);
 					Assert.DoesNotContain("Device database not loaded", log.ToString());
 					Assert.DoesNotContain("from device database", log.ToString());
 
 					string table = Path.Combine(EngineHost.ResourcesRoot, "Config", "Generated", "DeviceDatabase.csv.txt");
 					string copy = Path.Combine(game.DataPath, "Resources", "Config", "Generated");
 					Directory.CreateDirectory(copy);
-					File.WriteAllText(Path.Combine(copy, "DeviceDatabase.csv.txt"), File.ReadAllText(table) + "PC;false;Rendered;Simple;30\n");
+					File.WriteAllText(Path.Combine(copy, "DeviceDatabase.csv.txt"), File.ReadAllText(table) + "PC;false;MultiBlob;Simple;30\n");
 					EngineHost.ResourcesRoot = Path.Combine(game.DataPath, "Resources");
 					Device device = DetectDevice();
 					Assert.Contains("Loaded additional device information from device database", log.ToString());
-					Assert.Equal(ShadowsType.Rendered, device.Settings.ShadowsType);
+					Assert.Equal(ShadowsType.MultiBlob, device.Settings.ShadowsType);
 
 					typeof(Device).GetProperty("Instance").SetValue(null, device);
 					new GameObject("Platform").AddComponent<PlatformInitializer>();
