@@ -104,6 +104,7 @@ namespace DRARITEC.VK.EditorStub
             PlayerPrefs.DeleteKey("AccessToken");
             PlayerPrefs.DeleteKey("Expiration");
             PlayerPrefs.Save();
+            _loginRequest = null;
             UserLoggedOut?.Invoke();
         }
 
