@@ -75,6 +75,12 @@ namespace Assets.Scripts.QuestScenarios.Actions
         private void QuestModelChanged()
         {
             var quest = QuestsModel.GetQuestById(QuestId);
+            if (quest == null)
+            {
+                Debug.LogError("[QuestModelChanged] Cant find quest with id = " + QuestId);
+                Finish();
+                return;
+            }
             // With no collectible params, All returns true, so the quest counts as done at once.
             var touchQuestDone = quest.CollectibleParams.All(x => x.Collected >= x.NeedToCollect);
             if (touchQuestDone)
