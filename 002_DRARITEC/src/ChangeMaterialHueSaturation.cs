@@ -3,19 +3,19 @@ using UnityEngine;
 public class ChangeMaterialHueSaturation : MonoBehaviour {
 
 
-	[Range(0f, 1f)]
+	[Range(0f, 1f)][SerializeField]
 	float _Amount;
 
 
-	[Range(-1f, 1f)]
+	[Range(-1f, 1f)][SerializeField]
 	float _TintRed;
 
 
-	[Range(-1f, 1f)]
+	[Range(-1f, 1f)][SerializeField]
 	float _TintGreen;
 
 
-	[Range(-1f, 1f)]
+	[Range(-1f, 1f)][SerializeField]
 	float _TintBlue;
 
 
