@@ -76,7 +76,7 @@ public class CheckVersionController : MonoBehaviour
     }
     public void OkButton()
     {
-        var url = _androidStoreUrl;
+        var url = Application.platform == RuntimePlatform.IPhonePlayer ? _iosStoreUrl : _androidStoreUrl;
         Application.OpenURL(url);
         DeletePanel();
         StartCoroutine(LoadStartScene());
