@@ -134,13 +134,13 @@ namespace DRARITEC.Animation
 		public int GetMountPointsCount( string entryName )
 		{
 			var entry = this._containerEntries.FirstOrDefault(ci => ci.EntryName == entryName);
-			if (entry != null)
+			if (entry != null && entry.PrefabFX != null)
 			{
 				var mfx = GetMountableFX(entry);
 				if (mfx != null)
 					return mfx.MountPointsCount;
 			}
-			// Entries not found, or without a mountable component, count as one mount point.
+			// Entries not found, without a prefab, or without a mountable component, count as one mount point.
 			return 1;
 		}
 		
