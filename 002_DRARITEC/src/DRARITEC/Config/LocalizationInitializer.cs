@@ -16,6 +16,9 @@ namespace DRARITEC.Config
 
         private static bool IsBrazil()
         {
+            if (Application.platform != RuntimePlatform.Android)
+                return false;
+
             var clazz   = new AndroidJavaClass("java.util.Locale");
             var locale  = clazz.CallStatic<AndroidJavaObject>("getDefault");
             var country = locale.Call<string>("getCountry");
@@ -25,6 +28,9 @@ namespace DRARITEC.Config
 
         private static bool IsHindi()
         {
+            if (Application.platform != RuntimePlatform.Android)
+                return false;
+
             var clazz    = new AndroidJavaClass("java.util.Locale");
             var locale   = clazz.CallStatic<AndroidJavaObject>("getDefault");
             var country  = locale.Call<string>("getCountry");
