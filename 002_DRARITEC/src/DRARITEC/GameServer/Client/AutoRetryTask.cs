@@ -43,8 +43,8 @@ namespace DRARITEC.GameServer.Client
 
         public bool Finished
         {
-            // With Infinity the count never reaches zero, so only success makes this true.
-            get { return _task.Success || _retryCount == 0; }
+            // True once the final outcome has been reported; with Infinity only success does that.
+            get { return _task.Success || _eventFinishedFired; }
         }
 
         public bool Success
@@ -115,11 +115,11 @@ namespace DRARITEC.GameServer.Client
 
         private void FireEventFinished()
         {
+            _eventFinishedFired = true;
             if (_eventFinished != null)
             {
                 _eventFinished(this);
             }
-            _eventFinishedFired = true;
         }
     }
 }
