@@ -155,9 +155,10 @@ namespace DRARITEC.GameServer.Client
 
         private void AsyncRequest()
         {
+            TcpClient client = null;
             try
             {
-                var client = new TcpClient();
+                client = new TcpClient();
                 var rep = new IPEndPoint(IPAddress.Parse(_ip), _port);
 
                 client.Connect(rep);
@@ -173,7 +174,16 @@ namespace DRARITEC.GameServer.Client
                 stream.Flush();
             
                 var packageSize = new byte[4];
-                stream.Read(packageSize, 0, 4);
+                var headerRead = 0;
+                while (headerRead < 4)
+                {
+                    var headerPart = stream.Read(packageSize, headerRead, 4 - headerRead);
+                    if (headerPart == 0)
+                    {
+                        throw new System.Exception("connection closed before responce length was received");
+                    }
+                    headerRead += headerPart;
+                }
                 int responceContentSize = BitConverter.ToInt32(packageSize, 0);
 
                 // A reply must be 1 byte to 4 MiB (4,194,304 bytes). A zero or negative length
@@ -219,6 +229,13 @@ namespace DRARITEC.GameServer.Client
                 // Finish.
                 _threadErrorMessage = e.Message;
                 _threadSuccess = false;
+            }
+            finally
+            {
+                if (client != null)
+                {
+                    client.Close();
+                }
             }
 
             // Set last, so the coroutine reads the result fields only after they are written.
