@@ -397,8 +397,8 @@ namespace DRARITEC.Generic.Config
         {
             int dummyInt;
             string[] comsomponents = value.Split(separator);
-            // Passes when any part parses as int, not every part.
-            return comsomponents.Length > 0 && comsomponents.Select(s => int.TryParse(s, out dummyInt)).Aggregate((b1, b2) => b1 || b2);
+            // Passes only when every part parses as int.
+            return comsomponents.Length > 0 && comsomponents.Select(s => int.TryParse(s, out dummyInt)).Aggregate((b1, b2) => b1 && b2);
         }
 
         protected bool ValidateEnumFromInt<T>(string value)
