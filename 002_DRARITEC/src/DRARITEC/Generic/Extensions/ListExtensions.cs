@@ -31,7 +31,7 @@ namespace DRARITEC.Generic.Extensions
         }
 
         /// <summary>
-        /// Swaps each slot with any slot of the whole list, so orderings are not equally likely;
+        /// Swaps each slot with a slot drawn from itself to the end of the list, so orderings are equally likely;
         /// the list is changed in place.
         /// </summary>
         public static void Shuffle<T>(this List<T> arr)
@@ -39,9 +39,9 @@ namespace DRARITEC.Generic.Extensions
             for (int i = 0; i < arr.Count; i++)
             {
                 T tmp = arr[i];
-                // With RandomUtils.Next(n) taken as returning 0..n-1, any index can be drawn,
+                // With RandomUtils.Next(n) taken as returning 0..n-1, any index from i to Count-1 can be drawn,
                 // including i itself.
-                int s = RandomUtils.Next(arr.Count);
+                int s = i + RandomUtils.Next(arr.Count - i);
                 arr[i] = arr[s];
                 arr[s] = tmp;
             }
