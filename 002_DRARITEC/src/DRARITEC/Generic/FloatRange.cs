@@ -105,8 +105,8 @@ namespace DRARITEC.Generic
 
         public override bool Equals(object obj)
         {
-            // The cast throws for a non-FloatRange argument rather than returning false.
-            var other = (FloatRange)obj;
+            // A non-FloatRange argument yields null and so returns false.
+            var other = obj as FloatRange;
             if (other == null)
             {
                 return false;
@@ -155,7 +155,7 @@ namespace DRARITEC.Generic
         {
             // Reads the text written by WriteXml through ToString, so both must keep the same
             // format.
-            var v = Parse(reader.ReadString());
+            var v = Parse(reader.ReadElementContentAsString());
             _lower = v.Lower;
             _upper = v.Upper;
         }
