@@ -207,7 +207,15 @@ namespace DRARITEC.Generic
                     object val = CreateTypeInstance(fType);
                     // A null dictionary value is not converted, so the member gets the default
                     // instance.
-                    TryConvertType(strVal, ref val);
+                    Type uType = Nullable.GetUnderlyingType(fType);
+                    if (uType != null && strVal != null)
+                    {
+                        object uVal = CreateTypeInstance(uType);
+                        if (TryConvertType(strVal, ref uVal))
+                            val = uVal;
+                    }
+                    else
+                        TryConvertType(strVal, ref val);
                     field.SetValue(obj, val);
                 }
             }
@@ -235,7 +243,15 @@ namespace DRARITEC.Generic
                 else
                 {
                     object val = CreateTypeInstance(fType);
-                    TryConvertType(strVal, ref val);
+                    Type uType = Nullable.GetUnderlyingType(fType);
+                    if (uType != null && strVal != null)
+                    {
+                        object uVal = CreateTypeInstance(uType);
+                        if (TryConvertType(strVal, ref uVal))
+                            val = uVal;
+                    }
+                    else
+                        TryConvertType(strVal, ref val);
                     prop.SetValue(obj, val, null);
                 }
             }
