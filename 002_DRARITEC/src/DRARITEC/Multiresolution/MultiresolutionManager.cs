@@ -140,8 +140,8 @@ namespace DRARITEC.Multiresolution {
 		}
 
 		/// <summary>
-		/// ManualHeightOverrides must hold at least one entry, because entry 0 is the fallback when
-		/// no override matches the screen.
+		/// Entry 0 of ManualHeightOverrides is the fallback when no override matches the screen.
+		/// With no entries, the screen height is used.
 		/// </summary>
 		private int GetFixedHeight() {
 			var screenSize = GetScreenSize();
@@ -150,6 +150,9 @@ namespace DRARITEC.Multiresolution {
 			var overrideIndex = MultiresolutionData.ManualHeightOverride.FindOverrideIndex(_data.ManualHeightOverrides, screenWidth, screenHeight);
 			if(overrideIndex != -1) {
 				return _data.ManualHeightOverrides[overrideIndex].ManualHeight;
+			}
+			if(!_data.ManualHeightOverrides.Any()) {
+				return screenHeight;
 			}
 			return _data.ManualHeightOverrides[0].ManualHeight;
 		}
