@@ -60,7 +60,7 @@ namespace DRARITEC.Patrol
 
         public void OnApplicationFocus(bool isFocused)
         {
-            if (!isFocused)
+            if (!isFocused && SaveController.IsLoaded)
             {
                 SaveController.SaveGame();
             }
@@ -73,7 +73,10 @@ namespace DRARITEC.Patrol
         /// </summary>
         public void OnApplicationQuit()
         {
-            SaveController.SaveGame();
+            if (SaveController.IsLoaded)
+            {
+                SaveController.SaveGame();
+            }
             StatisticsService.OnDispose();
         }
 
