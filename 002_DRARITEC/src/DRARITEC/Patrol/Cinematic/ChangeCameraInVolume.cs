@@ -85,7 +85,7 @@ namespace DRARITEC.Patrol.Cinematic
                 Camera.transform.position = Vector3.Lerp( _startPosition, _endPosition, percentageComplete);
                 // Eases rotation by deltaTime each frame, so the rotation can still be short of
                 // its target when the move ends.
-                Camera.transform.eulerAngles = Vector3.Lerp(Camera.transform.eulerAngles, _direction.eulerAngles, Time.deltaTime);
+                Camera.transform.rotation = Quaternion.Slerp(Camera.transform.rotation, _direction.rotation, Time.deltaTime);
                 if (percentageComplete >= 1.0f)
                 {
                     _isLerping = false;
