@@ -30,7 +30,7 @@ namespace DRARITEC.Patrol.Cinematic.TouchControllers
 			get 
 			{
 				Vector3 pos = transform.position;
-				return Rect.MinMaxRect(pos.x + _right, pos.y + _down, pos.x + _left, pos.y + _up);
+				return Rect.MinMaxRect(pos.x + _left, pos.y + _down, pos.x + _right, pos.y + _up);
 			}
 		}
 
