@@ -61,9 +61,10 @@ namespace DRARITEC.Patrol.Commands
             }
             else
             {
-                // If the cooldown has already ended, Done fires here and the subscription below is
-                // still added afterward; OnCooldownComplete unsubscribes before that line runs.
+                // If the cooldown has already ended, Done fires here and Execute returns without
+                // adding the subscription below.
                 OnCooldownComplete();
+                return;
             }
 
             // Subscribing after the initial check means model changes re-plan the timer.
