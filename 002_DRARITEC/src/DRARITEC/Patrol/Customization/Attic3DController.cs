@@ -171,12 +171,12 @@ namespace DRARITEC.Patrol.Customization
 
         public void ClearModel(int slotIndex, DecorType decorType)
         {
-            // Without a view, the cache is left unchanged here.
+            // Without a view, only the cache is updated here.
+            cache[decorType].Remove(slotIndex);
             if (AtticView == null)
             {
                 return;
             }
-            cache[decorType].Remove(slotIndex);
             AtticView.ClearView(slotIndex, decorType);
         }
 
