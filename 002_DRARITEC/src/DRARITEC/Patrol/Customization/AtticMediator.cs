@@ -44,7 +44,6 @@ namespace DRARITEC.Patrol.Customization
                 return;
             }
 
-            storage.ItemsChanged += OnAtticDataChanged;
             _slots = slots;
             _storage = storage;
             _isReadOnlyMode = readOnlyMode;
