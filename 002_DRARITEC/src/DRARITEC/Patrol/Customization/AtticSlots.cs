@@ -141,6 +141,8 @@ namespace DRARITEC.Patrol.Customization
             {
                 presentItems.Add(slotIndex, itemId);
             }
+
+            _onSlotsDataChanged();
         }
 
         public void ClearCollectibleForSlot(DecorType type, int slotIndex)
