@@ -173,8 +173,7 @@ namespace DRARITEC.Patrol.Data.Collections
 			for (var i = 0; i < names.Length; i++)
 			{
 				var name = names[i];
-				// Charges are checked against their counters first because the second loop reads
-				// them from the stacks, where they are absent.
+				// Charges are checked against their counters first.
 				if (name == CameraChargeId && quantities[i] > CameraChargeCount)
 					return false;
 				if (name == SickleChargeId && quantities[i] > SickleChargesCount)
@@ -185,9 +184,8 @@ namespace DRARITEC.Patrol.Data.Collections
 			{
 				var name = names[i];
 				var quantity = quantities[i];
-				// Charge ids read as zero here, so any positive charge requirement fails in this
-				// loop even after passing the counter check above.
-				var existCount = _itemCollection.GetQuantity(name);
+				// Charge ids read their counters here, other ids read the stacks.
+				var existCount = GetQuantity(name);
 				if (existCount < quantity)
 					return false;
 			}
@@ -221,9 +219,10 @@ namespace DRARITEC.Patrol.Data.Collections
 			}
 			else
 			{
-				// Stack removal raises only the inner collection's OnRemoveElement, not this
+				// Stack removal raises both the inner collection's OnRemoveElement and this
 				// class's.
 				_itemCollection.Remove(id, quantity);
+				OnRemoveElement(id, quantity);
 			}
 
 			OnCollectionChanged();
