@@ -148,6 +148,7 @@ namespace DRARITEC.Patrol.Data.Managers
             QuestTimer.OnUpdateQuests += UpdateQuests;
             if (SeasonQuestState.CurrentSeasonQuest != null)
             {
+                SeasonQuestState.CurrentSeasonQuest.OnQuestComplete -= NextSeasonQuest;
                 SeasonQuestState.CurrentSeasonQuest.OnQuestComplete += NextSeasonQuest;
                 SeasonQuestState.CurrentSeasonQuest.Initialize();
             }
