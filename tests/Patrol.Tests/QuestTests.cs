@@ -222,6 +222,11 @@ namespace Patrol.Tests
 				daily = game.Resolve<DailyQuestModel>();
 				DailyQuest quest = daily.GetDailyQuests().Single();
 				Assert.Equal(3, quest.AddedItemsPool.Sum(x => x.Quantity));
+				Assert.Equal(0, game.State.RewardBox.CompletedQuests);
+				Assert.False(daily.CanGetReward);
+
+				// Claimed after the reset, it counts once, and the new box opens.
+				daily.PassDailyQuest(quest);
 				Assert.Equal(1, game.State.RewardBox.CompletedQuests);
 				Assert.True(daily.CanGetReward);
 			}

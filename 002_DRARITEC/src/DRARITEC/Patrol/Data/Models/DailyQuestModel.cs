@@ -279,10 +279,10 @@ namespace DRARITEC.Patrol.Data.Models
 
 
             // The box needs every current quest completed. Quests already passable at reset count
-            // as completed straight away, and a quest that is still InProgress is kept rather than
+            // once they are passed, and a quest that is still InProgress is kept rather than
             // replaced.
             _dailyQuestRewardBox.NeedCompletedQuestsToOpen = _dailyQuests.Count;
-            _dailyQuestRewardBox.CompletedQuests = _dailyQuests.Sum(x => (DailyQuestCanBePassed(x) ? 1 : 0));
+            _dailyQuestRewardBox.CompletedQuests = 0;
 
             _dailyQuestRewardBox.SoftState = DailyQuestRewardSoftBoxState.InProgress;
             _dailyQuestRewardBox.HardState = DailyQuestRewardHardBoxState.Closed;
@@ -398,9 +398,8 @@ namespace DRARITEC.Patrol.Data.Models
                 return;
             }
 
-            // The counter goes up here, but UpdateQuests counted quests that were already passable
-            // at reset time. A quest passed after reset is removed from the list, so it is not
-            // counted twice at the next reset.
+            // The counter goes up only here; UpdateQuests starts it at zero. A quest passed after
+            // reset is removed from the list, so it is not counted twice at the next reset.
             _dailyQuestRewardBox.CompletedQuests++;
 
             RemoveDailyQuest(dailyQuest);
