@@ -19,6 +19,7 @@ namespace DRARITEC.Patrol.Environment
         private StopManager _stopManager;
 
         private bool _characterOnRoad;
+        private Coroutine _speedRoutine;
 
         public void Start()
         {
@@ -87,7 +88,8 @@ namespace DRARITEC.Patrol.Environment
                 case CarActionEnum.DecreaseSpeed:
                     Handler["SpeedDec"] = true;
                     Handler["Run"] = false;
-                    StartCoroutine(DecreaseSpeed());
+                    if (_speedRoutine != null) StopCoroutine(_speedRoutine);
+                    _speedRoutine = StartCoroutine(DecreaseSpeed());
                     break;
                 case CarActionEnum.Stop:
                     Handler["Stop"] = true;
@@ -98,7 +100,8 @@ namespace DRARITEC.Patrol.Environment
                 case CarActionEnum.IncreaseSpeed:
                     Handler["SpeedInc"] = true;
                     Handler["Stop"] = false;
-                    StartCoroutine(IncreaseSpeed());
+                    if (_speedRoutine != null) StopCoroutine(_speedRoutine);
+                    _speedRoutine = StartCoroutine(IncreaseSpeed());
                     break;
                 case CarActionEnum.Run:
                     Handler["Run"] = true;
