@@ -91,7 +91,7 @@ namespace DRARITEC.Patrol.Magic
         public void ActivateMagic(SpellType spellType)
         {
             // Every later step reads this field, so a second cast before the first finishes
-            // redirects the pending video and timer callbacks to the new spell.
+            // redirects the pending video callback to the new spell.
             _currentSpellType = spellType;
             if (MagicModel.IsFirstTimeMagic(spellType))
             {
@@ -116,8 +116,8 @@ namespace DRARITEC.Patrol.Magic
 
         private void ActivateMagicEffect()
         {
-            // Unsubscribes first so one video end applies the effect once, even though
-            // PlaySpellEffect subscribes again on every cast.
+            // Unsubscribes first so one video end applies the effect once; PlaySpellEffect
+            // keeps at most one subscription.
             VideoCamera.VideoFinished -= ActivateMagicEffect;
             _spellState = MagicModel.StartTimeMagic(_currentSpellType);
             MagicDef mDef = MagicModel.GetMagicDbParams(_currentSpellType);
@@ -176,6 +176,7 @@ namespace DRARITEC.Patrol.Magic
 
         private void PlaySpellEffect()
         {
+            VideoCamera.VideoFinished -= ActivateMagicEffect;
             VideoCamera.VideoFinished += ActivateMagicEffect;
             VideoCamera.PlayVideoByName(MagicModel.GetMagicVideo(_currentSpellType), false);
         }
@@ -215,17 +216,26 @@ namespace DRARITEC.Patrol.Magic
 
         private void DeactivateRainEffect()
         {
+            SpellType current = _currentSpellType;
+            _currentSpellType = SpellType.NatureChange;
             TryActivateRain(false);
+            _currentSpellType = current;
         }
 
         private void DeactivateFamilarEffect()
         {
+            SpellType current = _currentSpellType;
+            _currentSpellType = SpellType.FamiliarShow;
             TryActivatelFamiliarMagicEffect(false);
+            _currentSpellType = current;
         }
 
         private void DeactivateTimeChangeEffect()
         {
+            SpellType current = _currentSpellType;
+            _currentSpellType = SpellType.TimeChange;
             TryTimeChange(false);
+            _currentSpellType = current;
         }
 
         private void ActivateDialog()
