@@ -116,6 +116,10 @@ namespace DRARITEC.Patrol.QuestScenarios.Actions
         {
             SceneManager.OnTeleportComplete -= LoadManagerOnOnLoadFinished;
             VideoCamera.VideoFinished -= OnVideoEnd;
+            if (ShowVideo)
+            {
+                IGuiRoot.IsInputEnabled = true;
+            }
         }
     }
 }
