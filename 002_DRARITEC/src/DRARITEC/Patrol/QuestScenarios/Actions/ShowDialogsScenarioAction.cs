@@ -17,8 +17,8 @@ namespace DRARITEC.Patrol.QuestScenarios.Actions
         /// </summary>
         public MessageData[] Messages;
         /// <summary>
-        /// The index is never reset in the code shown, so on re-entry the action starts from its
-        /// previous position.
+        /// The index is reset on each enter, so the action always starts from the first
+        /// message.
         /// </summary>
         private int _currentExecIndex;
 
@@ -35,6 +35,7 @@ namespace DRARITEC.Patrol.QuestScenarios.Actions
         public override void OnDerivedEnter()
         {
             DialogueMediator.ContinueButtonClicked += OnContinueButtonClicked;
+            _currentExecIndex = 0;
             ShowMessage(Messages[_currentExecIndex]);
         }
 
