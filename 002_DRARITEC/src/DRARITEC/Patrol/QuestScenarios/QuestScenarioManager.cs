@@ -100,7 +100,17 @@ namespace DRARITEC.Patrol.QuestScenarios
 		/// </summary>
 		private void OnQuestComplete(string id)
 		{
-			RemoveQuestScenario(id);
+			QuestScenario questScenario;
+			if (!_questScenarios.TryGetValue(id, out questScenario))
+			{
+				Debug.LogError("Can't find quest with id \"" + id + "\"");
+				return;
+			}
+
+			questScenario.OnQuestComplete -= OnQuestComplete;
+			_questScenarios.Remove(id);
+
+			OnChangeState();
 		}
 
 		/// <summary>
