@@ -142,10 +142,11 @@ namespace DRARITEC.Patrol.QuestScenarios
             }
 
             // Checked only after the save is written and the instance built, so a duplicate call
-            // leaves that new instance undisposed.
+            // disposes that new instance.
             if (_fsms.ContainsKey(scenarioName))
             {
                 Debug.LogError("ALREADY RUNNING SCENARIO WITH NAME = " + scenarioName);
+                runnerInstance.Dispose();
                 return;
             }
 
