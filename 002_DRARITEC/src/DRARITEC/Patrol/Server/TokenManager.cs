@@ -50,6 +50,11 @@ namespace DRARITEC.Patrol.Server
                 _request.gameObject.SetActive(false);
                 _send.gameObject.SetActive(false);
             }
+            else
+            {
+                _request.gameObject.SetActive(true);
+                _send.gameObject.SetActive(true);
+            }
         }
 
         private void Start()
