@@ -174,6 +174,12 @@ namespace DRARITEC.Patrol.Trade
 
             var tradableComponent = ware.GetComponent<Tradable>();
 
+            if (tradableComponent == null)
+            {
+                Debug.LogError("Ware with ID=" + itemID + " is not tradable!");
+                return 1000000;
+            }
+
             var exchangeRate = ProjectSettingsDB.CurrencyExchangeRateDefinition.FirstOrDefault(x => x.CurrencyType == tradableComponent.CurrencyType);
 
             if (exchangeRate == null)
