@@ -34,6 +34,8 @@ namespace DRARITEC.Patrol.TutorialHiglights
         public void Stop()
         {
             _context.SetParticlesEnabled(PointName.AtticGirlsSelection, false);
+            _context.UnSubscribeForClickEvent(OnGetParkKeyOk, PointName.ReceivedItemsOk);
+            _context.UnSubscribeForClickEvent(OnGetParkKeyOk, PointName.ReceivedItemsFade);
             ChangeMediator.OnConfirmWindowShown -= OnGirlsConfirmOpened;
             GameInputMediator.OnPressDown -= OnPressedDown;
             DialogueMediator.ContinueButtonClicked -= OnDialogContinued;
