@@ -97,6 +97,7 @@ namespace DRARITEC.Patrol.TutorialHiglights
             ShopsManager.OnSlotSelected -= OnSlotSelected;
             ShopsManager.OnShopEnter -= OnShopEnter;
             ShopsManager.OnShopExited -= OnShopClosedAfterBuy;
+            DialogueMediator.ContinueButtonClicked -= OnClick2ndDialog;
             _context.UnSubscribeForClickEvent(OnBuyWindowClosed,
                 PointName.ShopCountWindowCancel);
             _context.UnSubscribeForClickEvent(OnBuyWindowClosed,
