@@ -25,8 +25,8 @@ namespace DRARITEC.Patrol.TutorialHiglights
         {
             _context = context;
 
-            // Nothing is highlighted until the panel opens; if Stop runs first, this handler stays
-            // attached to PhotoMediator.
+            // Nothing is highlighted until the panel opens; if Stop runs first, it removes this
+            // handler from PhotoMediator.
             PhotoMediator.PhotoPanelOpened+=OnPhotoOpened;
             
         }
@@ -54,6 +54,7 @@ namespace DRARITEC.Patrol.TutorialHiglights
 
         public void Stop()
         {
+            PhotoMediator.PhotoPanelOpened-=OnPhotoOpened;
             DialogueMediator.HideTooltip();
 
            _context.UnSubscribeForClickEvent(ClickedPhoto, PointName.PhotoButton);
