@@ -48,12 +48,16 @@ namespace DRARITEC.Patrol.TutorialHiglights
         }
 
         /// <summary>
-        /// Only the hand is removed here; the tooltip and the movement handlers stay in place if
-        /// Stop comes before CaseOfRun.
+        /// Removes the hand and tooltip, detaches the movement handlers and cancels any pending
+        /// timer, so nothing is left running if Stop comes before CaseOfRun.
         /// </summary>
         public void Stop()
         {
-            
+            RuntimeTimer.Cancel(CaseOfRun);
+            _timered = false;
+            CharacterControl.PlayerMoved -= OnMove;
+            CharacterControl.PlayerStopped -= OnStop;
+            DialogueMediator.HideTooltip();
             if (_instancedHand!=null)
             {
                 Object.Destroy(_instancedHand);
