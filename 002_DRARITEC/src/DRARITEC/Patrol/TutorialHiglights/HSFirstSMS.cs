@@ -61,6 +61,7 @@ namespace DRARITEC.Patrol.TutorialHiglights
             _context.UnSubscribeForClickEvent(ClickedMessagesInMobile, PointName.PhoneMessages);
             _context.UnSubscribeForClickEvent(ClickedMobileInHud, PointName.HudPhone);
             _context.UnSubscribeForClickEvent(ClickedCloseInMobile, PointName.PhoneClose);
+            _context.UnSubscribeForClickEvent(BackInMobileClick, PointName.PhoneBackInMessages);
             _context.SetParticlesEnabled(PointName.HudPhone, false);
             _context.SetParticlesEnabled(PointName.PhoneMessages, false);
             MobileMediator.OnHideWindow -= OnMoblieHide;
@@ -85,8 +86,8 @@ namespace DRARITEC.Patrol.TutorialHiglights
         {
             _currentState = ClickState.CompleteSequence;
             _context.SetParticlesEnabled(PointName.PhoneMessages, false);
-            // After this subscription the back button only hides the tooltip; Stop does not
-            // unsubscribe it.
+            // After this subscription the back button only hides the tooltip; Stop
+            // unsubscribes it.
             _context.SubscribeForClickEvent(BackInMobileClick, PointName.PhoneBackInMessages);
             // The tooltip appears only once, even if messages are opened again.
             if (!_hintShown)
