@@ -60,8 +60,9 @@ namespace DRARITEC.Patrol.TutorialHiglights
         {
             _context.SetParticlesEnabled(PointName.MagicGreenItem,false);
             _context.SetParticlesEnabled(PointName.MagicMenu,false);
-            // The magic menu click subscription is not removed here; it goes away only after the
-            // menu is clicked.
+            // The magic menu click subscription is removed here as well, in case the menu was never
+            // clicked.
+            _context.UnSubscribeForClickEvent(OnClickedMagicMenu,PointName.MagicMenu);
             _context.UnSubscribeForClickEvent(OnClickedMagic,PointName.MagicGreenItem);
             DialogueMediator.ContinueButtonClicked -= OnDialogContinued;
         }
