@@ -96,6 +96,11 @@ namespace DRARITEC.Patrol.TutorialHiglights
         {
             _context.UnSubscribeForClickEvent(OnBankClick, PointName.InventoryBankButton);
             _context.UnSubscribeForClickEvent(ClickedInventory, PointName.HudInventory);
+            _context.UnSubscribeForClickEvent(WaitGetItemsThenEnableHS, PointName.ReceivedItemsOk);
+            _context.UnSubscribeForClickEvent(WaitGetItemsThenEnableHS, PointName.ReceivedItemsFade);
+            _context.UnSubscribeForClickEvent(OnInventoryClose, PointName.InventoryClose);
+            _context.UnSubscribeForClickEvent(OnInventoryClose, PointName.InventoryFade);
+            DialogueMediator.HideTooltip();
             _context.SetParticlesEnabled(PointName.HudInventory, false);
             _context.SetParticlesEnabled(PointName.InventoryClose, false);
             RuntimeTimer.Cancel(DelayedClose);
