@@ -25,6 +25,8 @@ namespace DRARITEC.Patrol.TutorialHiglights
 
         public void Stop()
         {
+            _context.SetParticlesEnabled(PointName.MagicMenu, false);
+            _context.UnSubscribeForClickEvent(OnClickedMagicMenu, PointName.MagicMenu);
             CompleteHS();
         }
 
@@ -43,8 +45,8 @@ namespace DRARITEC.Patrol.TutorialHiglights
         }
 
         /// <summary>
-        /// If Stop runs before the menu click, the menu particles and subscription are left in
-        /// place.
+        /// Turns off the rain item particles and its click subscription; Stop also clears the
+        /// menu particles and subscription.
         /// </summary>
         private void CompleteHS()
         {
