@@ -39,6 +39,8 @@ namespace DRARITEC.Patrol.TutorialHiglights
             _context.SetParticlesEnabled(PointName.UnlockBoostButton, false);
 
             _context.UnSubscribeForClickEvent(OnClickedUpgrade,PointName.UnlockStartButton);
+            _context.UnSubscribeForClickEvent(OnBoostedButtonClicked, PointName.UnlockBoostButton);
+            DialogueMediator.HideTooltip();
             _context.UnSubscribeForClickEvent(OnAnyWarningButtonClicked, PointName.AlertCancelButton);
             _context.UnSubscribeForClickEvent(OnAnyWarningButtonClicked, PointName.AlertOkButton);
             _context.UnSubscribeForClickEvent(OnCompleteUnlockButtonPressed, PointName.UnlockCompleteButton);
