@@ -163,7 +163,7 @@ namespace DRARITEC.Patrol.UI.Attic
                 return;
 
             _forcedDisable = !toTrue;
-            _choosePanel.gameObject.SetActive(toTrue);
+            _choosePanel.gameObject.SetActive(toTrue && PlayerModel.LastVisitedTeleportName == Teleport.TELEPORT_ATTIC);
         }
 
 
