@@ -67,9 +67,8 @@ namespace DRARITEC.Patrol.UI
 		private void CollectComplete(CollectableType type, string name, int stars)
 		{
 			if (type != CollectableType.Plant) return;
-			// This reads _groupItem before the null check below, so a collect arriving before Show
-			// has set the group throws here.
-			var familiarName = _groupItem.LocalizationNameKey;
+			// A collect arriving before Show has set the group leaves the name empty.
+			var familiarName = _groupItem != null ? _groupItem.LocalizationNameKey : string.Empty;
 			string texturename = string.Empty;
 			
 			// Pick the card texture that matches the star count
