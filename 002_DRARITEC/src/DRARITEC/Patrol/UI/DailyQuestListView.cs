@@ -141,11 +141,11 @@ namespace DRARITEC.Patrol.UI
             else
             {
                 _hardButtons[0].SetActive(!DailyQuestModel.CanGetHardReward);
-                // The timer is set only when the waiting button is actually shown in the
-                // hierarchy.
-                if (_hardButtons[0].activeInHierarchy)
+                // The timer is set only when the waiting button is switched on, even while the
+                // list panel is hidden.
+                if (_hardButtons[0].activeSelf)
                 {
-                    var timer = _hardButtons[0].GetComponentInChildren<TimerOnLabel>();
+                    var timer = _hardButtons[0].GetComponentInChildren<TimerOnLabel>(true);
                     timer.Time = DailyQuestModel.UpdateTime;
                 }
 
