@@ -85,6 +85,14 @@ namespace DRARITEC.Patrol.UI
             UpdateAfterSleep();
         }
 
+        private void OnDestroy()
+        {
+            if (GuiControlsManager != null)
+            {
+                GuiControlsManager.StateUpdated -= OnGuiModeChanged;
+            }
+        }
+
         private void UpdateAfterSleep()
         {
             if (ActiveSpellManager.IsActiveRainEffect)
