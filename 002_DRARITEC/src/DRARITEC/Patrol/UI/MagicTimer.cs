@@ -143,7 +143,15 @@ namespace DRARITEC.Patrol.UI
                     // The price is recomputed when confirmed, because time passes while the alert
                     // is open and the remaining cooldown shrinks.
                     nowTime = CurrentTimeProvider.CurrentTimeUtc;
+                    if (_spellAgregator == null)
+                    {
+                        return;
+                    }
                     spell = _spellAgregator.SpellState.SpellStart.AddSeconds(_spellAgregator.MagicEffectValue).AddSeconds(_spellAgregator.CoolDownValue) - nowTime;
+                    if (spell.TotalSeconds <= 0)
+                    {
+                        return;
+                    }
 
                     CurrencyModel.SpendCurrency(ProjectSettingsDB.GetHardCountBySeconds((int)spell.TotalSeconds), CurrencyType.Hard);
                     // Setting the start to the minimum date puts both phases in the past, so the
