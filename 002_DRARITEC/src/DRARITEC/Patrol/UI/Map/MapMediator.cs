@@ -99,16 +99,16 @@ namespace DRARITEC.Patrol.UI.Map
                     UnlocksDb.LocationUnlocks.Where(x => x.LocationId == location).Select(x => x.ID);
 
                 var familiarGroups = CollectableGroupsDB.CollectibleGroups.Where(x => x.GroupType == CollectibleGroup.CollectibleGroupType.Familiars)
-                    .Where(x => x.OpenLocation == location);
+                    .Where(x => unlocks.Contains(x.OpenLocation));
                 var plantGroups = CollectableGroupsDB.CollectibleGroups.Where(x => x.GroupType == CollectibleGroup.CollectibleGroupType.Plants)
-                    .Where(x => x.OpenLocation == location);
+                    .Where(x => unlocks.Contains(x.OpenLocation));
 
                 foreach (var unlockId in unlocks)
                 {
 					var upgrades = UnlocksDb.LocationUpgrades.Where(x => x.LocationID == unlockId).Select(x => LocationUpgradesModel.GetLocationUpgradeState(x.ID) == LocationUpgradeState.Complete).ToList();
 
-					// familiarGroups is already filtered by OpenLocation == location, so this
-					// keeps only groups whose OpenLocation equals both location and unlockId.
+					// familiarGroups is already filtered to unlocks of this location, so this
+					// keeps only groups whose OpenLocation equals unlockId.
 					var familiars = familiarGroups.Where(x => x.OpenLocation == unlockId).ToList();
                     var plants = plantGroups.Where(x => x.OpenLocation == unlockId).ToList();
 					
