@@ -29,8 +29,8 @@ namespace DRARITEC.Patrol.UI.MiniGames
 
 		public void ShowCard(AtlasList AtlasList, string name, string textureName, CollectableType type, int stars)
 		{
-			// Resets every variant and star before showing, since the card is reused; FamiliarCard
-			// is not reset here.
+			// Resets every variant and star before showing, since the card is reused.
+			this.FamiliarCard.SetActive(false);
 			this.PlantCard.SetActive(false);
 			this.RareCard.SetActive(false);
 			foreach (var star in Stars)
