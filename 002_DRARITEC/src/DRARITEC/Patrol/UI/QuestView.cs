@@ -171,7 +171,7 @@ namespace DRARITEC.Patrol.UI
 			{
 				ActivateCollectableObject(_item2, _quest.CollectibleParams[1]);
 			}
-			if (_quest.CollectibleParams.Count == 3)
+			if (_quest.CollectibleParams.Count >= 3)
 			{
 				ActivateCollectableObject(_item3, _quest.CollectibleParams[2]);
 			}
