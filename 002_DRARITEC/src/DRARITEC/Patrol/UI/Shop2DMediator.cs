@@ -149,8 +149,8 @@ namespace DRARITEC.Patrol.UI
             {
                 CollectibleGroup cg = CollectableGroupsDB.GetByItemID(ware.ID);
 
-                // When the item belongs to no collectible group nothing happens, so no sale
-                // transaction starts for it.
+                // When the item belongs to no collectible group no warning is needed and the sale
+                // transaction starts directly.
                 if (cg != null)
                 {
                     IEnumerable<IQuest> collectQuests = QuestsModel.Quests.Where(x => x.QuestType == QuestType.Collect);
@@ -162,6 +162,10 @@ namespace DRARITEC.Patrol.UI
                     {
                         StartTransaction(ware);
                     }
+                }
+                else
+                {
+                    StartTransaction(ware);
                 }
             }
             else
