@@ -73,6 +73,8 @@ namespace DRARITEC.Patrol.UI
 
         private GameObject _shop2DBorderPrefab;
 
+        private bool _isMaxDiscountLevel;
+
         /// <summary>
         /// Events start with empty handlers so they can be raised without a null check.
         /// </summary>
@@ -115,6 +117,7 @@ namespace DRARITEC.Patrol.UI
             int nextCurrencySoftRequirement)
         {
             _currentDiscountPercent.text = currentDiscount.ToString();
+            _isMaxDiscountLevel = isMaxLevel;
 
             // At max level there is no next threshold, so the progress panel is hidden instead of
             // dividing by a meaningless range.
@@ -146,7 +149,7 @@ namespace DRARITEC.Patrol.UI
         public void SetDiscountPanelVisible(bool isVisible)
         {
             _discountInfoPanel.gameObject.SetActive(isVisible);
-            _discountProgressPanel.gameObject.SetActive(isVisible);
+            _discountProgressPanel.gameObject.SetActive(isVisible && !_isMaxDiscountLevel);
         }
 
         /// <summary>
