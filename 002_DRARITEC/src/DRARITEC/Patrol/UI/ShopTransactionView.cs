@@ -87,6 +87,7 @@ namespace DRARITEC.Patrol.UI
             _quantityScrollBar.numberOfSteps = _ware.Quantity;
             _maxQuantityLabel.text = _quantityScrollBar.numberOfSteps.ToString();
             _scrollingContainer.gameObject.SetActive(_ware.Quantity > 1);
+            OnValueChanged();
         }
 
         private void Start()
