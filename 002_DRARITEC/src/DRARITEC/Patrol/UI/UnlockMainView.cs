@@ -130,6 +130,11 @@ namespace DRARITEC.Patrol.UI
             _requirementButtons[0].onClick.Add(new EventDelegate(() => { OnCollectItemClick(_requirementSlots[0].ItemName); }));
             _requirementButtons[1].onClick.Add(new EventDelegate(() => { OnCollectItemClick(_requirementSlots[1].ItemName); }));
             _requirementButtons[2].onClick.Add(new EventDelegate(() => { OnCollectItemClick(_requirementSlots[2].ItemName); }));
+
+            if (_unlockData == null)
+            {
+                BuildView();
+            }
         }
 
         /// <summary>
@@ -145,7 +150,10 @@ namespace DRARITEC.Patrol.UI
                 HUDMediator.SetCurrencyPanelState(true);
             }
 
-            BuildView();
+            if (GuiRoot != null && UnlocksDB != null)
+            {
+                BuildView();
+            }
         }
 
         /// <summary>
