@@ -64,7 +64,7 @@ namespace DRARITEC.Patrol.UI.WindowsStack
         }
 
         /// <summary>
-        /// The window is not removed from _windowsStack or _groups here, and HideGroups looks up
+        /// The window is removed from _windowsStack but not from _groups here, and HideGroups looks up
         /// every stacked window in _windowsGroups.
         /// </summary>
         public void Unregister(IWindow window)
@@ -74,6 +74,7 @@ namespace DRARITEC.Patrol.UI.WindowsStack
                 _windowsGroups.Remove(window);
                 window.OnStartOpeningWindow -= AddToStack;
                 window.OnClosingWindow -= RemoveFromStack;
+                RemoveFromStack(window);
             }
             else
             {
