@@ -37,7 +37,6 @@ namespace UnityEngine
 	public class WWW : CustomYieldInstruction, IDisposable
 	{
 		readonly byte[] content;
-		Texture2D textureValue;
 
 		public WWW(string url)
 		{
@@ -57,17 +56,17 @@ namespace UnityEngine
 		public override bool keepWaiting { get { return false; } }
 		public string text { get { return content == null ? "" : Encoding.UTF8.GetString(content); } }
 
+		/// <summary>
+		/// Each read makes a new texture from the downloaded bytes, as the engine's does.
+		/// </summary>
 		public Texture2D texture
 		{
 			get
 			{
-				if (textureValue == null)
+				var textureValue = new Texture2D(2, 2);
+				if (content != null)
 				{
-					textureValue = new Texture2D(2, 2);
-					if (content != null)
-					{
-						textureValue.LoadImage(content);
-					}
+					textureValue.LoadImage(content);
 				}
 				return textureValue;
 			}

@@ -201,7 +201,9 @@ namespace DRARITEC.Patrol.VK
             }
 
             var www = _saveQueue.Dequeue();
-            Cache.SaveToCache(www.url, www.texture);
+            var texture = www.texture;
+            Cache.SaveToCache(www.url, texture);
+            UnityEngine.Object.Destroy(texture);
             www.Dispose();
         }
 
