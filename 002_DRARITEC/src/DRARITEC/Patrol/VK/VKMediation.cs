@@ -114,6 +114,8 @@ namespace DRARITEC.Patrol.VK
         private void AskForLogin()
         {
             Debug.Log("Ask for login");
+            AuthorizeVkMediator.JoinClicked -= OnJoinVkClicked;
+            AuthorizeVkMediator.CloseClicked -= OnAuthorizeVkClosed;
             AuthorizeVkMediator.JoinClicked += OnJoinVkClicked;
             AuthorizeVkMediator.CloseClicked += OnAuthorizeVkClosed;
             AuthorizeVkMediator.Show();
