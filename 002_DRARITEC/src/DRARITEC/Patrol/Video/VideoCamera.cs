@@ -48,6 +48,11 @@ namespace DRARITEC.Patrol.Video
 				if (cut == null)
 				{
 					Debug.LogWarning($"[Video] Can't find Cut Color on object with name {name}");
+					if (!_isPlaying)
+					{
+						_videoPanel.gameObject.SetActive(false);
+						VideoFinished();
+					}
 					return;
 				}
 
