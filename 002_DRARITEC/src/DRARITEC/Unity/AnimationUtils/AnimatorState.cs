@@ -170,7 +170,7 @@ namespace DRARITEC.Unity.AnimationUtils {
 			} else {
 				if(startTime <= 1.0f) {
 					this.FireStateEventsNoLoop(startTime, 1.0f);
-					this.FireStateEventsNoLoop(0.0f, endTime - (int)endTime);
+					this.FireTimedStateEvents(0.0f, endTime - (int)endTime);
 				} else {
 					endTime -= (int)startTime;
 					startTime -= (int)startTime;
@@ -180,12 +180,23 @@ namespace DRARITEC.Unity.AnimationUtils {
 		}
 
 		private void FireStateEventsNoLoop(float startTime, float endTime) {
-			// Count is read once, so entries added by a handler wait until the next update.
-			for(int i = 0, n = _entries.Count; i < n; ++i) {
-				var entry = _entries[i];
+			// The list is copied first, so entries added by a handler wait until the next update.
+			var entries = _entries.ToArray();
+			for(int i = 0, n = entries.Length; i < n; ++i) {
+				var entry = entries[i];
 				if(entry.NormalizedTime < 0.0f) {
 					entry.Handler();
 				} else if((startTime <= entry.NormalizedTime) && (entry.NormalizedTime < endTime)) {
+					entry.Handler();
+				}
+			}
+		}
+
+		private void FireTimedStateEvents(float startTime, float endTime) {
+			var entries = _entries.ToArray();
+			for(int i = 0, n = entries.Length; i < n; ++i) {
+				var entry = entries[i];
+				if((entry.NormalizedTime >= 0.0f) && (startTime <= entry.NormalizedTime) && (entry.NormalizedTime < endTime)) {
 					entry.Handler();
 				}
 			}
