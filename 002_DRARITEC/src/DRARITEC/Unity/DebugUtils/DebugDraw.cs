@@ -518,7 +518,7 @@ namespace DRARITEC.Unity.DebugUtils {
             // Each half-circle gets EdgeCount/2+1 points; 16 edges give 9 per end and 18 in total.
             int n = EdgeCount / 2 + 1;
             Vector3[] points = new Vector3[n * 2];
-            float angleStep = Mathf.PI / n;
+            float angleStep = Mathf.PI / (n - 1);
 
             // The offset is divided by radius because the matrix scales by radius again.
             Vector2 offset = new Vector2(0, innerHeight / 2 / radius);
@@ -534,7 +534,7 @@ namespace DRARITEC.Unity.DebugUtils {
             offset = -offset;
 
             for (int i = n; i < n * 2; i++) {
-                float angle = i * angleStep;
+                float angle = (i - 1) * angleStep;
                 Vector2 v = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle)) + offset;
                 points[i] = matrix.MultiplyPoint3x4(v);
             }
