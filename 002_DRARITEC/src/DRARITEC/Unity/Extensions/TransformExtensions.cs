@@ -101,6 +101,9 @@ namespace DRARITEC.Unity.Extensions
 
                 if (recursively)
                     SearchWithTagReference(child, tag, ref result, true, onlyActive);
+
+                if (result != null)
+                    break;
             }
         }
 
