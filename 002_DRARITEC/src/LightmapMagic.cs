@@ -469,7 +469,7 @@ public class LightmapMagic : MonoBehaviour {
         while (Time.time <= endTime) {
             // Alpha runs from 0 toward 1 over the duration; the last frame usually lands just
             // below 1, so the second configuration is not always reached exactly.
-            float alpha = (Time.time - startTime) / (endTime - startTime);
+            float alpha = duration > 0f ? (Time.time - startTime) / (endTime - startTime) : 1f;
             BlendConfigs(configName1, configName2, alpha, switchLights, blendReflectionProbes, blendSkyboxes, blendLightprobes, blendLightmaps);
             yield return null;
         }
