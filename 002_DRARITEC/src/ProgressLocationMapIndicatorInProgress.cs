@@ -27,7 +27,7 @@ public class ProgressLocationMapIndicatorInProgress : MonoBehaviour
 	{
 		if (EndTime > Time.time)
 		{
-			if (!base.enabled)
+			if (!view.activeSelf)
 			{
 				view.SetActive(true);
 			}
