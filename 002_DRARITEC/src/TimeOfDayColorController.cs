@@ -42,6 +42,10 @@ public class TimeOfDayColorController : MonoBehaviour {
 
     public void ChangeTimeOfDay(TimeOfDayColorParameters TimeOfDay)
     {
+        if (CurrentTimeOfDay == null)
+        {
+            CurrentTimeOfDay = TimeOfDay;
+        }
         Camera.main.DOColor(TimeOfDay.CameraBackgroundColor, _TweenTime); 
         // The current values are the tween's start points, so CurrentTimeOfDay must be set before
         // this runs.
