@@ -396,9 +396,9 @@ namespace DRARITEC.Generic.Config
         protected bool ValidateIntArray(string value, char separator)
         {
             int dummyInt;
-            string[] comsomponents = value.Split(separator);
+            string[] components = value.Split(separator);
             // Passes only when every part parses as int.
-            return comsomponents.Length > 0 && comsomponents.Select(s => int.TryParse(s, out dummyInt)).Aggregate((b1, b2) => b1 && b2);
+            return components.Length > 0 && components.Select(s => int.TryParse(s, out dummyInt)).Aggregate((b1, b2) => b1 && b2);
         }
 
         protected bool ValidateEnumFromInt<T>(string value)

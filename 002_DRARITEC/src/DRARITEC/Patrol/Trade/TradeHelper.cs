@@ -148,12 +148,12 @@ namespace DRARITEC.Patrol.Trade
             }
 
             var cost = ware.GetComponent<Tradable>().Price;
-            var starts = GetStars(itemID);
+            var stars = GetStars(itemID);
 
             // What TradeModel.TrySell pays per unit. The star count indexes StarsPriceMod directly,
             // so the array must cover every star value. For example, cost 20, SellingMod 0.5 and a
             // modifier of 1.25 give 13.
-            sellPrice = Mathf.CeilToInt(cost*ProjectSettingsDB.SellingMod*ProjectSettingsDB.StarsPriceMod[starts]);
+            sellPrice = Mathf.CeilToInt(cost*ProjectSettingsDB.SellingMod*ProjectSettingsDB.StarsPriceMod[stars]);
 			
 			return sellPrice;
         }

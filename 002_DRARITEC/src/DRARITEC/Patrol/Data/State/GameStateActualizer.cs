@@ -24,11 +24,11 @@ namespace DRARITEC.Patrol.Data.State
 
         public JObject ActualizeJson(JObject json)
         {
-            int kostil = 0;
+            int passes = 0;
 			
 			// The cap of 1000 passes ends the loop if a converter fails to advance the version,
 			// returning the save unconverted instead of hanging.
-			while (kostil++ < 1000)
+			while (passes++ < 1000)
             {
                 var jsonVer = json.GetValue("JSonVersion");
                 // A missing or non-integer version counts as 0, so the oldest saves start from the
