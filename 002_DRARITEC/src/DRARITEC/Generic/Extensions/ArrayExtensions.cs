@@ -37,7 +37,7 @@ namespace DRARITEC.Generic.Extensions
 			for (var i = 0; i < arr.Length; i++)
 			{
 				T tmp = arr[i];
-				int randomIndex = (int)RandomUtils.Next(i + 1);
+				int randomIndex = RandomUtils.Next(i + 1);
 				arr[i] = arr[randomIndex];
 				arr[randomIndex] = tmp;
 			}
