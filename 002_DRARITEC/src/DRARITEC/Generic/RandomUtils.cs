@@ -204,19 +204,7 @@ namespace DRARITEC.Generic
                 }
                 else
                 {
-                    object val = CreateTypeInstance(fType);
-                    // A null dictionary value is not converted, so the member gets the default
-                    // instance.
-                    Type uType = Nullable.GetUnderlyingType(fType);
-                    if (uType != null && strVal != null)
-                    {
-                        object uVal = CreateTypeInstance(uType);
-                        if (TryConvertType(strVal, ref uVal))
-                            val = uVal;
-                    }
-                    else
-                        TryConvertType(strVal, ref val);
-                    field.SetValue(obj, val);
+                    field.SetValue(obj, ConvertToMemberType(fType, strVal));
                 }
             }
 
@@ -242,19 +230,28 @@ namespace DRARITEC.Generic
                 }
                 else
                 {
-                    object val = CreateTypeInstance(fType);
-                    Type uType = Nullable.GetUnderlyingType(fType);
-                    if (uType != null && strVal != null)
-                    {
-                        object uVal = CreateTypeInstance(uType);
-                        if (TryConvertType(strVal, ref uVal))
-                            val = uVal;
-                    }
-                    else
-                        TryConvertType(strVal, ref val);
-                    prop.SetValue(obj, val, null);
+                    prop.SetValue(obj, ConvertToMemberType(fType, strVal), null);
                 }
             }
+        }
+
+        /// <summary>
+        /// A null dictionary value is not converted, so the member gets the default instance. A
+        /// nullable member is converted through its underlying type.
+        /// </summary>
+        static object ConvertToMemberType(Type fType, string strVal)
+        {
+            object val = CreateTypeInstance(fType);
+            Type uType = Nullable.GetUnderlyingType(fType);
+            if (uType != null && strVal != null)
+            {
+                object uVal = CreateTypeInstance(uType);
+                if (TryConvertType(strVal, ref uVal))
+                    val = uVal;
+            }
+            else
+                TryConvertType(strVal, ref val);
+            return val;
         }
 
         /// <summary>
