@@ -65,7 +65,7 @@ namespace DRARITEC.Animation
 		
 		/// <summary>
 		/// Plays an entry's prefab at the given mount points; mount points are handed to the
-		/// prefab's IMountableFX component in order, and the pooled instance is parented to the
+		/// pooled instance's IMountableFX component in order, and the instance is parented to the
 		/// first one.
 		/// </summary>
 		public void Play(string entryName, IEnumerable<GameObject> mountPoints)
@@ -90,7 +90,18 @@ namespace DRARITEC.Animation
 				return;
 			}
 			
-			var mfx = GetMountableFX(entry);
+			// Replaying an entry stops and pools its previous instance first, which keeps the
+			// dictionary key unique.
+			PlayingFX playingFx;
+			if (this._playingFxs.TryGetValue(entryName, out playingFx))
+			{
+				playingFx.Stop();
+				this._playingFxs.Remove(entryName);
+			}
+			
+			var poolObject = PoolManagerSingleton.Pop( entry.PrefabFX.gameObject, Vector3.zero, mountPoints.First().transform, true );
+			// Mount points go to the popped instance, so a reused one does not keep an earlier call's.
+			var mfx = GetMountableFX(poolObject.Instance);
 			if (mfx != null)
 			{
 				var i = 0;
@@ -108,16 +119,7 @@ namespace DRARITEC.Animation
 					Debug.LogError("Not enougth mount points for '" + entry.EntryName + "'");
 			}
 			
-			// Replaying an entry stops and pools its previous instance first, which keeps the
-			// dictionary key unique.
-			PlayingFX playingFx;
-			if (this._playingFxs.TryGetValue(entryName, out playingFx))
-			{
-				playingFx.Stop();
-				this._playingFxs.Remove(entryName);
-			}
-			
-			playingFx = new PlayingFX( PoolManagerSingleton.Pop( entry.PrefabFX.gameObject, Vector3.zero, mountPoints.First().transform, true ) );
+			playingFx = new PlayingFX( poolObject );
 			this._playingFxs.Add(entryName, playingFx.Play());
 		}
 		
@@ -136,7 +138,7 @@ namespace DRARITEC.Animation
 			var entry = this._containerEntries.FirstOrDefault(ci => ci.EntryName == entryName);
 			if (entry != null && entry.PrefabFX != null)
 			{
-				var mfx = GetMountableFX(entry);
+				var mfx = GetMountableFX(entry.PrefabFX.gameObject);
 				if (mfx != null)
 					return mfx.MountPointsCount;
 			}
@@ -145,11 +147,11 @@ namespace DRARITEC.Animation
 		}
 		
 		/// <summary>
-		/// Only the first IMountableFX component on the prefab is used.
+		/// Only the first IMountableFX component on the object is used.
 		/// </summary>
-		private static IMountableFX GetMountableFX( FXContainerEntry entry )
+		private static IMountableFX GetMountableFX( GameObject fx )
 		{
-			var mfxs = entry.PrefabFX.gameObject.GetComponents(typeof(IMountableFX));
+			var mfxs = fx.GetComponents(typeof(IMountableFX));
 			return mfxs != null && mfxs.Length > 0 ? mfxs[0] as IMountableFX : null;
 		}
 	}
