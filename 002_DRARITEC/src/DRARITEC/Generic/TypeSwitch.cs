@@ -8,11 +8,11 @@ namespace DRARITEC.Generic
         /// Cases are tested in order and only the first match runs, so Default belongs last and a
         /// base-type case shadows derived ones. With no match, nothing runs.
         /// </summary>
-        public static void Do(Type source, params CaseInfo[] cases)
+        public static void Do(object source, params CaseInfo[] cases)
         {
             foreach (var entry in cases)
             {
-                if (entry.IsDefault || entry.Target.IsAssignableFrom(source))
+                if (entry.IsDefault || entry.Target.IsAssignableFrom(source.GetType()))
                 {
                     entry.Action(source);
                     break;
