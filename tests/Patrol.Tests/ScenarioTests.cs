@@ -116,6 +116,16 @@ namespace Patrol.Tests
 			}
 		}
 
+		// A scenario the test brings (tests/Patrol.Tests/Data), started as the runner starts the game's own.
+		static void StartOwnScenario(Game game, string scenario)
+		{
+			var template = ScriptableObject.CreateInstance<FsmTemplate>();
+			Newtonsoft.Json.JsonConvert.PopulateObject(File.ReadAllText(Game.DataFile(scenario + ".json")), template.fsm);
+			((List<FsmTemplate>)typeof(QuestScenarioFiles).GetField("_fsmTemplates", BindingFlags.NonPublic | BindingFlags.Instance)
+				.GetValue(game.Resolve<IQuestScenarioFiles>())).Add(template);
+			game.Resolve<QuestScenarioRunner>().ScenarioSendsStartAnotherEvent(scenario);
+		}
+
 		[Fact]
 		public void ReminderHintShowsAfterItsTimerAndGoesWhenTheItemIsBought()
 		{
@@ -124,11 +134,7 @@ namespace Patrol.Tests
 				// No shipped scenario uses ActivateReminder yet: the test brings one of its own.
 				const string scenario = "Reminder_BuyCameraCharge";
 				const string hint = Game.Dialogue + "/Tooltip/Message label=\"Buy a camera charge in the shop.\"";
-				var template = ScriptableObject.CreateInstance<FsmTemplate>();
-				Newtonsoft.Json.JsonConvert.PopulateObject(File.ReadAllText(Game.DataFile(scenario + ".json")), template.fsm);
-				((List<FsmTemplate>)typeof(QuestScenarioFiles).GetField("_fsmTemplates", BindingFlags.NonPublic | BindingFlags.Instance)
-					.GetValue(game.Resolve<IQuestScenarioFiles>())).Add(template);
-				game.Resolve<QuestScenarioRunner>().ScenarioSendsStartAnotherEvent(scenario);
+				StartOwnScenario(game, scenario);
 				GameStart.Wait(0.5f);
 				Assert.DoesNotContain(Game.Dialogue + "/Tooltip", GameStart.Screen());
 				Game.WaitFor(() => GameStart.Screen().Contains(hint), 2);
@@ -136,6 +142,26 @@ namespace Patrol.Tests
 				Assert.True(game.Resolve<TradeModel>().TryBuy("CameraCharge", 1, false, false));
 				GameStart.RunFrames(2);
 				Assert.DoesNotContain(Game.Dialogue + "/Tooltip", GameStart.Screen());
+				Assert.Empty(EngineHost.Exceptions);
+			}
+		}
+
+		[Fact]
+		public void AScenarioGoesOnWhenItsUpgradeIsAlreadyUnderWayAndAfterATeleportWithoutVideo()
+		{
+			using (var game = new Game())
+			{
+				// No shipped scenario uses these actions yet: the test brings one of its own.
+				const string scenario = "Upgrade_ThenCity";
+				var upgrades = game.Resolve<LocationUpgradesModel>();
+				game.Resolve<IPlayerItemsModel>().Inventory.Add("Plant_Dandelion_1", 3);
+				upgrades.StartLocationUpgrade(LocationUpgradeID.UP_Attic_Attic);
+				Assert.Equal(LocationUpgradeState.InProgress, upgrades.GetLocationUpgradeState(LocationUpgradeID.UP_Attic_Attic));
+
+				StartOwnScenario(game, scenario);
+				GameStart.Wait(3);
+				Assert.Equal("LOC_City", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+				Assert.DoesNotContain(game.Resolve<IQuestScenarioSaveModel>().GetAllSaves(), save => save.ScenarioName == scenario);
 				Assert.Empty(EngineHost.Exceptions);
 			}
 		}

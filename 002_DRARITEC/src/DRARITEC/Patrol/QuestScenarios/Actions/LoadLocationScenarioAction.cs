@@ -41,8 +41,7 @@ namespace DRARITEC.Patrol.QuestScenarios.Actions
 
 
         /// <summary>
-        /// Both paths load the target at the "StartPoint" spawn. Without video, the action does not
-        /// finish here.
+        /// Both paths load the target at the "StartPoint" spawn and finish once the teleport completes.
         /// </summary>
         public override void OnDerivedEnter()
         {
@@ -85,7 +84,7 @@ namespace DRARITEC.Patrol.QuestScenarios.Actions
             }
             else
             {
-
+                SceneManager.OnTeleportComplete += LoadManagerOnOnLoadFinished;
                 SceneManager.LoadScene(_tp, "StartPoint");
             }
         }

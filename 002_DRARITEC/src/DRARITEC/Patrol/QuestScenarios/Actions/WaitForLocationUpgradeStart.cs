@@ -38,7 +38,7 @@ namespace DRARITEC.Patrol.QuestScenarios.Actions
             {
                 Finish();
             }
-            else if (level - 1 == LocationUpgradeLevel && LocationUpgradesModel.GetLocationUpgradeState(LocationUpgradeID) != LocationUpgradeState.Ready)
+            else if (level + 1 == LocationUpgradeLevel && LocationUpgradesModel.GetLocationUpgradeState(LocationUpgradeID) != LocationUpgradeState.Ready)
             {
                 Finish();
             }
