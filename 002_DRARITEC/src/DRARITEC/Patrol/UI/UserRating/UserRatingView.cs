@@ -90,8 +90,8 @@ namespace DRARITEC.Patrol.UI.UserRating
             _userRatingWindows.Add(_feedbackPopup.gameObject);
             // All popups start hidden. Before Init runs, _isInit is false and every show or close
             // call does nothing.
-            CloseAll();
             _isInit = true;
+            CloseAll();
         }
 
         public void ShowReview()
