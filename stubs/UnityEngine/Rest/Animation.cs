@@ -296,6 +296,15 @@ namespace UnityEngine
 			return true;
 		}
 
+		public void Stop()
+		{
+			foreach (AnimationState s in states)
+			{
+				s.enabled = false;
+				s.time = 0f;
+			}
+		}
+
 		public void Sample()
 		{
 		}

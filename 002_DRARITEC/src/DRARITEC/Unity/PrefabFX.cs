@@ -104,8 +104,8 @@ namespace DRARITEC.Unity {
           ps.Clear();
       }
 
-      foreach (var oa in this._cachedAnimators) {
-        oa.enabled = false;
+      foreach (var ca in this._cachedAnimations) {
+        ca.Stop();
       }
 
       foreach (var oa in this._cachedAnimators) {
