@@ -12,6 +12,7 @@ using DRARITEC.Patrol.Data.Definition.Quest;
 using DRARITEC.Patrol.Data.Managers;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
+using DRARITEC.Patrol.Dialogues;
 using DRARITEC.Patrol.InteractiveObject;
 using DRARITEC.Patrol.QuestScenarios;
 using DRARITEC.Patrol.Trade;
@@ -38,6 +39,8 @@ namespace Patrol.Tests
 		{
 			using (var game = new Game())
 			{
+				// A tutorial hint hidden while the line is open leaves its Continue button working.
+				game.Resolve<DialogueMediator>().HideTooltip();
 				Game.ContinueDialogue(Game.FirstLine);
 
 				ScenarioSave save = Save(game, Tutorial);

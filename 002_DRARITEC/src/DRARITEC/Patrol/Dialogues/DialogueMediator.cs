@@ -116,9 +116,6 @@ namespace DRARITEC.Patrol.Dialogues
 
         public void HideTooltip()
         {
-            // Also clears the flag set by a message, so calling this while a message is open lets
-            // another one skip CheckShown.
-            _isShown = false;
             _tooltip.gameObject.SetActive(false);
         }
 
