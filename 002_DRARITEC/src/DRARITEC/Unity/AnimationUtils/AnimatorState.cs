@@ -43,7 +43,7 @@ namespace DRARITEC.Unity.AnimationUtils {
 
 		/// <summary>
 		/// Built from runtime state info. The path is unknown and there is no speed curve, so Speed
-		/// is 0.
+		/// is 1, the animator's normal speed.
 		/// </summary>
 		public AnimatorState(AnimatorStateInfo stateInfo) {
 			this.FullPath = "[UNKNOWN]";
@@ -84,7 +84,7 @@ namespace DRARITEC.Unity.AnimationUtils {
 
 		public float Speed {
 			get {
-				return this.SpeedCurve == null ? 0.0f : this.SpeedCurve.Evaluate(this.AnimatorStateInfo.normalizedTime);
+				return this.SpeedCurve == null ? 1.0f : this.SpeedCurve.Evaluate(this.AnimatorStateInfo.normalizedTime);
 			}
 		}
 
