@@ -5,6 +5,7 @@ using System.Runtime.CompilerServices;
 using DRARITEC.Patrol;
 using DRARITEC.Patrol.Data.State;
 using DRARITEC.Patrol.InteractiveObject;
+using DRARITEC.Patrol.QuestScenarios;
 using DRARITEC.Patrol.UI;
 using DRARITEC.Patrol.UserInput.TouchHandler;
 using DRARITEC.Patrol.UserInput.TouchProcessor;
@@ -73,6 +74,18 @@ namespace Patrol.Tests
 		public static string DataFile(string name, [CallerFilePath] string file = "")
 		{
 			return Path.Combine(Path.GetDirectoryName(file), "Data", name);
+		}
+
+		/// <summary>
+		/// A scenario the test brings (tests/Patrol.Tests/Data), started as the runner starts the game's own.
+		/// </summary>
+		public void StartOwnScenario(string scenario)
+		{
+			var template = ScriptableObject.CreateInstance<FsmTemplate>();
+			JsonConvert.PopulateObject(File.ReadAllText(DataFile(scenario + ".json")), template.fsm);
+			((System.Collections.Generic.List<FsmTemplate>)typeof(QuestScenarioFiles).GetField("_fsmTemplates", BindingFlags.NonPublic | BindingFlags.Instance)
+				.GetValue(Resolve<IQuestScenarioFiles>())).Add(template);
+			Resolve<QuestScenarioRunner>().ScenarioSendsStartAnotherEvent(scenario);
 		}
 
 		/// <summary>

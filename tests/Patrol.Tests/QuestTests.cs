@@ -1,7 +1,5 @@
 using System;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts.QuestScenarios.Actions;
 using Assets.Scripts.QuestScenarios.Reminders;
 using DRARITEC.AppodealAds;
@@ -286,14 +284,8 @@ namespace Patrol.Tests
 			{
 				// No scenario of the game uses ActivateReminder yet: the test brings one of its own.
 				const string scenario = "Reminder_BuyCameraCharge";
-				var template = ScriptableObject.CreateInstance<FsmTemplate>();
-				Newtonsoft.Json.JsonConvert.PopulateObject(File.ReadAllText(Game.DataFile(scenario + ".json")), template.fsm);
-				var files = (QuestScenarioFiles)game.Resolve<IQuestScenarioFiles>();
-				var templates = (System.Collections.Generic.List<FsmTemplate>)typeof(QuestScenarioFiles)
-					.GetField("_fsmTemplates", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(files);
-				templates.Add(template);
 				var trade = game.Resolve<TradeModel>();
-				game.Resolve<QuestScenarioRunner>().ScenarioSendsStartAnotherEvent(scenario);
+				game.StartOwnScenario(scenario);
 				GameStart.RunFrames(2);
 				Assert.Equal("State 2", Save(game, scenario).SavedStateName);
 

@@ -1,8 +1,5 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Reflection;
 using DRARITEC.Patrol.Data.Definition;
 using DRARITEC.Patrol.Data.Models;
 using DRARITEC.Patrol.Data.State;
@@ -116,16 +113,6 @@ namespace Patrol.Tests
 			}
 		}
 
-		// A scenario the test brings (tests/Patrol.Tests/Data), started as the runner starts the game's own.
-		static void StartOwnScenario(Game game, string scenario)
-		{
-			var template = ScriptableObject.CreateInstance<FsmTemplate>();
-			Newtonsoft.Json.JsonConvert.PopulateObject(File.ReadAllText(Game.DataFile(scenario + ".json")), template.fsm);
-			((List<FsmTemplate>)typeof(QuestScenarioFiles).GetField("_fsmTemplates", BindingFlags.NonPublic | BindingFlags.Instance)
-				.GetValue(game.Resolve<IQuestScenarioFiles>())).Add(template);
-			game.Resolve<QuestScenarioRunner>().ScenarioSendsStartAnotherEvent(scenario);
-		}
-
 		[Fact]
 		public void ReminderHintShowsAfterItsTimerAndGoesWhenTheItemIsBought()
 		{
@@ -134,7 +121,7 @@ namespace Patrol.Tests
 				// No shipped scenario uses ActivateReminder yet: the test brings one of its own.
 				const string scenario = "Reminder_BuyCameraCharge";
 				const string hint = Game.Dialogue + "/Tooltip/Message label=\"Buy a camera charge in the shop.\"";
-				StartOwnScenario(game, scenario);
+				game.StartOwnScenario(scenario);
 				GameStart.Wait(0.5f);
 				Assert.DoesNotContain(Game.Dialogue + "/Tooltip", GameStart.Screen());
 				Game.WaitFor(() => GameStart.Screen().Contains(hint), 2);
@@ -158,7 +145,7 @@ namespace Patrol.Tests
 				upgrades.StartLocationUpgrade(LocationUpgradeID.UP_Attic_Attic);
 				Assert.Equal(LocationUpgradeState.InProgress, upgrades.GetLocationUpgradeState(LocationUpgradeID.UP_Attic_Attic));
 
-				StartOwnScenario(game, scenario);
+				game.StartOwnScenario(scenario);
 				GameStart.Wait(3);
 				Assert.Equal("LOC_City", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 				Assert.DoesNotContain(game.Resolve<IQuestScenarioSaveModel>().GetAllSaves(), save => save.ScenarioName == scenario);
